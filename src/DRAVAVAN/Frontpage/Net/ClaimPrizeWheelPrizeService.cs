@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using Altetia.NetworkREST;
+using DRAVAVAN.Frontpage.Visual;
+using DRAVAVAN.Frontpage.Visual.Data;
+using DRAVAVAN.Frontpage.Data;
+using DRAVAVAN.Frontpage.Data.Content;
+using DRAVAVAN.Frontpage.Data.GamePath;
+
+namespace DRAVAVAN.Frontpage.Net
+{
+	public class ClaimPrizeWheelPrizeService : BaseFrontpageService
+	{
+		public int Type;
+		public GameResultDataVO ScratchCardResultDataVO;
+		public List<string> Advertisements;
+		
+		public ClaimPrizeWheelPrizeService (int bonusGamePathItemId) : base()
+		{
+			URL = AppContent.Instance.Environment + "/bonus/redeem-spin-wheel";
+			
+			AddParam("bonusGamePathItemId", bonusGamePathItemId);
+		}
+		
+		// NOTE that NO base call is being made, this is meant to override the BaseFrontpageService
+		protected override bool ValidateResponseData ()
+		{
+			
+			return true;
+		}
+	}
+}

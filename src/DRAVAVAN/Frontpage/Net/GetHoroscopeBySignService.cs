@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Altetia.NetworkREST;
+using Altetia.Cache;
+using DRAVAVAN.Frontpage.Data;
+using DRAVAVAN.Frontpage.Data.Content;
+
+namespace DRAVAVAN.Frontpage.Net
+{
+	public class GetHoroscopeBySignService : BaseFrontpageService
+	{
+		public HoroscopeDataVO YesterdayHoroscopeDataVO;
+		public HoroscopeDataVO TodayHoroscopeDataVO;
+		public HoroscopeDataVO TomorrowHoroscopeDataVO;
+		public RewardDataVO RewardDataVO;
+		public List<CelebrityHoroscopeDataVO> CelebrityHoroscopeDataVO;
+
+		public GetHoroscopeBySignService(string horoscopeSign)
+		{
+			URL = AppContent.Instance.Environment + "/content/horoscope";
+
+			AddParam( "sign", horoscopeSign );
+		}
+
+		/// <summary>
+		/// Every field is copied even when validation fails, so callers should check the result
+		/// before reading them.
+		/// </summary>
+		protected override bool ValidateResponseData()
+		{
+			BaseNetDataVO lotteriesDataVO = new HoroscopeDataBySignVO();
+			bool isValid = ValidateBaseNetDataVO(ref lotteriesDataVO);
+
+			YesterdayHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).YesterdayHoroscopeDataVO;
+			TodayHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).TodayHoroscopeDataVO;
+			TomorrowHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).TomorrowHoroscopeDataVO;
+			RewardDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).RewardDataVO;
+			CelebrityHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).CelebrityHoroscopeDataVO;
+
+			return isValid;
+		}
+	}
+}
