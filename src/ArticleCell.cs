@@ -3,7 +3,6 @@ using UnityEngine;
 using Altetia.Core;
 using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.Controllers.Views;
-using DRAVAVAN.Frontpage.UI.Views;
 
 public class ArticleCell : KMonoBehaviour
 {

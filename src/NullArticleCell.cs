@@ -1,5 +1,3 @@
-using DRAVAVAN.Frontpage.Data.Models;
-using DRAVAVAN.Frontpage.UI.Views;
 
 /// <summary>
 /// Used for empty space equal to the size of a Article Cell

@@ -8,15 +8,9 @@ using Altetia.NetworkREST;
 
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.VO;
 using DRAVAVAN.Frontpage.Net;
 
-using DRAVAVAN.Frontpage.UI.Controls.Common;
-using DRAVAVAN.Frontpage.UI.Screens;
-using DRAVAVAN.Frontpage.UI.Cells.FeatureTile;
-using DRAVAVAN.Frontpage.UI.Cells.MaskedList;
 using DRAVAVAN.Frontpage.UI.Cells.CategorySelect;
-using DRAVAVAN.Frontpage.UI.States;
 
 using DG.Tweening;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Altetia.Encryption;
 
 namespace Altetia.Cache
 {

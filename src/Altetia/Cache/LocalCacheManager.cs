@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 
 using Altetia.Core;
-using Altetia.Encryption;
 
 namespace Altetia.Cache
 {

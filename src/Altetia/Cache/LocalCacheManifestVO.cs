@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Altetia.Encryption;
 
 namespace Altetia.Cache
 {

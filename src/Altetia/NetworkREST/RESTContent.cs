@@ -11,7 +11,7 @@ namespace Altetia.NetworkREST
 	/// </summary>
 	public static class RESTContent
 	{
-        public static RESTResponseOverrideBehaviour GLOBAL_OVERRIDE_BEHAVIOUR   = null;
+        public static RESTResponseOverrideBehaviour GLOBAL_OVERRIDE_BEHAVIOUR   = RESTResponseOverrideBehaviour.NORMAL;
 		public static int GLOBAL_MAX_RETRIES					                = 3;
 		public static float GLOBAL_RETRY_TIMEOUT_SECONDS		                = 0.5f;
         public static float GLOBAL_TIMEOUT_SECONDS                              = 20.0f;

@@ -65,7 +65,7 @@ namespace Altetia.UI
 		/// The loader is returned even when Load skips a duplicate pending key. In that case its
 		/// handlers never fire.
 		/// </summary>
-		public UILoader<T> Show<T> (string _assetKey, object _data = null, bool _forceShow = false, string _forcedLayer = null, string[] _requiredLibraries = null) where T : AbstractUI		
+		public UILoader<T> Show<T> (string _assetKey, object _data = null, bool _forceShow = false, string _forcedLayer = null, params string[] _requiredLibraries) where T : AbstractUI		
 		{
 			if (m_Layers == null) return null;
 			UILoader<T> _loader = new UILoader<T>(_assetKey, _data, _forceShow, _forcedLayer, this, _requiredLibraries);			

@@ -1,7 +1,6 @@
 using Altetia.Events;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.Data.Content;
-using UI_Themes;
 
 namespace DRAVAVAN.Frontpage.Controllers
 {
@@ -20,10 +19,10 @@ namespace DRAVAVAN.Frontpage.Controllers
             PROMPT_UPPER_CONTROLLER,
             MODAL_CONTROLLER,
             GAME_CONTROLLER,
-            ERROR_CONROLLER,
+            ERROR_CONTROLLER,
             SIDE_MENU_LEFT_CONTROLLER,
             SIDE_MENU_RIGHT_CONTROLLER,
-			WEB_VIEW_CONTROLLER
+			WEBVIEW_CONTROLLER
         }
 		
         protected bool m_bIsActive;
@@ -69,7 +68,7 @@ namespace DRAVAVAN.Frontpage.Controllers
 
         public abstract void SetControllerType();
         public abstract void Show();
-        protected abstract void Show(string assetKey, string forcedLayer = null, string[] requiredAssetLibraries = null);
+        protected abstract void Show(string assetKey, string forcedLayer = null, params string[] requiredAssetLibraries);
 
         public abstract void ClearSelf();
         protected abstract void ClearSelf(string layerID);

@@ -3,7 +3,6 @@
 using Altetia.AssetManagement;
 using Altetia.Core;
 using Altetia.Events;
-using Altetia.UI.Animation;
 using System;
 using Altetia.Util;
 using UnityEngine;
@@ -20,10 +19,7 @@ using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.HUD;
-using DRAVAVAN.Frontpage.UI.Menu;
 using DRAVAVAN.Frontpage.UI.Games;
-using DRAVAVAN.Frontpage.UI.Modals;
-using DRAVAVAN.Frontpage.UI.User;
 #endregion
 namespace DRAVAVAN.Frontpage.Controllers
 {
@@ -156,7 +152,7 @@ namespace DRAVAVAN.Frontpage.Controllers
         /// </summary>
         public void Create(AbstractController controller)
         {
-            switch (controller.ControllerType)
+            switch ((AbstractController.CONTROLLER_TYPE)controller.ControllerType)
             {
                 case AbstractController.CONTROLLER_TYPE.VIEW_CONTROLLER:
                     CreateViewController(controller);
@@ -340,7 +336,7 @@ namespace DRAVAVAN.Frontpage.Controllers
         /// </summary>
         public void Clear(AbstractController controller)
 		{
-			switch (controller.ControllerType)
+			switch ((AbstractController.CONTROLLER_TYPE)controller.ControllerType)
 			{
                 case AbstractController.CONTROLLER_TYPE.VIEW_CONTROLLER:
                     ClearViewController(controller);

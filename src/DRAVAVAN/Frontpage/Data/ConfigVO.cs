@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DRAVAVAN.Frontpage.Data;
-using DRAVAVAN.Frontpage.Tutorial;
-using DRAVAVAN.Frontpage.Utilities;
 using Altetia.EventDispatch;
 
 namespace DRAVAVAN.Frontpage.Data

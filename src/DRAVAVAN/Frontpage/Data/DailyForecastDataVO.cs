@@ -1,6 +1,5 @@
 using System;
 using Altetia.Util;
-using Altetia.Util.NetworkUtils;
 using UnityEngine;
 using Altetia.Data;
 using Altetia.Core;

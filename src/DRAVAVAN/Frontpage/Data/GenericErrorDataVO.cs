@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Altetia.EventDispatch;
-using DRAVAVAN.Frontpage.Data.Global;
 using DRAVAVAN.Frontpage.Data.Content;
 
 namespace DRAVAVAN.Frontpage.Data

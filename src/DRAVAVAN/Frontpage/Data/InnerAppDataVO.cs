@@ -1,4 +1,3 @@
-using Altetia.Common;
 using Altetia.Data;
 using DRAVAVAN.Frontpage.Data;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
 using UnityEngine;
-using DRAVAVAN.Frontpage.Utilities;
-using Altetia.Common;
 using Altetia.EventDispatch;
 using Altetia.AssetManagement;
-using Altetia.Localization;
 
 namespace DRAVAVAN.Frontpage.Data
 {

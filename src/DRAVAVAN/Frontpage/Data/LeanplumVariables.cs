@@ -4,6 +4,16 @@ namespace DRAVAVAN.Frontpage.Data
 {
     public class LeanplumVariables
     {
+        /// <summary>
+        /// Values of GuidedSearchModule: the rewards panel, the guided search panel, or both.
+        /// </summary>
+        public static class GUIDED_SEARCH_MODULE
+        {
+            public const int OK = 1;
+            public const int GS = 2;
+            public const int OK_AND_GS = 3;
+        }
+
         public static Var<int> GuidedSearchTemplate { get; set; }
         public static Var<int> GuidedSearchModule { get; set; }
 

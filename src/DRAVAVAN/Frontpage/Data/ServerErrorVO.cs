@@ -1,5 +1,4 @@
 using UnityEngine;
-using DRAVAVAN.Frontpage.Enum;
 
 namespace DRAVAVAN.Frontpage.Data
 {

@@ -1,11 +1,6 @@
 using UnityEngine;
-using Altetia.Common;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Utilities;
-using Altetia.Commands;
-using DRAVAVAN.Frontpage.Commands;
-using DRAVAVAN.Frontpage.Enum;
 
 namespace DRAVAVAN.Frontpage.Data
 {

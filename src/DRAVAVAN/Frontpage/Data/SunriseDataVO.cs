@@ -1,5 +1,4 @@
 using Altetia.Util;
-using Altetia.Util.NetworkUtils;
 using UnityEngine;
 using Altetia.Data;
 using Altetia.Core;

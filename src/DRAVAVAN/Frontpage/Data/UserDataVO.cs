@@ -1,8 +1,6 @@
 using System;
-using Altetia.Common;
 using Altetia.EventDispatch;
 using Altetia.Data;
-using DRAVAVAN.Frontpage.Commands;
 using System.Collections.Generic;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Net;

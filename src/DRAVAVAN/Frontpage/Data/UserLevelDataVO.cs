@@ -1,8 +1,6 @@
 using UnityEngine;
-using Altetia.Common;
 using Altetia.EventDispatch;
 using Altetia.Data;
-using DRAVAVAN.Frontpage.Utilities;
 
 namespace DRAVAVAN.Frontpage.Data
 {

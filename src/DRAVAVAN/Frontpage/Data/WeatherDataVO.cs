@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Altetia.Data;
 using Altetia.Util;
-using DRAVAVAN.Frontpage.Data.Global;
 using DRAVAVAN.Frontpage.Data.Content;
 
 namespace DRAVAVAN.Frontpage.Data

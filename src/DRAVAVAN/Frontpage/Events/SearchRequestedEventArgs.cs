@@ -1,7 +1,5 @@
 using System;
-using Altetia.Util.NetworkUtils;
 using Altetia.Util;
-using Altetia.Util.Net;
 using DRAVAVAN.Frontpage.Data;
 using Altetia.Core;
 

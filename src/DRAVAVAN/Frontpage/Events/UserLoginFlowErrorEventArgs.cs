@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Altetia.Util.NetworkUtils;
 using Altetia.Util;
-using Altetia.Util.Net;
 using DRAVAVAN.Frontpage.Data;
 using Altetia.Core;
 

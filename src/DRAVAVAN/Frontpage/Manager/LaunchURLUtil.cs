@@ -1,5 +1,4 @@
 using UnityEngine;
-using Altetia.Util.NetworkUtils;
 
 namespace DRAVAVAN.Frontpage.Manager
 {

@@ -8,7 +8,6 @@ using LP = LeanplumSDK;
 
 using Altetia.Util;
 using Altetia.Core;
-using Altetia.Util.NetworkUtils;
 using Altetia.Data;
 
 namespace DRAVAVAN.Frontpage.Manager

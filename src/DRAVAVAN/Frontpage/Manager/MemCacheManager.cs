@@ -37,7 +37,7 @@ namespace DRAVAVAN.Frontpage.Manager
         /// </summary>
         public IEnumerator<CategoryDataVO> CategoryDataVOIterator
         {
-            get { return m_CategoryData != null ? m_CategoryData.GetEnumerator() : null; }
+            get { return m_CategoryData != null ? (IEnumerator<CategoryDataVO>)m_CategoryData.GetEnumerator() : null; }
         }
 
         /// <summary>

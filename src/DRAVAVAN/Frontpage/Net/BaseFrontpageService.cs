@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Altetia.NetworkREST;
-using Altetia.Common.Asset;
 using System.Security.Cryptography;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data;

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
-using DRAVAVAN.Common.Event;
-using DRAVAVAN.Common.Ad;
 using DRAVAVAN.Common.Promo;
-using Altetia.Launch;
-using Altetia.Launch.Links;
-using Altetia.Launch.Launchables;
 
 namespace DRAVAVAN.Frontpage.Net {
 	public class  CheckPromoService : BaseFrontpageService

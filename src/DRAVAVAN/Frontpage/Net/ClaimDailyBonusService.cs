@@ -1,7 +1,5 @@
 using System;
 using Altetia.NetworkREST;
-using DRAVAVAN.Frontpage.Visual;
-using DRAVAVAN.Frontpage.Visual.Data;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data.GamePath;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Altetia.NetworkREST;
-using DRAVAVAN.Frontpage.Visual;
-using DRAVAVAN.Frontpage.Visual.Data;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data.GamePath;

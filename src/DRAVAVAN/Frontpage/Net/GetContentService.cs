@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DRAVAVAN.Frontpage.Visual;
 using Altetia.NetworkREST;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data;

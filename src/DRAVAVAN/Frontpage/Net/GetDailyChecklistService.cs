@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Altetia.NetworkREST;
-using DRAVAVAN.Frontpage.Visual;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data.GamePath;

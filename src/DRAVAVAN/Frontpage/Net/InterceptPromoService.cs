@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Altetia.NetworkREST;
 using Altetia.Util;
-using Altetia.LitJson;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 

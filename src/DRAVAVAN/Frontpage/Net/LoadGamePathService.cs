@@ -4,7 +4,6 @@ using Altetia.NetworkREST;
 using UnityEngine;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using Altetia.LitJson;
 using System.Collections.Generic;
 
 namespace DRAVAVAN.Frontpage.Net

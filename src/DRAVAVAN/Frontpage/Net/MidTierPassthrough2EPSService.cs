@@ -9,6 +9,7 @@ using Altetia.NetworkREST;
 using Altetia.Cache;
 using Altetia.Util;
 using UnityEngine;
+using LibMcr;
 
 namespace DRAVAVAN.Frontpage.Net
 {

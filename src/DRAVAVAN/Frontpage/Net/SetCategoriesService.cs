@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Altetia.NetworkREST;
-using DRAVAVAN.Frontpage.Visual;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Network;
-using DRAVAVAN.Frontpage.Visual.Data;
 using DRAVAVAN.Frontpage.Data;
 
 namespace DRAVAVAN.Frontpage.Net

@@ -1,6 +1,5 @@
 using System;
 using Altetia.Command;
-using DRAVAVAN.Frontpage.AssetManagement;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using Altetia.Cache;

@@ -1,17 +1,13 @@
 using System;
-using DRAVAVAN.Frontpage.Analytics;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Manager;
 using DRAVAVAN.Frontpage.UI;
 using Altetia.Net;
 using Altetia.Command;
 using Altetia.Events;
-using Altetia.Plugins.PlatformUtil;
 using Altetia.Util;
-using Altetia.Analytics;
 using Altetia.Data;
 using DRAVAVAN.Frontpage.Util;
-using DRAVAVAN.Common.Net;
 using DRAVAVAN.Common.Promo;
 using DRAVAVAN.Common.GoogleAnalytics;
 

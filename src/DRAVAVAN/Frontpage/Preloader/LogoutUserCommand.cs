@@ -5,12 +5,9 @@ using Altetia.UGUI.Controls;
 using DG.Tweening;
 using Altetia.UGUI;
 using DRAVAVAN.Frontpage.UI.Controls;
-using DRAVAVAN.Frontpage.UI.Panels.User;
 using System;
 using DRAVAVAN.Frontpage.Net;
 using Altetia.NetworkREST;
-using Altetia.Platform;
-using Cloud.Analytics;
 using DRAVAVAN.Frontpage.Data;
 
 namespace DRAVAVAN.Frontpage.Preloader

@@ -1,21 +1,15 @@
 using UnityEngine;
 
 using Altetia.Net;
-using Altetia.UI.XmlUI;
 using Altetia.UGUI;
 using Altetia.Data;
 using Altetia.Util;
-using Altetia.Data.Xml;
-using Altetia.Transition;
-using Altetia.Tween;
 using Altetia.Events;
 using Altetia.UI;
 using Altetia.UGUI.Controls;
 
-using DRAVAVAN.Frontpage.UI.Scroll;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Tween;
 
 namespace DRAVAVAN.Frontpage.UI
 {

@@ -9,7 +9,6 @@ using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Util;
 using DRAVAVAN.Frontpage.UI.Controls;
-using DRAVAVAN.Frontpage.Tracking;
 using Altetia.Events;
 
 namespace DRAVAVAN.Frontpage.UI

@@ -4,9 +4,6 @@ using Altetia.Util;
 using UnityEngine.UI;
 using DRAVAVAN.Frontpage;
 using DRAVAVAN.Frontpage.UI;
-using DRAVAVAN.Frontpage.String;
-using DRAVAVAN.Frontpage.Resources;
-using DRAVAVAN.Frontpage.AssetUpdater;
 
 namespace DRAVAVAN.Frontpage.UI
 {

@@ -5,7 +5,6 @@ using Altetia.Util;
 using Altetia.Events;
 using DRAVAVAN.Frontpage;
 using Altetia.AssetManagement;
-using DRAVAVAN.Frontpage.String;
 
 namespace DRAVAVAN.Frontpage.UI
 {

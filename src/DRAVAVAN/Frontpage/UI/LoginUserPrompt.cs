@@ -6,7 +6,6 @@ using DRAVAVAN.Frontpage.UI.UserPrompt;
 using DG.Tweening;
 using Altetia.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Managers.Prompts;
 
 namespace DRAVAVAN.Frontpage.UI
 {

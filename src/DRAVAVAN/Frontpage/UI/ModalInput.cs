@@ -5,7 +5,6 @@ using DRAVAVAN.Frontpage.UI.Controls;
 using TMPro;
 using DG.Tweening;
 using DRAVAVAN.Frontpage.Events;
-using DRAVAVAN.Frontpage.Logging;
 using UnityEngine;
 using UnityEngine.UI;
 using Color = UnityEngine.Color;

@@ -5,7 +5,6 @@ using DRAVAVAN.Frontpage.Controllers.Modals;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Events;
-using DRAVAVAN.Frontpage.Managers;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.UI.Cells.Search;

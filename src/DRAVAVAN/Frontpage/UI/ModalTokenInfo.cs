@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using HyperMedia.Logging;
-using HyperMedia.XCode.Attributes;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.Controllers.Modals;
-using DRAVAVAN.Frontpage.Data.Account;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Controls;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Altetia.UI;
 using Altetia.Events;
-using Altetia.AssetManagement.Util;
 using Altetia.AssetManagement;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.UI.Panels.Generic;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Altetia.AssetManagement;
 using Altetia.UI;
-using Altetia.UI.Component;
 using Altetia.Util;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.UI.HUD;
@@ -10,10 +9,8 @@ using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Manager;
 using DRAVAVAN.Frontpage.Events;
-using DRAVAVAN.Frontpage.UI.Popups;
 using DRAVAVAN.Frontpage.UI.Controls;
 using Altetia.Events;
-using Leanplum;
 
 namespace DRAVAVAN.Frontpage.UI
 {
@@ -92,7 +89,7 @@ namespace DRAVAVAN.Frontpage.UI
                 case UserWebviewTypeEnum.LOGIN:
                     _viewURL = "/auth/login-dravavan";
                     break;
-                case UserWebviewTypeEnum.CATCHALL_FULLREG:
+                case UserWebviewTypeEnum.REGISTER:
                     AppContent.Instance.TrackingManager.TrackEvent("CATCHALL_WEBVIEW_FULLREG_OPEN");
                     _viewURL = "/auth/register/full";
                     break;

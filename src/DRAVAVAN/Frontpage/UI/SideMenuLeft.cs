@@ -8,8 +8,6 @@ namespace DRAVAVAN.Frontpage.UI
     using UnityEngine;
     using UnityEngine.UI;
     using DG.Tweening;
-    using Frontpage.Utils;
-    using Frontpage.Utils.ScreenConfig;
     using DRAVAVAN.Frontpage.UI.Cells;
     using DRAVAVAN.Frontpage.UI.Cells.SideMenu;
     using DRAVAVAN.Frontpage.Controllers.SideMenu;

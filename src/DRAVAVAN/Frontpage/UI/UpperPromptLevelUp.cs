@@ -10,7 +10,6 @@ using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.Controllers.Prompts;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Managers.Status;
 
 namespace DRAVAVAN.Frontpage.UI
 {

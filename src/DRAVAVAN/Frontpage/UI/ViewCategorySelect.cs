@@ -1,6 +1,5 @@
 using Altetia.UGUI.Controls;
 
-using DRAVAVAN.Frontpage.App.Common;
 using DRAVAVAN.Frontpage.Controllers.Views;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;

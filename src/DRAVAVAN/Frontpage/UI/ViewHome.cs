@@ -6,18 +6,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Altetia.UGUI.Controls;
 using Altetia.Util;
-using Altetia.Platform;
 using DRAVAVAN.Frontpage.Data;
-using DRAVAVAN.Frontpage.UI.MonetizationPrototype;
 using DRAVAVAN.Frontpage.Controllers.Views;
 using DRAVAVAN.Frontpage.UI.Controls;
-using DRAVAVAN.Frontpage.UI.Elements;
 using DRAVAVAN.Frontpage.UI.Panels;
 using DRAVAVAN.Frontpage.UI.Panels.Home;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
-using DRAVAVAN.Frontpage.UI.Layout;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Content.Vo;
 
 namespace DRAVAVAN.Frontpage.UI
 {
@@ -79,7 +74,7 @@ namespace DRAVAVAN.Frontpage.UI
 
 			// Trending Now is the only panel given the scroll rect at init. The others receive it
 			// per cell when tiles are added.
-			m_trendingNowPanel.Init (m_scrollRect);
+			m_trendingNowPanel.Init (m_scrollRect, pullToRefreshBehaviour);
 			m_trendingNowPanel.SetContentPanel (m_contentPanel);
 
 			m_currentFeaturesPanel.SetContentPanel (m_contentPanel);
@@ -150,22 +145,22 @@ namespace DRAVAVAN.Frontpage.UI
 
 		public void AddTrendingNowTiles (IEnumerator<StoryPreviewItemsDataVO> tileIterator, Action<int, int, int> handleTrendingNowTileOnClick)
 		{
-			m_trendingNowPanel.AddTrendingNowTiles (tileIterator, handleTrendingNowTileOnClick, m_scrollRect);
+			m_trendingNowPanel.AddTrendingNowTiles (tileIterator, handleTrendingNowTileOnClick, m_scrollRect, pullToRefreshBehaviour);
 		}
 
 		public void RefreshTrendingNowTiles (IEnumerator<StoryPreviewItemsDataVO> tileIterator, Action<int, int, int> handleTrendingNowTileOnClick)
 		{
-			m_trendingNowPanel.RefreshTrendingNowTiles (tileIterator, handleTrendingNowTileOnClick, m_scrollRect);
+			m_trendingNowPanel.RefreshTrendingNowTiles (tileIterator, handleTrendingNowTileOnClick, m_scrollRect, pullToRefreshBehaviour);
 		}
 
 		public void AddOutbrainContentToTrendingNow(Outbrain.OutbrainRecommendation rec)
 		{
-			m_trendingNowPanel.AddOutbrainAd (rec, m_scrollRect);
+			m_trendingNowPanel.AddOutbrainAd (rec, m_scrollRect, pullToRefreshBehaviour);
 		}
 
 		public void InitWeatherPanel (Action handleWeatherCellBtnOnClick)
 		{
-			m_weatherPanel.Init (handleWeatherCellBtnOnClick, m_scrollRect);
+			m_weatherPanel.Init (handleWeatherCellBtnOnClick, m_scrollRect, pullToRefreshBehaviour);
 		}
 
 		/// <summary>
@@ -184,7 +179,7 @@ namespace DRAVAVAN.Frontpage.UI
 					continue;
 				}
 				temp = m_currentFeaturesPanel.AddFeature (tileIterator.Current.Action, tileIterator.Current.BackgroundImage, tileIterator.Current.DefaultBackgroundImage,
-					btnOnClickHandler, isSearchBar, tileIterator.Current.Action == "redeem", m_scrollRect);
+					btnOnClickHandler, isSearchBar, tileIterator.Current.Action == "redeem", m_scrollRect, pullToRefreshBehaviour);
 				if (isSearchBar) {
 					searchCell = temp;
 				}
@@ -196,7 +191,7 @@ namespace DRAVAVAN.Frontpage.UI
 		{
 			m_searchPanel.gameObject.SetActive (true);
 			for (int i = 0; i < terms.Length; i++) {
-				m_searchPanel.AddSearchTerm (terms [i], m_scrollRect);
+				m_searchPanel.AddSearchTerm (terms [i], m_scrollRect, pullToRefreshBehaviour);
 			}
 		}
 
@@ -218,7 +213,7 @@ namespace DRAVAVAN.Frontpage.UI
 
 			while (tileIterator.MoveNext ()) {
 				// m_scrollRect is passed twice because AddTile takes two scroll rect parameters.
-				m_categoryTilePanel.AddTile (tileIterator.Current.Id, tileIterator.Current.Text, tileIterator.Current.ImgUrl, tileIterator.Current.Action, tileIterator.Current.CategoryId, handleTileClick, m_scrollRect, handleTileCloseBtnOnClick, m_scrollRect);
+				m_categoryTilePanel.AddTile (tileIterator.Current.Id, tileIterator.Current.Text, tileIterator.Current.ImgUrl, tileIterator.Current.Action, tileIterator.Current.CategoryId, handleTileClick, m_scrollRect, handleTileCloseBtnOnClick, m_scrollRect, pullToRefreshBehaviour);
 			}
 
 			m_categoryTilePanel.SetContentPanel (m_contentPanel);

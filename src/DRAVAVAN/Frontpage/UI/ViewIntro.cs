@@ -5,7 +5,6 @@ using Altetia.Util;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.Controllers.Views;
-using DRAVAVAN.Frontpage.UI.Cells.Intro;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

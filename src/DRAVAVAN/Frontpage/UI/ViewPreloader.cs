@@ -11,27 +11,15 @@ using Altetia.UI;
 using Altetia.Events;
 using Altetia.Util;
 
-using RSG;
-using Leanplum;
 
 using DG.Tweening;
 
 using DRAVAVAN.Frontpage.Preloader;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.UIUtil;
-using DRAVAVAN.Frontpage.Services;
-using DRAVAVAN.Frontpage.Native;
-using DRAVAVAN.Frontpage.Services.Lottery.LeanPlum;
-using DRAVAVAN.Frontpage.Services.Activity.LeanPlum;
-using DRAVAVAN.Frontpage.Services.Shop.LeanPlum;
 using DRAVAVAN.Frontpage.UI.Panels;
 using DRAVAVAN.Frontpage.UI.Controls;
-using DRAVAVAN.Frontpage.UI.Panels.Settings;
-using DRAVAVAN.Frontpage.Data.SimpleJSON;
-using DRAVAVAN.Frontpage.UI.HolidayTheming;
 using DRAVAVAN.Frontpage.Util;
-using DRAVAVAN.Frontpage.FVO;
 
 namespace DRAVAVAN.Frontpage.UI
 {

@@ -4,7 +4,6 @@ using Altetia.UGUI.Controls;
 using Altetia.Util;
 using DRAVAVAN.Frontpage.Controllers.Views;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Net.Analytics;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Controls;
 using System;

@@ -222,20 +222,20 @@ namespace DRAVAVAN.Frontpage.User
 			HandleShowSignInWebView();
 		}
 
-		public void ShowUserGate(Action _onComplete, int _desiredUserType, bool _allowForNag, string _desiredHeaderCopyKey, string _desiredBodyCopyKey, int _requiredUserType, string _requiredHeaderCopyKey, string _requiredBodyCopyKey)
+		public void ShowUserGate(Action _onComplete, int _desiredUserType = ServerConstants.USER_TYPE_FULL_REG_GOLD, bool _allowForNag = true, string _desiredHeaderCopyKey = "CP_SHOULD_REGISTER_HEADER", string _desiredBodyCopyKey = "CP_SHOULD_REGISTER_BODY", int _requiredUserType = 0, string _requiredHeaderCopyKey = null, string _requiredBodyCopyKey = null)
 		{
 			m_UserWebViewAction = _onComplete;
 
 			// already registered
-			if((_desiredUserType == Constants.USER_TYPE_MINIREG && AppContent.Instance.UserData.UserType != Constants.USER_TYPE_GUEST) ||
-				(_desiredUserType == Constants.USER_TYPE_REGISTERED && AppContent.Instance.UserData.UserType == Constants.USER_TYPE_REGISTERED) ||
-				(_allowForNag && AppContent.Instance.UserData.ShouldStopRegisterNag && AppContent.Instance.UserData.UserType != Constants.USER_TYPE_GUEST))
+			if((_desiredUserType == ServerConstants.USER_TYPE_MINI_REG && AppContent.Instance.UserData.UserType != ServerConstants.USER_TYPE_GUEST) ||
+				(_desiredUserType == ServerConstants.USER_TYPE_FULL_REG_GOLD && AppContent.Instance.UserData.UserType == ServerConstants.USER_TYPE_FULL_REG_GOLD) ||
+				(_allowForNag && AppContent.Instance.UserData.ShouldStopRegisterNag && AppContent.Instance.UserData.UserType != ServerConstants.USER_TYPE_GUEST))
 			{
 				CompleteUserWebView();
 				return;
 			}
-			else if((_requiredUserType == Constants.USER_TYPE_MINIREG && AppContent.Instance.UserData.UserType == Constants.USER_TYPE_GUEST) ||
-					(_requiredUserType == Constants.USER_TYPE_REGISTERED && AppContent.Instance.UserData.UserType != Constants.USER_TYPE_REGISTERED))
+			else if((_requiredUserType == ServerConstants.USER_TYPE_MINI_REG && AppContent.Instance.UserData.UserType == ServerConstants.USER_TYPE_GUEST) ||
+					(_requiredUserType == ServerConstants.USER_TYPE_FULL_REG_GOLD && AppContent.Instance.UserData.UserType != ServerConstants.USER_TYPE_FULL_REG_GOLD))
 			{
 				_allowForNag = false;
 				_desiredHeaderCopyKey = _requiredHeaderCopyKey;
@@ -245,7 +245,7 @@ namespace DRAVAVAN.Frontpage.User
 			// no nag
 			if(!_allowForNag)
 			{
-				if(AppContent.Instance.UserData.UserType == Constants.USER_TYPE_GUEST)
+				if(AppContent.Instance.UserData.UserType == ServerConstants.USER_TYPE_GUEST)
 				{
 					AppContent.Instance.TrackingManager.TrackEvent("MODAL_UPGRADENAG", null);
 					AppContent.UIFactory.ShowInfoError(GenericErrorDataVO.Create().AddHeader(_desiredHeaderCopyKey).AddMessage(_desiredBodyCopyKey).AddButton("CP_BUTTON_SIGN_IN", HandleUserSignIn).AddButton("CP_BUTTON_REGISTER", HandleShowFullRegisterWebView).AddButton("CP_BUTTON_NO_THANKS", HandleUserWebViewRemindLater));
@@ -259,7 +259,7 @@ namespace DRAVAVAN.Frontpage.User
 			// nag
 			else 
 			{
-				if(AppContent.Instance.UserData.UserType == Constants.USER_TYPE_GUEST)
+				if(AppContent.Instance.UserData.UserType == ServerConstants.USER_TYPE_GUEST)
 				{
 					AppContent.Instance.TrackingManager.TrackEvent("MODAL_UPGRADENAG", null);
 					AppContent.UIFactory.ShowInfoError(GenericErrorDataVO.Create().AddHeader(_desiredHeaderCopyKey).AddMessage(_desiredBodyCopyKey).AddButton("CP_BUTTON_SIGN_IN", HandleUserSignIn).AddButton("CP_BUTTON_REGISTER", HandleShowFullRegisterWebView).AddButton("CP_BUTTON_REMIND_ME_LATER", HandleUserWebViewRemindLater));
@@ -473,8 +473,8 @@ namespace DRAVAVAN.Frontpage.User
 		public void RefreshUserProfile()
 		{
 			AppContent.Instance.GlobalLoader.Show();
-			m_WasUserGuest = AppContent.Instance.UserData.UserType == Constants.USER_TYPE_GUEST;
-			m_WasMiniRegUser = AppContent.Instance.UserData.UserType == Constants.USER_TYPE_MINIREG && !m_WasUserGuest;
+			m_WasUserGuest = AppContent.Instance.UserData.UserType == ServerConstants.USER_TYPE_GUEST;
+			m_WasMiniRegUser = AppContent.Instance.UserData.UserType == ServerConstants.USER_TYPE_MINI_REG && !m_WasUserGuest;
 			UserGetProfileService svc = new UserGetProfileService();
 			m_RestManager.CallService(svc, false).AddSuccessCallback(HandleRefreshUserProfileSuccess).AddFailureCallback(HandleRefreshUserProfileFailure);
 		}
@@ -573,8 +573,8 @@ namespace DRAVAVAN.Frontpage.User
 
 		public void SignOut()
 		{
-			string body = m_CurrentUserDataVO.UserType == Constants.USER_TYPE_GUEST ? "CP_SIGN_OUT_BODY_GUEST" : "CP_SIGN_OUT_BODY_NORMAL";
-			if(m_CurrentUserDataVO.UserType == Constants.USER_TYPE_GUEST)
+			string body = m_CurrentUserDataVO.UserType == ServerConstants.USER_TYPE_GUEST ? "CP_SIGN_OUT_BODY_GUEST" : "CP_SIGN_OUT_BODY_NORMAL";
+			if(m_CurrentUserDataVO.UserType == ServerConstants.USER_TYPE_GUEST)
 			{
 				HandleActualSignOut();
 			}

@@ -10,7 +10,6 @@ using Altetia.NetworkREST;
 using System;
 using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.UI.Cells;
-using DRAVAVAN.Frontpage.UI.ClaimRewards;
 using Altetia.Util;
 
 namespace DRAVAVAN.Frontpage.Util

@@ -1,4 +1,3 @@
-using UI_Themes;
 using DRAVAVAN.Frontpage.UI;
 using Altetia.Events;
 using DRAVAVAN.Frontpage.Data.Content;
@@ -17,7 +16,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Errors
 
         public override void SetControllerType()
         {
-        	m_controllerType = CONTROLLER_TYPE.ERROR_CONROLLER;
+        	m_controllerType = CONTROLLER_TYPE.ERROR_CONTROLLER;
         }
 
         public override void Show()

@@ -1,4 +1,3 @@
-using UI_Themes;
 using Altetia.AssetManagement;
 using Altetia.Events;
 using DRAVAVAN.Frontpage.Data.Content;

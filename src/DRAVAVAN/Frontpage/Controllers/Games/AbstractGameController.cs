@@ -1,5 +1,4 @@
 using System;
-using UI_Themes;
 using Altetia.AssetManagement;
 using Altetia.Events;
 using DRAVAVAN.Frontpage.Data.Content;

@@ -6,11 +6,8 @@ using System.Collections.Generic;
 using System;
 using DRAVAVAN.Frontpage.Util;
 using UnityEngine;
-using DRAVAVAN.Frontpage.Data.Ads;
 using Altetia.Data;
 using Altetia.Util;
-using DRAVAVAN.Frontpage.Data.DataProviders;
-using DRAVAVAN.Frontpage.Data.Config.Components;
 
 namespace DRAVAVAN.Frontpage.Controllers.Games
 {

@@ -13,7 +13,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Modals
 	/// <summary>
 	/// Abstract Modal Controller
 	/// </summary>
-    public class AbstractModalController : AbstractController
+    public abstract class AbstractModalController : AbstractController
     {
         #region Properties
         

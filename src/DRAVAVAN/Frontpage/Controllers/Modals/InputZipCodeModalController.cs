@@ -5,6 +5,7 @@ using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using Altetia.Util;
+using Altetia.Events;
 
 namespace DRAVAVAN.Frontpage.Controllers.Modals
 {

@@ -4,13 +4,9 @@ using DRAVAVAN.Frontpage.Data.Constants;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Manager;
 using DRAVAVAN.Frontpage.Util;
-using DRAVAVAN.Frontpage.Util.Manager;
-using DRAVAVAN.Frontpage.Clock;
-using DRAVAVAN.Frontpage.Rewards;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.User;
-using DRAVAVAN.Frontpage.Interstitials;
 
 namespace DRAVAVAN.Frontpage.Controllers.Modals
 {

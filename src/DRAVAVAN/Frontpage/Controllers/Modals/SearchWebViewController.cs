@@ -1,15 +1,13 @@
 using System;
 using UnityEngine;
+using DG.Tweening;
 using Altetia.Events;
 using Altetia.UGUI.Controls;
 using Altetia.Util;
 using DRAVAVAN.Frontpage.Controllers.WebViews;
-using DRAVAVAN.Frontpage.CustomExtensions;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Localization;
 using DRAVAVAN.Frontpage.UI;
-using DRAVAVAN.Frontpage.UGUITools;
 
 namespace DRAVAVAN.Frontpage.Controllers.Modals
 {

@@ -7,7 +7,6 @@ using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Util;
-using DRAVAVAN.Frontpage.Data.Model.Vo;
 
 namespace DRAVAVAN.Frontpage.Controllers.Tutorials
 {

@@ -8,7 +8,6 @@ using DRAVAVAN.Frontpage.Events;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.HUD;
-using SplicoUnity;
 using UnityEngine;
 using Altetia.Events;
 

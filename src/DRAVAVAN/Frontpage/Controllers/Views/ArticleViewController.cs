@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Enums;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.Controllers.Modals;

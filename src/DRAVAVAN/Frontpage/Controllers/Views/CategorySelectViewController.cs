@@ -2,14 +2,11 @@ using UnityEngine;
 using Altetia.Events;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.HUD;
-using DRAVAVAN.Frontpage.UI.Cells.Nav;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Net;
 using Altetia.NetworkREST;
-using Altetia.NetworkREST.Errors;
 using DRAVAVAN.Frontpage.UI.Cells;
-using DRAVAVAN.Frontpage.Data.Dimensions;
 using DRAVAVAN.Frontpage.UI.Cells.CategorySelect;
 
 namespace DRAVAVAN.Frontpage.Controllers.Views
@@ -59,14 +56,14 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
         {
             base.HandleOnPlayOutComplete(sender, e);
 
-            AppContent.Instance.UIManager.Show<HUDTop>("HUDTop.prefab", onComplete: null, forceHideOnCreation: false, onCompleteColorChange: null, moduleDependencies:new string[]{"LibraryAudio", "LibraryCommonUIAssets", "LibraryUserProfileUIAssets", "LibrarySearchUIAssets"});
-            AppContent.Instance.UIManager.Show<HUDReward>("HUDReward.prefab", onComplete: null, forceHideOnCreation: false, onCompleteColorChange: null, moduleDependencies:new string[]{"LibraryCommonUIAssets", "LibraryUserProfileUIAssets"});
-            AppContent.Instance.UIManager.Show<HUDBottom>("HUDBottom.prefab", onComplete: null, forceHideOnCreation: false, onCompleteColorChange: null, moduleDependencies:new string[]{"LibraryCommonUIAssets"});
+            AppContent.Instance.UIManager.Show<HUDTop>("HUDTop.prefab", null, false, null, new string[]{"LibraryAudio", "LibraryCommonUIAssets", "LibraryUserProfileUIAssets", "LibrarySearchUIAssets"});
+            AppContent.Instance.UIManager.Show<HUDReward>("HUDReward.prefab", null, false, null, new string[]{"LibraryCommonUIAssets", "LibraryUserProfileUIAssets"});
+            AppContent.Instance.UIManager.Show<HUDBottom>("HUDBottom.prefab", null, false, null, new string[]{"LibraryCommonUIAssets"});
         }
 
         public override void Show()
         {
-            base.Show("ViewCategorySelect.prefab", moduleDependencies:new string[]{"LibraryAudio", "LibraryCategorySelectUIAssets", "LibraryCommonUIAssets"});
+            base.Show("ViewCategorySelect.prefab", null, new string[]{"LibraryAudio", "LibraryCategorySelectUIAssets", "LibraryCommonUIAssets"});
         }
 
         public void HandleDoneBtnOnClicked()

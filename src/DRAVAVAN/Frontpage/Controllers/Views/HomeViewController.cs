@@ -10,7 +10,6 @@ using DRAVAVAN.Frontpage.Controllers.Prompts;
 using DRAVAVAN.Frontpage.Controllers.Tutorials;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Logger;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
@@ -888,7 +887,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 
             AppContent.Instance.GlobalLoader.Hide();
             // The category cache is refreshed only after the server accepts the new tile order.
-            AppContent.Instance.MemCacheManager.RefreshCategories();
+            AppContent.Instance.MemCacheManager.RefreshCategories(null);
 
             CleanupSetCategoryTilesService();
         }

@@ -5,21 +5,16 @@ using System.Collections.Generic;
 
 using Altetia.AssetManagement;
 using Altetia.Events;
-using Altetia.Localization;
 using Altetia.NetworkREST;
-using Altetia.SmartPooler;
-using Altetia.TagCatalog;
 using Altetia.UGUI.Controls;
 using Altetia.UI;
 using Altetia.Util;
 
-using DRAVAVAN.Frontpage.CustomExtensions;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.HUD;
-using DRAVAVAN.Frontpage.UGUITools;
 using DRAVAVAN.Frontpage.Util;
 
 namespace DRAVAVAN.Frontpage.Controllers.Views

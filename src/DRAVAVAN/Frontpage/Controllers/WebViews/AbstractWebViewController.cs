@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using Altetia.Events;
-using Altetia.TagCatalog;
-using DRAVAVAN.Frontpage.CustomExtensions;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
@@ -25,7 +23,7 @@ namespace DRAVAVAN.Frontpage.Controllers.WebViews
 
         public override void SetControllerType()
         {
-            m_controllerType = CONTROLLER_TYPE.WEB_VIEW_CONTROLLER;
+            m_controllerType = CONTROLLER_TYPE.WEBVIEW_CONTROLLER;
         }
 
         protected override void Show(string assetKey, string forcedLayer = null, string[] requiredAssetLibraries = null)

@@ -207,7 +207,7 @@ namespace DRAVAVAN.Frontpage.Data.Constants
         /// <summary>
         /// HEX representation of the encrption server key.
         /// </summary>
-        public const string ENCRYPTION_SERVER_KEY_HEX = "ENCRYPTION_SERVER_KEY_HEX_PLACEHOLDER";
+        public const string ENCRYPTION_SERVER_KEY_HEX = "454e4352595054494f4e5f5345525645525f4b45595f504c414345484f4c444552";
 
         /// <summary>
         /// Standard usage decrpytion for producing the ENCRYPTION_SERVER_KEY from the ENCRYPTION_SERVER_KEY_HEX.

@@ -715,7 +715,7 @@ namespace DRAVAVAN.Frontpage.Data.Content
             Instance.GlobalLoader.Hide();
         }
 
-        public void OpenInternalURL(string url, Action _onCloseCallback)
+        public void OpenInternalURL(string url, Action _onCloseCallback = null)
         {
             m_InternalURLCallback = _onCloseCallback;
             m_InternalURL = url.Replace("{uid}", Instance.UserData.UID);

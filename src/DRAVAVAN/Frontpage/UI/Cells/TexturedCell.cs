@@ -1,12 +1,7 @@
 using Altetia.Core;
-using Altetia.Data.Coding;
 using Altetia.Events;
 using Altetia.Util;
-using DRAVAVAN.Frontpage.Data.Analytics;
-using DRAVAVAN.Frontpage.Data.Analytics.Types;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Content.Types;
-using DRAVAVAN.Frontpage.Data.Content.Types.Scribe;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Controls;
 using System;

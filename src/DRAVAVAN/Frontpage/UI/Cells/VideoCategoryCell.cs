@@ -1,11 +1,9 @@
 using UnityEngine;
 using DRAVAVAN.Frontpage.Controllers.Views;
-using DRAVAVAN.Frontpage.Utils.Helper;
 using TMPro;
 using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.UIFonts;
 using Altetia.UGUI.Controls;
 
 namespace DRAVAVAN.Frontpage.UI.Cells

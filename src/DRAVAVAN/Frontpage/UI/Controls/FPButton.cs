@@ -1,5 +1,4 @@
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Altetia.UGUI.Controls;

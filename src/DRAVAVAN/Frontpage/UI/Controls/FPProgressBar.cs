@@ -1,7 +1,6 @@
 using Altetia.Core;
 using Altetia.Events;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Altetia.UGUI.Controls;

@@ -3,8 +3,6 @@ using Altetia.Core;
 using Altetia.Events;
 using Altetia.Util;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.Models;
-using DRAVAVAN.Frontpage.Data.Models.UserReadDataContainer;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,6 +1,7 @@
 using Altetia.Core;
 using UnityEngine;
 using UnityEngine.UI;
+using DG.Tweening;
 
 
 namespace DRAVAVAN.Frontpage.UI.Controls

@@ -10,10 +10,8 @@ namespace DRAVAVAN.Frontpage.UI.Games
 	using UnityEngine;
 	using UnityEngine.UI;
     using Frontpage.Data;
-    using Frontpage.UI.Constants;
 	using Frontpage.Util;
     using Altetia.Util;
-	using DRAVAVAN.Frontpage.UI.Scratchcard;
 
 	/// <summary>
 	/// Contest entry window; stays off screen until its background image has downloaded, then

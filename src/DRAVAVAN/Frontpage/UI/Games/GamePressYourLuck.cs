@@ -5,8 +5,6 @@ using DRAVAVAN.Frontpage.Controllers.Games;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data.GamePath;
-using DRAVAVAN.Frontpage.Data.Log;
-using DRAVAVAN.Frontpage.Logic.Log;
 using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.UI.Cells.Games;
 using DRAVAVAN.Frontpage.UI.Controls;

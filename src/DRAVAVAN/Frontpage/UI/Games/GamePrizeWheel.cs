@@ -12,7 +12,6 @@ using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.UI.Cells.Games;
 using DRAVAVAN.Frontpage.UI.Controls;
-using DRAVAVAN.Frontpage.Managers;
 using DRAVAVAN.Frontpage.Controllers.Games;
 
 using DG.Tweening;

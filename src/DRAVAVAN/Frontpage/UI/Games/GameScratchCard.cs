@@ -7,7 +7,6 @@ using DRAVAVAN.Frontpage.Controllers.Games;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data.GamePath;
-using DRAVAVAN.Frontpage.Data.Sound;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.UI.Cells.Games;

@@ -2,12 +2,6 @@ namespace DRAVAVAN.Frontpage.UI.HUD {
 	using DG.Tweening;
 	using Altetia.Util;
 	using Altetia.UI;
-	using Altetia.Network;
-	using Altetia.Network.Core;
-	using Altetia.Session;
-	using Altetia.Util.Logging;
-	using DRAVAVAN.Frontpage.Controllers.Overlay;
-	using DRAVAVAN.Frontpage.Controllers.State.UserState;
 	using DRAVAVAN.Frontpage.Controllers.SideMenu;
 	using DRAVAVAN.Frontpage.Controllers.Prompts;
 	using DRAVAVAN.Frontpage.Data;

@@ -1,5 +1,4 @@
 namespace DRAVAVAN.Frontpage.UI.HUD {
-	using Controllers.Overlay;
 	using Controllers.Prompts;
 	using Controllers.SideMenu;
 	using DG.Tweening;
@@ -9,7 +8,6 @@ namespace DRAVAVAN.Frontpage.UI.HUD {
 	using Altetia.Util;
 	using DRAVAVAN.Frontpage.Data;
 	using DRAVAVAN.Frontpage.Data.Content;
-	using Session;
 	using System.Collections.Generic;
 	using UI.Controls;
 	using UnityEngine;

@@ -5,7 +5,6 @@ using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Events;
-using DRAVAVAN.Frontpage.Managers.Prompts;
 
 namespace DRAVAVAN.Frontpage.UI.UserPrompt
 {

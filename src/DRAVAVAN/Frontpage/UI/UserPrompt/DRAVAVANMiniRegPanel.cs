@@ -2,18 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage;
-using DRAVAVAN.Frontpage.Managers;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.DRAVAVANAccountManagement;
-using DRAVAVAN.Frontpage.Core.Common;
-using RSG;
 using TMPro;
 using DG.Tweening;
 using DRAVAVAN.Frontpage.Events;
-using DRAVAVAN.Frontpage.Commands.Flows;
-using DRAVAVAN.Frontpage.Commands;
-using DRAVAVAN.Frontpage.Interfaces;
 using DRAVAVAN.Frontpage.UI.Controls;
 
 namespace DRAVAVAN.Frontpage.UI.UserPrompt

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.UI.Assets;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.UI.Controls;
 

@@ -1,13 +1,11 @@
 using UnityEngine;
 using TMPro;
-using DRAVAVAN.Frontpage.UI.Assets;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Events;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Controls;
 using Altetia.UGUI.Controls;
-using Altetia.Debug;
 using DG.Tweening;
 using System.Text.RegularExpressions;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using DRAVAVAN.Frontpage.UI.Assets;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Events;
 using DRAVAVAN.Frontpage.Net;
@@ -8,7 +7,6 @@ using Altetia.NetworkREST;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.Data;
 using DG.Tweening;
-using DRAVAVAN.Frontpage.Debug;
 
 namespace DRAVAVAN.Frontpage.UI.UserPrompt
 {

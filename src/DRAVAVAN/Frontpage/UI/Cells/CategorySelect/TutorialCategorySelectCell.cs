@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using LocaleCopy = DRAVAVAN.Frontpage.Data.Constants.CopyConstants;
 
 namespace DRAVAVAN.Frontpage.UI.Cells.CategorySelect
 {

@@ -3,6 +3,7 @@ using DRAVAVAN.Frontpage.Data.Content;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using LocaleCopy = DRAVAVAN.Frontpage.Data.Constants.CopyConstants;
 
 namespace DRAVAVAN.Frontpage.UI.Cells.DailyBonus
 {

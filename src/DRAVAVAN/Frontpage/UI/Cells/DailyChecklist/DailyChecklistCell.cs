@@ -4,13 +4,13 @@ using DRAVAVAN.Frontpage.UI.Controls;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.Controllers.Modals;
 using DRAVAVAN.Frontpage.Controllers.Views;
-using DRAVAVAN.Frontpage.Logger;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.HUD;
 using TMPro;
 using UnityEngine;
 using Altetia.NetworkREST;
 using System.Collections.Generic;
+using LocaleCopy = DRAVAVAN.Frontpage.Data.Constants.CopyConstants;
 
 namespace DRAVAVAN.Frontpage.UI.Cells.DailyChecklist
 {

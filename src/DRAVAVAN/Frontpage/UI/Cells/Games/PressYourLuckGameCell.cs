@@ -10,6 +10,7 @@ using System.Text;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using LocaleCopy = DRAVAVAN.Frontpage.Data.Constants.CopyConstants;
 
 namespace DRAVAVAN.Frontpage.UI.Cells.Games
 {

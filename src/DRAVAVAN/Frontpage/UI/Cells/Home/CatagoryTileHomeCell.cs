@@ -2,8 +2,6 @@ using System;
 using DG.Tweening;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Frontpage.Data.DataVO;
-using DRAVAVAN.Frontpage.Managers;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Controls;
 using DRAVAVAN.Frontpage.UI.Panels.Home;

@@ -3,7 +3,6 @@ using DG.Tweening;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Net;
-using DRAVAVAN.Frontpage.Service;
 using DRAVAVAN.Frontpage.UI.Controls;
 using UnityEngine;
 using Altetia.UGUI.Controls;

@@ -1,7 +1,6 @@
 using System;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.UI.Controls;
-using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -108,7 +107,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
             
             // Signed-in users with a daily bonus still pending are ignored here. Visitors skip
             // this check.
-            if(AppContent.Instance.UserData.UserType != UserType.Visitor && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
+            if(AppContent.Instance.UserData.UserType != Data.Constants.ServerConstants.USER_TYPE_GUEST && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
             {
                 return;
             }
@@ -139,7 +138,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
             
             // The privacy button uses the same gates as the tile, in the same order: drag, pending
             // bonus, tutorial.
-            if(AppContent.Instance.UserData.UserType != UserType.Visitor && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
+            if(AppContent.Instance.UserData.UserType != Data.Constants.ServerConstants.USER_TYPE_GUEST && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
             {
                 return;
             }

@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
-using DRAVAVAN.Utils;
 
 namespace DRAVAVAN.Frontpage.UI.Cells.Home
 {
@@ -93,7 +92,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
                 return;
             }
                 
-            if(AppContent.Instance.UserData.UserType != UserType.Visitor && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
+            if(AppContent.Instance.UserData.UserType != Data.Constants.ServerConstants.USER_TYPE_GUEST && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
                 return;
 
             if(!AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete)

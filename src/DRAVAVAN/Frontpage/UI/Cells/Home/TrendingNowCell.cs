@@ -1,8 +1,6 @@
 using System;
 using Altetia.UGUI.Controls;
-using DRAVAVAN.Utils;
 using DRAVAVAN.Frontpage.UI.Controls;
-using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -116,7 +114,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
                 return;
             }
             
-            if(AppContent.Instance.UserData.UserType != UserType.Visitor && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
+            if(AppContent.Instance.UserData.UserType != Data.Constants.ServerConstants.USER_TYPE_GUEST && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable)
             {
                 return;
             }

@@ -144,7 +144,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 			}
 
 			// If a user is already signed in and daily bonus is available, do not show the bonus pop-up
-			if (AppContent.Instance.UserData.UserType != FrontpageUserData.UserTypes.NORMAL && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable) 
+			if (AppContent.Instance.UserData.UserType != Data.Constants.ServerConstants.USER_TYPE_GUEST && AppContent.Instance.UserData.DailyBonus.IsBonusAvailable) 
 			{
 				return;
 			}

@@ -1,8 +1,6 @@
-using DRAVAVAN.Frontpage.Data.Analytics;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Net;
 using DRAVAVAN.Frontpage.UI.Controls;
-using DRAVAVAN.Frontpage.Utility.Logger;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,6 +2,7 @@ using System;
 using DRAVAVAN.Frontpage.UI.Cells;
 using System.Collections.Generic;
 using DRAVAVAN.Frontpage.Data;
+using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
 using DRAVAVAN.Frontpage.UI.Controls;
 using TMPro;

@@ -1,12 +1,6 @@
 using System;
-using Exceptions;
-using HyperMedia.Logging;
-using HyperMedia.XCode.Unity;
 using Altetia.UGUI.Controls;
 using Altetia.Util;
-using DRAVAVAN.Conversion.Platform.Services;
-using DRAVAVAN.Conversion.Platform.Data;
-using DRAVAVAN.Frontpage.Controllers.Articles;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.UI.Controls;
 using TMPro;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Exceptions;
 using DRAVAVAN.Frontpage.UI.Controls;
 using TMPro;
 using UnityEngine;

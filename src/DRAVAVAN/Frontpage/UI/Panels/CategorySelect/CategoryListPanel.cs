@@ -1,4 +1,3 @@
-using Exceptions;
 using DRAVAVAN.Frontpage.Controllers.Views;
 using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.Data;

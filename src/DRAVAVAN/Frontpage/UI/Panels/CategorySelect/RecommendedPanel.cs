@@ -1,6 +1,4 @@
 using System;
-using Exceptions;
-using HyperMedia.Logging;
 using Altetia.UGUI.Controls;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.UI.Controls;

@@ -191,7 +191,7 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Generic
 
 			// Users who are not authenticated get the handler back, so they can tap again after
 			// the callback.
-			if (AppContent.Instance.UserData.UserType == UserType.UserType_NonAuthenticated)
+			if (AppContent.Instance.UserData.UserType == Data.Constants.ServerConstants.USER_TYPE_GUEST)
 			{
 				m_btnClaimReward.OnClick += HandleClaimRewardOnClick;
 			}

@@ -4,7 +4,6 @@ using TMPro;
 using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Controllers.Modals;
-using DRAVAVAN.Frontpage.UI.Controls.Modals;
 using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.UI.Cells.Horoscope;
 using UnityEngine;

@@ -1,0 +1,165 @@
+// Stand-in for UnityEngine (engine core): blank placeholders for art that isn't here (prefabs
+// and assets are not rebuilt). A placeholder is a blank GameObject with a RectTransform, flagged
+// so that GetComponent<T>() of a concrete component it lacks adds T on demand. The new
+// component's serialized fields (public or [SerializeField]) that are empty get blanks of their
+// type: a component goes on a new child object named after the field (filled the same way, down
+// to a depth limit against cycles), a GameObject is a new child named after the field, other
+// engine objects (Sprite, Texture2D, Font, ...) a new instance; [Serializable] plain classes a new
+// instance, arrays and lists empty, strings "". Then the component gets its Awake. A blank
+// prefab asked for a base type carries the subclass its name starts with (see ByName).
+using System;
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Placeholders
+    {
+        private const int MaxDepth = 4;
+
+        internal static GameObject NewBlank(string name, bool isAsset)
+        {
+            GameObject go = new GameObject(name, isAsset, true);
+            go.m_IsPlaceholder = true;
+            go.ReplaceTransformWithRect();
+            return go;
+        }
+
+        internal static Component AddOnDemand(GameObject go, Type type, int depth)
+        {
+            type = ByName(go, type);
+            if (type == null || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters || !typeof(Component).IsAssignableFrom(type))
+            {
+                return null;
+            }
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            {
+                return null;
+            }
+            return go.AddComponentInternal(type, depth);
+        }
+
+        // A blank prefab stands for one named after the class it carries (ArticlePreviewCellLarge
+        // holds an ArticlePreviewCell, LoaderSpinner a LoaderSpinner): asked for a base type, it
+        // takes the concrete subclass whose name begins its own, the longest such; else the type asked.
+        private static readonly System.Collections.Generic.Dictionary<string, Type> s_ByName = new System.Collections.Generic.Dictionary<string, Type>();
+
+        private static Type ByName(GameObject go, Type type)
+        {
+            if (type == null)
+            {
+                return null;
+            }
+            string name = go.name.Replace("(Clone)", "").Trim();
+            string key = type.AssemblyQualifiedName + "|" + name;
+            Type best;
+            if (s_ByName.TryGetValue(key, out best))
+            {
+                return best;
+            }
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException e) { types = e.Types; }
+                foreach (Type t in types)
+                {
+                    if (t != null && !t.IsAbstract && type.IsAssignableFrom(t) && name.StartsWith(t.Name, StringComparison.Ordinal)
+                        && (best == null || t.Name.Length > best.Name.Length))
+                    {
+                        best = t;
+                    }
+                }
+            }
+            best = best ?? type;
+            s_ByName[key] = best;
+            return best;
+        }
+
+        // Fills the empty serialized fields of a component added to a placeholder.
+        internal static void Fill(Component c, int depth)
+        {
+            FillFields(c, c.gameObject, depth);
+        }
+
+        private static void FillFields(object target, GameObject owner, int depth)
+        {
+            foreach (FieldInfo f in Serialization.Fields(target.GetType()))
+            {
+                object current = f.GetValue(target);
+                if (current != null && !(current is Object && (Object)current == null))
+                {
+                    continue;
+                }
+                object value = Blank(f.FieldType, f.Name, owner, depth);
+                if (value != null)
+                {
+                    f.SetValue(target, value);
+                }
+            }
+        }
+
+        private static object Blank(Type type, string name, GameObject owner, int depth)
+        {
+            if (type == typeof(string))
+            {
+                return "";
+            }
+            if (type.IsArray && type.GetArrayRank() == 1)
+            {
+                return Array.CreateInstance(type.GetElementType(), 0);
+            }
+            if (Serialization.IsList(type))
+            {
+                return Activator.CreateInstance(type);
+            }
+            if (type == typeof(GameObject))
+            {
+                return NewChild(owner, name);
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (depth >= MaxDepth || type.IsAbstract)
+                {
+                    return null;
+                }
+                GameObject child = NewChild(owner, name);
+                if (typeof(Transform).IsAssignableFrom(type))
+                {
+                    return child.m_Transform;
+                }
+                Component found = AddOnDemand(child, type, depth + 1);
+                if (found == null)
+                {
+                    Engine.DestroyNow(child);
+                }
+                return found;
+            }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                {
+                    return null;
+                }
+                Object asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = name;
+                return asset;
+            }
+            if (Serialization.IsPlainSerializableClass(type) && depth < MaxDepth)
+            {
+                object plain = Serialization.NewPlain(type);
+                FillFields(plain, owner, depth + 1);
+                return plain;
+            }
+            return null;
+        }
+
+        private static GameObject NewChild(GameObject owner, string name)
+        {
+            GameObject child = NewBlank(name, owner.m_IsAsset);
+            child.m_WasActive = false;
+            child.m_Transform.SetParent(owner.m_Transform, false);
+            return child;
+        }
+    }
+}
