@@ -22,8 +22,17 @@ namespace DRAVAVAN.Frontpage.Preloader
 		public override void Start()
 		{
 			CurrentState = CommandState.Running;
-			LoadExternalBundlesComplete();
-			AppContent.Instance.TrackingManager.TrackEvent("DEBUG_LOAD_EXTERNAL_BUNDLES_COMPLETE");
+			AggregateLibraryManifestVO manifest = AppContent.Instance.AppData.Launch.AggregateLibraryManifest;
+			if (manifest == null || manifest.AssetLibraries == null || manifest.AssetLibraries.Count == 0)
+			{
+				LoadExternalBundlesComplete();
+				AppContent.Instance.TrackingManager.TrackEvent("DEBUG_LOAD_EXTERNAL_BUNDLES_COMPLETE");
+				return;
+			}
+			AssetManager.Instance.DefaultExternalBundleURL = AppContent.Instance.AppData.Launch.ExternalBundleHostURL;
+			m_BundlesLoader = AssetManager.Instance.LoadLibraries(manifest.AssetLibraries);
+			m_BundlesLoader.OnLoadProgress += HandleOnLoadProgress;
+			m_BundlesLoader.OnLoadSuccess += HandleOnLoadSuccess;
 		}
 
 		private void HandleOnLoadSuccess(object _sender, AssetLibraryLoaderEventArgs _e)

@@ -203,6 +203,7 @@ namespace DRAVAVAN.Frontpage.UI
 			m_PreloaderFlowCommand.AppendCommand(m_LoadLocalAppsFlyerDataCommand);
 
 			m_CheckAppsFlyerAutoLoginCommand = new CheckAppsFlyerAutoLoginCommand();
+			m_CheckAppsFlyerAutoLoginCommand.OnComplete += HandleLoadRemoteUserDataOnComplete;
 			m_PreloaderFlowCommand.AppendCommand(m_CheckAppsFlyerAutoLoginCommand);
 
 			m_CheckLaunchURLCommand = new CheckLaunchURLCommand();
@@ -254,7 +255,7 @@ namespace DRAVAVAN.Frontpage.UI
             // Every m_colorChangeTime seconds the spinner tweens to the next colour over 0.5 s,
             // wrapping through m_spinnerColors; any running colour tween is killed first so they
             // never stack.
-            if (m_elapsedTime > m_colorChangeTime)
+            if (m_elapsedTime > m_colorChangeTime && m_spinnerColors.Length > 0)
             {
                 m_spinnerImage.DOKill();
                 m_spinnerImage.DOColor(m_spinnerColors[++m_spinnerColorIndex % m_spinnerColors.Length], .5f).SetEase(Ease.InBack);
@@ -287,8 +288,7 @@ namespace DRAVAVAN.Frontpage.UI
 		}
 
 		/// <summary>
-		/// Nothing in this class subscribes this handler, so the remote user data weight stays 0
-		/// and overall progress peaks at 0.95.
+		/// Runs when the AppsFlyer auto-login step, which may fetch the user remotely, is done.
 		/// </summary>
 		private void HandleLoadRemoteUserDataOnComplete(object _sender, EventArgs _args)
 		{

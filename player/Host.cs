@@ -1,0 +1,230 @@
+// The host's part of the app, what the Unity scene and the phone did, for the player and the tests:
+// Boot builds the boot scene (the objects FrontpageApplication finds by tag, then the application
+// itself); Tap, Type, Back and List are the typed-line stand-in for the touchscreen and the back key.
+using System;
+using System.Collections.Generic;
+using Altetia.UI;
+using DRAVAVAN.Frontpage.Core;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Frontpage.Player
+{
+    public static class Host
+    {
+        public static FrontpageApplication Boot()
+        {
+            StandIn.LevelLoaded -= HandleLevelLoaded;
+            StandIn.LevelLoaded += HandleLevelLoaded;
+            BuildSceneObjects();
+            return new GameObject("FrontpageApplication").AddComponent<FrontpageApplication>();
+        }
+
+        // The boot scene's tagged objects; a level load keeps those marked DontDestroyOnLoad, and
+        // only the missing ones are made again.
+        private static void BuildSceneObjects()
+        {
+            if (GameObject.FindWithTag("UI2D") == null)
+            {
+                GameObject camera = new GameObject("Camera2DUI");
+                camera.tag = "UI2D";
+                camera.AddComponent<Camera>();
+            }
+            if (GameObject.FindWithTag("EVENTSYSTEM") == null)
+            {
+                GameObject eventSystem = new GameObject("EventSystem");
+                eventSystem.tag = "EVENTSYSTEM";
+                eventSystem.AddComponent<EventSystem>();
+            }
+            if (GameObject.FindWithTag("UIManager") == null)
+            {
+                GameObject ui = new GameObject("UIManager");
+                ui.tag = "UIManager";
+                ui.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+                ui.AddComponent<Canvas>();
+                ui.AddComponent<UIManager>();
+            }
+        }
+
+        // SceneMain holds the same tagged objects; SceneReset clears what survived and starts anew.
+        private static void HandleLevelLoaded(string level)
+        {
+            if (level != "SceneReset")
+            {
+                BuildSceneObjects();
+                return;
+            }
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                if (go.transform.parent == null)
+                {
+                    UnityEngine.Object.Destroy(go);
+                }
+            }
+            new GameObject("SceneReset").AddComponent<SceneReset>();
+        }
+
+        // Boots on the frame after the reset, once the old application is destroyed.
+        private class SceneReset : MonoBehaviour
+        {
+            private void Start()
+            {
+                Destroy(gameObject);
+                Boot();
+            }
+        }
+
+        // One typed line: tap NAME, type NAME TEXT, back, list. False for quit.
+        public static bool Command(string line)
+        {
+            string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string verb = parts.Length > 0 ? parts[0] : "";
+            if (verb == "quit")
+            {
+                return false;
+            }
+            if (verb == "tap" && parts.Length == 2)
+            {
+                Tap(parts[1]);
+            }
+            else if (verb == "type" && parts.Length >= 2)
+            {
+                Type(parts[1], parts.Length == 3 ? parts[2] : "");
+            }
+            else if (verb == "back" && parts.Length == 1)
+            {
+                Back();
+            }
+            else if (verb == "list" && parts.Length == 1)
+            {
+                Console.WriteLine(string.Join(Environment.NewLine, List()));
+            }
+            else if (verb != "")
+            {
+                Console.WriteLine("commands: tap NAME | type NAME TEXT | back | list | quit");
+            }
+            return true;
+        }
+
+        // A pointer press and release on the object, as the input module sends them: down to the
+        // first handler up the hierarchy, up to the pressed object, and a click when the release
+        // finds the same click handler.
+        public static bool Tap(string name)
+        {
+            GameObject target = Find(name, go => ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) != null
+                || ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) != null);
+            if (target == null)
+            {
+                Console.WriteLine("tap: no active object " + name + " takes clicks");
+                return false;
+            }
+            EventSystem eventSystem = EventSystem.current;
+            PointerEventData data = new PointerEventData(eventSystem);
+            data.button = PointerEventData.InputButton.Left;
+            data.eligibleForClick = true;
+            data.pointerEnter = target;
+            data.clickCount = 1;
+            data.clickTime = Time.realtimeSinceStartup;
+
+            if (eventSystem != null && ExecuteEvents.GetEventHandler<ISelectHandler>(target) != eventSystem.currentSelectedGameObject)
+            {
+                eventSystem.SetSelectedGameObject(null, data);
+            }
+            GameObject pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            if (pressed == null)
+            {
+                pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            }
+            data.pointerPress = pressed;
+
+            ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
+            if (pressed != null && pressed == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target) && data.eligibleForClick)
+            {
+                ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
+            }
+            return true;
+        }
+
+        // Focuses the input field, puts the text in and ends the edit, so onEndEdit fires.
+        public static bool Type(string name, string text)
+        {
+            InputField input = null;
+            Find(name, go => (input = FindInput(go)) != null);
+            if (input == null)
+            {
+                Console.WriteLine("type: no active input field " + name);
+                return false;
+            }
+            EventSystem eventSystem = EventSystem.current;
+            if (eventSystem != null)
+            {
+                eventSystem.SetSelectedGameObject(input.gameObject);
+            }
+            input.ActivateInputField();
+            input.text = text;
+            if (eventSystem != null)
+            {
+                eventSystem.SetSelectedGameObject(null);
+            }
+            input.DeactivateInputField();
+            return true;
+        }
+
+        public static void Back()
+        {
+            StandIn.PressKey(KeyCode.Escape);
+        }
+
+        // Names of the active objects that take clicks.
+        public static List<string> List()
+        {
+            List<string> names = new List<string>();
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            {
+                if ((ExecuteEvents.CanHandleEvent<IPointerClickHandler>(go) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(go)) && !names.Contains(go.name))
+                {
+                    names.Add(go.name);
+                }
+            }
+            return names;
+        }
+
+        // The newest active object of that name (a prefab's "(Clone)" aside) that passes the test.
+        private static GameObject Find(string name, Func<GameObject, bool> test)
+        {
+            GameObject[] all = UnityEngine.Object.FindObjectsOfType<GameObject>();
+            name = name.Replace("(Clone)", "").Trim();
+            for (int i = all.Length - 1; i >= 0; i--)
+            {
+                if (all[i].name.Replace("(Clone)", "").Trim() == name && test(all[i]))
+                {
+                    return all[i];
+                }
+            }
+            return null;
+        }
+
+        // GetComponents, not GetComponent: on a blank placeholder GetComponent would add the field.
+        private static InputField FindInput(GameObject go)
+        {
+            InputField[] own = go.GetComponents<InputField>();
+            if (own.Length > 0)
+            {
+                return own[0];
+            }
+            foreach (Transform child in go.transform)
+            {
+                if (child.gameObject.activeInHierarchy)
+                {
+                    InputField found = FindInput(child.gameObject);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return null;
+        }
+    }
+}
