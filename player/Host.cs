@@ -1,8 +1,9 @@
 // The host's part of the app, what the Unity scene and the phone did, for the player and the tests:
 // Boot builds the boot scene (the objects FrontpageApplication finds by tag, then the application
-// itself); Tap, Type, Back and List are the typed-line stand-in for the touchscreen and the back key.
+// itself); Tap, Hold, Type, Drag, Back and List are the typed-line stand-in for the touchscreen and the back key.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Altetia.UI;
 using DRAVAVAN.Frontpage.Core;
 using UnityEngine;
@@ -92,6 +93,19 @@ namespace Frontpage.Player
             {
                 Type(parts[1], parts.Length == 3 ? parts[2] : "");
             }
+            else if (verb == "drag" && parts.Length == 3)
+            {
+                string[] by = parts[2].Split(' ');
+                float dx, dy;
+                if (by.Length == 2 && float.TryParse(by[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) && float.TryParse(by[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+                {
+                    Drag(parts[1], dx, dy);
+                }
+            }
+            else if (verb == "hold" && parts.Length == 2)
+            {
+                Hold(parts[1], 2f);
+            }
             else if (verb == "back" && parts.Length == 1)
             {
                 Back();
@@ -102,7 +116,7 @@ namespace Frontpage.Player
             }
             else if (verb != "")
             {
-                Console.WriteLine("commands: tap NAME | type NAME TEXT | back | list | quit");
+                Console.WriteLine("commands: tap NAME | hold NAME | type NAME TEXT | drag NAME DX DY | back | list | quit");
             }
             return true;
         }
@@ -146,13 +160,21 @@ namespace Frontpage.Player
             return true;
         }
 
-        // Focuses the input field, puts the text in and ends the edit, so onEndEdit fires.
+        // Focuses the input field, puts the text in and ends the edit, so onEndEdit fires. On a
+        // slider the text is the value its handle is moved to.
         public static bool Type(string name, string text)
         {
             InputField input = null;
             Find(name, go => (input = FindInput(go)) != null);
             if (input == null)
             {
+                GameObject handle = Find(name, go => go.GetComponents<Slider>().Length > 0);
+                float value;
+                if (handle != null && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                {
+                    handle.GetComponents<Slider>()[0].value = value;
+                    return true;
+                }
                 Console.WriteLine("type: no active input field " + name);
                 return false;
             }
@@ -169,6 +191,80 @@ namespace Frontpage.Player
             }
             input.DeactivateInputField();
             return true;
+        }
+
+        // A finger laid on the object and moved by (dx, dy) screen points in ten steps: begin drag,
+        // drags and end drag to the first drag handler up the hierarchy.
+        public static bool Drag(string name, float dx, float dy)
+        {
+            GameObject target = Find(name, go => ExecuteEvents.GetEventHandler<IDragHandler>(go) != null);
+            if (target == null)
+            {
+                Console.WriteLine("drag: no active object " + name + " takes drags");
+                return false;
+            }
+            GameObject dragged = ExecuteEvents.GetEventHandler<IDragHandler>(target);
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.button = PointerEventData.InputButton.Left;
+            data.position = data.pressPosition = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            data.pointerDrag = dragged;
+            data.dragging = true;
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.beginDragHandler);
+            for (int i = 0; i < 10; i++)
+            {
+                data.delta = new Vector2(dx / 10f, dy / 10f);
+                data.position += data.delta;
+                ExecuteEvents.Execute(dragged, data, ExecuteEvents.dragHandler);
+            }
+            data.dragging = false;
+            ExecuteEvents.Execute(dragged, data, ExecuteEvents.endDragHandler);
+            return true;
+        }
+
+        // A finger held on the object (a long press): pointer down now, and pointer up, with a
+        // click when it lands on the pressed handler, once the frames' clock has run the seconds.
+        public static bool Hold(string name, float seconds)
+        {
+            GameObject target = Find(name, go => ExecuteEvents.GetEventHandler<IPointerDownHandler>(go) != null);
+            if (target == null)
+            {
+                Console.WriteLine("hold: no active object " + name + " takes presses");
+                return false;
+            }
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.button = PointerEventData.InputButton.Left;
+            data.eligibleForClick = true;
+            data.pointerEnter = target;
+            data.position = data.pressPosition = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            new GameObject("Hold").AddComponent<Release>().Set(data, Time.time + seconds);
+            return true;
+        }
+
+        private class Release : MonoBehaviour
+        {
+            private PointerEventData m_Data;
+            private float m_At;
+
+            public void Set(PointerEventData data, float at)
+            {
+                m_Data = data;
+                m_At = at;
+            }
+
+            private void Update()
+            {
+                if (Time.time < m_At)
+                {
+                    return;
+                }
+                Destroy(gameObject);
+                ExecuteEvents.Execute(m_Data.pointerPress, m_Data, ExecuteEvents.pointerUpHandler);
+                if (m_Data.pointerPress != null && m_Data.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(m_Data.pointerEnter))
+                {
+                    ExecuteEvents.Execute(m_Data.pointerPress, m_Data, ExecuteEvents.pointerClickHandler);
+                }
+            }
         }
 
         public static void Back()
@@ -190,19 +286,41 @@ namespace Frontpage.Player
             return names;
         }
 
-        // The newest active object of that name (a prefab's "(Clone)" aside) that passes the test.
+        // The newest active object of that name (a prefab's "(Clone)" aside), or label of that text, that passes the test;
+        // "PARENT/NAME" names one that has an object named PARENT above it.
         private static GameObject Find(string name, Func<GameObject, bool> test)
         {
             GameObject[] all = UnityEngine.Object.FindObjectsOfType<GameObject>();
             name = name.Replace("(Clone)", "").Trim();
+            string parent = name.Contains("/") ? name.Substring(0, name.LastIndexOf('/')) : null;
+            name = name.Substring(name.LastIndexOf('/') + 1);
             for (int i = all.Length - 1; i >= 0; i--)
             {
-                if (all[i].name.Replace("(Clone)", "").Trim() == name && test(all[i]))
+                if ((all[i].name.Replace("(Clone)", "").Trim() == name || Reads(all[i], name)) && (parent == null || Under(all[i].transform, parent)) && test(all[i]))
                 {
                     return all[i];
                 }
             }
             return null;
+        }
+
+        // A label showing that text: a user names a tile by its title.
+        private static bool Reads(GameObject go, string text)
+        {
+            TMPro.TextMeshProUGUI[] labels = go.GetComponents<TMPro.TextMeshProUGUI>();
+            return labels.Length > 0 && labels[0].text == text;
+        }
+
+        private static bool Under(Transform t, string parent)
+        {
+            for (t = t.parent; t != null; t = t.parent)
+            {
+                if (t.name.Replace("(Clone)", "").Trim() == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         // GetComponents, not GetComponent: on a blank placeholder GetComponent would add the field.

@@ -187,11 +187,12 @@ namespace Outbrain
 
         /// <summary>
         /// After this the Java reference is null, so any further call on this bridge throws until
-        /// Init runs again.
+        /// Init runs again. A bridge never initialised (Outbrain off) has nothing native to release.
         /// </summary>
         public override void DisposeNative()
         {
-            m_oubtrainSDKActivity.CallStatic(METHOD_DISPOSE);
+            if (m_oubtrainSDKActivity != null)
+                m_oubtrainSDKActivity.CallStatic(METHOD_DISPOSE);
             m_UnityJavaClass = null;
             m_UnityJavaActivity = null;
             m_oubtrainSDKActivity = null;

@@ -1,5 +1,6 @@
 // Stand-in for LeanplumSDK.Var / Var<T>: remote variables. No server values arrive, so each
-// variable holds the default it was defined with.
+// variable holds the default it was defined with, unless a test's own call to
+// Var.SetServerValue(name, value) stands for the value Leanplum's server sent (null: none).
 using System;
 using System.Collections.Generic;
 
@@ -8,6 +9,19 @@ namespace LeanplumSDK
     public abstract class Var
     {
         private static readonly Dictionary<string, Var> sz_Defined = new Dictionary<string, Var>();
+        internal static readonly Dictionary<string, object> sz_ServerValues = new Dictionary<string, object>();
+
+        public static void SetServerValue(string name, object value)
+        {
+            if (value == null)
+            {
+                sz_ServerValues.Remove(name);
+            }
+            else
+            {
+                sz_ServerValues[name] = value;
+            }
+        }
 
         public string Name { get; private set; }
 
@@ -40,11 +54,20 @@ namespace LeanplumSDK
 
     public class Var<T> : Var
     {
-        public T Value { get; private set; }
+        private readonly T m_DefaultValue;
+
+        public T Value
+        {
+            get
+            {
+                object value;
+                return sz_ServerValues.TryGetValue(Name, out value) ? (T)Convert.ChangeType(value, typeof(T)) : m_DefaultValue;
+            }
+        }
 
         internal Var(string name, T defaultValue) : base(name)
         {
-            Value = defaultValue;
+            m_DefaultValue = defaultValue;
         }
 
         public static implicit operator T(Var<T> variable)

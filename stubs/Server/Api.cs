@@ -44,6 +44,14 @@ namespace Backend
             m_Data = JsonNode.Parse(dataJson).AsObject();
         }
 
+        public User UserOf(string uid)
+        {
+            lock (m_Lock)
+            {
+                return m_Users.FindByUid(uid);
+            }
+        }
+
         public Reply Handle(Request request)
         {
             lock (m_Lock)
@@ -291,7 +299,7 @@ namespace Backend
                 {
                     ["title"] = (string)missions[i]["title"],
                     ["redeemAction"] = (string)missions[i]["redeemAction"],
-                    ["position"] = i + 1,
+                    ["position"] = i,
                     ["itemType"] = itemType,
                     ["redeemed"] = done
                 });
@@ -406,6 +414,10 @@ namespace Backend
             string password = r.GetText("password");
 
             List<string> errors = new List<string>();
+            if (!firstName.All(c => char.IsLetter(c) || c == ' ' || c == '\'' || c == '-'))
+            {
+                errors.AddRange(new[] { "firstName", "Please enter a valid first name." });
+            }
             if (email.IndexOf('@') <= 0 || email.IndexOf('.', email.IndexOf('@')) < 0)
             {
                 errors.AddRange(new[] { "email", "Please enter a valid email." });
@@ -1003,7 +1015,7 @@ namespace Backend
             return new JsonObject
             {
                 ["type"] = "gallery",
-                ["content"] = new JsonArray(new JsonObject { ["caption"] = (string)s["caption"], ["link"] = (string)s["image"], ["isDefaultImage"] = true })
+                ["content"] = new JsonArray(new JsonObject { ["caption"] = (string)s["caption"], ["link"] = (string)s["image"], ["isDefaultImage"] = (bool?)s["defaultImage"] ?? false })
             };
         }
 
@@ -1051,6 +1063,17 @@ namespace Backend
                     reward,
                     search)
             };
+            // A story of a subcategory the caller has off offers to add it to their feed.
+            JsonObject sub = SubTiles().FirstOrDefault(c => (int)c["id"] == (int)s["subCategoryId"]);
+            if (sub != null)
+            {
+                sub = Copy(sub).AsObject();
+                ApplyChoices(u, sub);
+                if (!(bool)sub["active"])
+                {
+                    o["story"]["content"].AsArray().Add(new JsonObject { ["type"] = "add_category", ["id"] = (int)sub["id"], ["text"] = (string)sub["title"], ["image"] = (string)sub["backgroundImage"], ["color"] = (string)sub["color"] });
+                }
+            }
             return Json(o);
         }
 
@@ -1172,7 +1195,7 @@ namespace Backend
                 DateTime hour = now.Date.AddHours(now.Hour + i);
                 hourly.Add(new JsonObject
                 {
-                    ["timestamp"] = new DateTimeOffset(hour, TimeSpan.Zero).ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture),
+                    ["timestamp"] = new DateTimeOffset(hour, TimeSpan.Zero).ToUnixTimeMilliseconds().ToString(CultureInfo.InvariantCulture),
                     ["text"] = (string)w["text"],
                     ["dateAsText"] = hour.ToString("ddd", CultureInfo.InvariantCulture),
                     ["hourAsText"] = hour.ToString("h tt", CultureInfo.InvariantCulture),
@@ -1332,7 +1355,8 @@ namespace Backend
 
         /// <summary>
         /// The user's current bonus game. Past the last game of a path the answer is 204 (path
-        /// complete) and the user moves to the next path; past the last path it is 206.
+        /// complete) and the user moves to the next path; past the last path it is 206. An ad step
+        /// has no redeem call (the app loads the next step once the ad ends), so serving it moves on.
         /// </summary>
         private Reply LoadPath(Request r)
         {
@@ -1364,6 +1388,10 @@ namespace Backend
                 ["totalProgress"] = games.Count
             };
             path[sz_ResultKeys[type]] = Copy(game["result"]);
+            if (type == 1)
+            {
+                u.GameIndex++;
+            }
             JsonObject o = Ok();
             o["bonusGamePath"] = path;
             return Json(o);
@@ -1433,7 +1461,10 @@ namespace Backend
             return Json(o);
         }
 
-        /// <summary>Keeps the posted payload (ArticleId and the encrypted Content) when the access token is one it issued.</summary>
+        /// <summary>The mid-tier's Twofish key, the one the client encrypts the passthrough Content with.</summary>
+        private const string MIDTIER_TWOFISH_KEY = "TWOFISH_KEY_PLACEHOLDER_32_CHARS";
+
+        /// <summary>Keeps the decrypted Content of a posted payload (ArticleId and Content) when the access token is one it issued.</summary>
         private Reply MidTierPassthrough(Request r)
         {
             if (!m_MidTierTokens.Contains(r.Header("Access-Token")))
@@ -1453,8 +1484,37 @@ namespace Backend
             {
                 return Fail(ERROR_FIELD_VALIDATION, "ArticleId and Content are required");
             }
-            Passthroughs.Add(r.Body);
+            string content = DecryptPassthrough((string)body["Content"]);
+            if (content == null)
+            {
+                return Fail(ERROR_FIELD_VALIDATION, "Content does not decrypt");
+            }
+            Passthroughs.Add(content);
             return Json(Ok());
+        }
+
+        /// <summary>
+        /// Content is base64 of the base64 of (IV + ciphertext), Twofish-CBC with zero padding; the
+        /// JSON it holds, or null when it does not decrypt to JSON.
+        /// </summary>
+        private static string DecryptPassthrough(string content)
+        {
+            try
+            {
+                byte[] data = Convert.FromBase64String(Encoding.UTF8.GetString(Convert.FromBase64String(content)));
+                LibMcr.TwofishManaged alg = new LibMcr.TwofishManaged();
+                alg.Mode = System.Security.Cryptography.CipherMode.CBC;
+                alg.Padding = System.Security.Cryptography.PaddingMode.Zeros;
+                byte[] plain = new byte[data.Length - 16];
+                alg.CreateDecryptor(Encoding.UTF8.GetBytes(MIDTIER_TWOFISH_KEY), data.Take(16).ToArray()).TransformBlock(data, 16, plain.Length, plain, 0);
+                string json = Encoding.UTF8.GetString(plain).TrimEnd('\0');
+                JsonNode.Parse(json);
+                return json;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
         #endregion
 

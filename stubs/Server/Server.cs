@@ -36,6 +36,12 @@ namespace Backend
         /// <summary>Everything POSTed to /debug/log, in order.</summary>
         public List<string> DebugLog { get { return m_Api.DebugLog; } }
 
+        /// <summary>The decrypted content of every mid-tier passthrough, in order.</summary>
+        public List<string> Passthroughs { get { return m_Api.Passthroughs; } }
+
+        /// <summary>The user a UID names, or null: what the server keeps for them, to read or set.</summary>
+        public User UserOf(string uid) { return m_Api.UserOf(uid); }
+
         private Server(int port, Api api)
         {
             Port = port;

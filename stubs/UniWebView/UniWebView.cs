@@ -89,8 +89,12 @@ public class UniWebView : MonoBehaviour
         m_SpinnerLabelText = text;
     }
 
+    /// <summary>The URL last loaded.</summary>
+    public string url { get; private set; }
+
     public void Load(string aUrl)
     {
+        url = aUrl;
         Debug.Log("[UniWebView] Load: " + aUrl);
         StartCoroutine(ReportLoadComplete(aUrl));
     }

@@ -83,7 +83,7 @@ namespace UnityEngine
 
         public static NetworkReachability internetReachability
         {
-            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
+            get { return StandIn.InternetReachability; }
         }
 
         public static void OpenURL(string url)

@@ -5,8 +5,8 @@
 // type: a component goes on a new child object named after the field (filled the same way, down
 // to a depth limit against cycles), a GameObject is a new child named after the field, other
 // engine objects (Sprite, Texture2D, Font, ...) a new instance; [Serializable] plain classes a new
-// instance, arrays and lists empty, strings "". Then the component gets its Awake. A blank
-// prefab asked for a base type carries the subclass its name starts with (see ByName).
+// instance, arrays and lists empty (but see s_Layout), strings "". Then the component gets its
+// Awake. A blank prefab asked for a base type carries the subclass its name starts with (see ByName).
 using System;
 using System.Collections;
 using System.Reflection;
@@ -16,6 +16,19 @@ namespace UnityEngine
     internal static class Placeholders
     {
         private const int MaxDepth = 4;
+
+        // Where a real layout differs from a blank, as its code shows: the count of a list's items,
+        // 0 for a reference left empty. ViewIntro has three slides, and no main scroll rect (it
+        // never hides the loader that AbstractView.PlayIn shows for one); nor has ViewHome (its own
+        // m_scrollRect; its AnimateUIIn waits for that loader to hide). The checklist has five rows
+        // (HUDTop.PlayUnlockStepAudio counts five slots). ModalTokenInfo has a badge per level (eight).
+        private static readonly System.Collections.Generic.Dictionary<string, int> s_Layout = new System.Collections.Generic.Dictionary<string, int>
+        {
+            { "ViewIntro.m_uiMainScrollRect", 0 }, { "ViewIntro.m_contentPanelRectTransform", 3 },
+            { "ViewHome.m_uiMainScrollRect", 0 },
+            { "DailyChecklistMenuRight.m_lstChecklistCells", 5 }, { "HUDTop.m_goCheckMarks", 5 }, { "HUDTop.m_goNumberLbls", 5 }, { "HUDTop.m_uiCircles", 5 },
+            { "ModalTokenInfo.m_goLevelBadges", 8 },
+        };
 
         internal static GameObject NewBlank(string name, bool isAsset)
         {
@@ -87,11 +100,22 @@ namespace UnityEngine
             foreach (FieldInfo f in Serialization.Fields(target.GetType()))
             {
                 object current = f.GetValue(target);
-                if (current != null && !(current is Object && (Object)current == null))
+                int count;
+                bool laidOut = s_Layout.TryGetValue(target.GetType().Name + "." + f.Name, out count);
+                if ((current != null && !(current is Object && (Object)current == null)) || (laidOut && count == 0))
                 {
                     continue;
                 }
-                object value = Blank(f.FieldType, f.Name, owner, depth);
+                object value = f.FieldType.IsArray && count > 0 ? Array.CreateInstance(f.FieldType.GetElementType(), count) : Blank(f.FieldType, f.Name, owner, depth);
+                for (int i = 0; value is IList && i < count; i++)
+                {
+                    if (value is Array)
+                    {
+                        ((Array)value).SetValue(Blank(f.FieldType.GetElementType(), f.Name + i, owner, depth), i);
+                        continue;
+                    }
+                    ((IList)value).Add(Blank(f.FieldType.GetGenericArguments()[0], f.Name + i, owner, depth));
+                }
                 if (value != null)
                 {
                     f.SetValue(target, value);

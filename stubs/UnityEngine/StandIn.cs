@@ -12,6 +12,8 @@
 //   Platform                    what Application.platform reports (default WindowsEditor).
 //   PressKey(key)               the key is down during the next frame (GetKeyDown/GetKey) and
 //                               released in the frame after (GetKeyUp).
+//   InternetReachability        what Application.internetReachability reports (default
+//                               ReachableViaLocalAreaNetwork; NotReachable is a lost connection).
 //   SetAndroidValue(className, member, value)
 //                               what AndroidJavaClass(className) returns for that static method
 //                               or field (CallStatic<T>/GetStatic<T>).
@@ -40,6 +42,8 @@ namespace UnityEngine
         }
 
         public static bool QuitRequested { get; internal set; }
+
+        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void RunFrame()
         {
@@ -99,6 +103,7 @@ namespace UnityEngine
             Resources.ClearCache();
             s_AndroidValues.Clear();
             s_Platform = RuntimePlatform.WindowsEditor;
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             QuitRequested = false;
             Application.targetFrameRate = -1;
             Screen.orientation = ScreenOrientation.Portrait;

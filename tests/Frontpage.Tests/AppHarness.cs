@@ -65,13 +65,15 @@ namespace Frontpage.Tests
             }
         }
 
-        /// <summary>Boots on a first run, continues as guest, skips the intro and waits for Home.</summary>
+        /// <summary>Boots on a first run, continues as guest, skips the intro and the category pick, and waits for Home.</summary>
         protected static void BootToHomeAsGuest()
         {
             Boot();
             WaitFor<DRAVAVAN.Frontpage.UI.LoginUserPrompt>();
             Tap("m_btnContinueAsGuest");
             WaitFor<DRAVAVAN.Frontpage.UI.ViewIntro>();
+            Tap("m_btnSkip");
+            WaitFor<DRAVAVAN.Frontpage.UI.ViewCategorySelect>();
             Tap("m_btnSkip");
             WaitFor<DRAVAVAN.Frontpage.UI.ViewHome>();
         }

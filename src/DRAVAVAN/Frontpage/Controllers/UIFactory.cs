@@ -569,15 +569,15 @@ namespace DRAVAVAN.Frontpage.Controllers
             m_previousControllers.Peek().ClearSelf();
             m_previousControllers.Pop ();
 
-            // Entries whose CanReturn is false are skipped and cleared. This loop expects at least
-            // one returnable entry underneath; Peek throws on an empty stack.
-            while(!m_previousControllers.Peek().CanReturn)
+            // Entries whose CanReturn is false are skipped and cleared; with none returnable left
+            // (an article opened from a push), the app goes Home below.
+            while(m_previousControllers.Count > 0 && !m_previousControllers.Peek().CanReturn)
             {
                 m_previousControllers.Peek().ClearSelf();
                 m_previousControllers.Pop ();
             }
 
-            AbstractController previousController = m_previousControllers.Peek();
+            AbstractController previousController = m_previousControllers.Count > 0 ? m_previousControllers.Peek() : null;
             
             if (previousController != null)
             {
@@ -658,7 +658,11 @@ namespace DRAVAVAN.Frontpage.Controllers
                 AppContent.Instance.UniWebViewManager.CloseWebView ();
             }
 
-            AppContent.Instance.TrackingManager.TrackEvent("NOINTERNET_SHOWN");
+            // Monitoring starts before the preloader creates the tracking manager.
+            if (AppContent.Instance.TrackingManager != null)
+            {
+                AppContent.Instance.TrackingManager.TrackEvent("NOINTERNET_SHOWN");
+            }
             GenericErrorDataVO m_noConnectionErrorVO = GenericErrorDataVO.Create().AddHeader("PRECOMPILED_CP_NO_CONNECTION_HEADER").AddMessage("PRECOMPILED_CP_NO_CONNECTION_BODY");
             // Keeps a reference so HideNoConnectionError can dismiss this specific error.
             m_NoConnectionErrorController = new GenericErrorController(m_noConnectionErrorVO, "NO CONNECTION ERROR");
@@ -703,7 +707,9 @@ namespace DRAVAVAN.Frontpage.Controllers
                 while (m_previousControllers.Count > 0)
                 {
                     m_previousControllers.Peek ().ClearSelf ();
-                    m_previousControllers.Pop ();
+                    // The intro's cleanup empties the history itself.
+                    if (m_previousControllers.Count > 0)
+                        m_previousControllers.Pop ();
                 }
 
                 m_previousControllers.Clear ();

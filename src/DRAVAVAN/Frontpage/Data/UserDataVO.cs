@@ -164,8 +164,8 @@ namespace DRAVAVAN.Frontpage.Data
             this.IsSFXOn = true;
             this.HeadlineAlertsOptIn = true;
             this.DisplayMagazineArticlePreview = true;
-            // The mute flag is set from IsSFXOn, which is true just above.
-            AppContent.Instance.AudioManager.IsMasterMuted = IsSFXOn;
+            // Muted exactly when sound is off, as the preloader and Settings set it.
+            AppContent.Instance.AudioManager.IsMasterMuted = !IsSFXOn;
             this.LocalStorage.Save();
         }
 

@@ -75,7 +75,7 @@ namespace DRAVAVAN.Frontpage.Net
 							{
 								AppContent.Instance.TrackingManager.TrackEvent(eventName, parameters);
 							}
-							eventName = GetDailyChecklistService.previousMissionStepTracked;
+							GetDailyChecklistService.previousMissionStepTracked = eventName;
 						}
 						break;
 					}

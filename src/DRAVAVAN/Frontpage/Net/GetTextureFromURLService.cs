@@ -52,7 +52,7 @@ namespace DRAVAVAN.Frontpage.Net
 			LocalCacheManager cache = LocalCacheManager.Instance;
 
 			// On a cache hit, URL is swapped for the local loadable form, so the cache check after
-			// success finds it and does not store the bytes again.
+			// success sees the file URL and does not store the bytes again.
 			if(cache.IsInCache(URL))
 			{
 				string loadableUrl = cache.RetrieveLoadableURLFromCache(URL);
@@ -87,7 +87,7 @@ namespace DRAVAVAN.Frontpage.Net
 
 			LocalCacheManager cache = LocalCacheManager.Instance;
 
-			if(!cache.IsInCache(URL))
+			if(!URL.StartsWith("file://") && !cache.IsInCache(URL))
 			{
 				cache.AddToCache(URL, m_ResponseBytePayload);
 			}

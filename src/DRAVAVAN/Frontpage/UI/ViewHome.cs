@@ -104,6 +104,7 @@ namespace DRAVAVAN.Frontpage.UI
 
 			breakingHeadlinesCloseBtn.OnClick += BreakingHeadlinesCloseBtn_OnClick;
 			breakingHeadlinesReadMoreBtn.OnClick += BreakingHeadlinesReadMoreBtn_OnClick;
+			m_btnTileEditComplete.OnClick += HandleTileEditOnClick;
 		}
 
 		private void BreakingHeadlinesReadMoreBtn_OnClick (object sender, UGUIInteractionEventArgs e)
@@ -215,6 +216,7 @@ namespace DRAVAVAN.Frontpage.UI
 				// m_scrollRect is passed twice because AddTile takes two scroll rect parameters.
 				m_categoryTilePanel.AddTile (tileIterator.Current.Id, tileIterator.Current.Text, tileIterator.Current.ImgUrl, tileIterator.Current.Action, tileIterator.Current.CategoryId, handleTileClick, m_scrollRect, handleTileCloseBtnOnClick, m_scrollRect, pullToRefreshBehaviour);
 			}
+			m_categoryTilePanel.AddCategoryTile (handleAddCategoryOnClickHandler, handleTileEditDoneOnClick, m_scrollRect, pullToRefreshBehaviour);
 
 			m_categoryTilePanel.SetContentPanel (m_contentPanel);
 		}
@@ -378,6 +380,7 @@ namespace DRAVAVAN.Frontpage.UI
 
 			breakingHeadlinesCloseBtn.OnClick -= BreakingHeadlinesCloseBtn_OnClick;
 			breakingHeadlinesReadMoreBtn.OnClick -= BreakingHeadlinesReadMoreBtn_OnClick;
+			m_btnTileEditComplete.OnClick -= HandleTileEditOnClick;
 		}
 
 		#region AbstractView / AbstractApplicationScreen implementation

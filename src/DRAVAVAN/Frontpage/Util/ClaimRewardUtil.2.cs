@@ -16,7 +16,8 @@ namespace DRAVAVAN.Frontpage.Util
 
         static public ClaimRewardUtil Instance
         {
-            get { return sz_instance; }
+            // Disposed on every restart (FrontpageApplication.DisposeSelf): the new run gets a new one.
+            get { return sz_instance.IsDisposed ? (sz_instance = new ClaimRewardUtil()) : sz_instance; }
         }
 
         private Dictionary<ClaimRewardService, ClaimRewardUtilData> services = new Dictionary<ClaimRewardService, ClaimRewardUtilData>();

@@ -138,8 +138,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Games
                 prize.PrizeType.Description = prize.PrizeType.Name;
 				int prizeValue = GetRandomPrize(rand);
 				// A decoy is redrawn until its value differs from the real prize value, so no
-				// decoy shows the winning amount.
-				while (prizeValue == m_voGameResultData.BonusGamePrizeDataVO.PrizeValue)
+				// decoy shows the winning amount, or until the pool is spent.
+				while (prizeValue == m_voGameResultData.BonusGamePrizeDataVO.PrizeValue && m_lstFakePrizes.Count > 0)
 				{
 					prizeValue = GetRandomPrize(rand);
 				}

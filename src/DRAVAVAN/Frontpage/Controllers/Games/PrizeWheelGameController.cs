@@ -136,8 +136,9 @@ namespace DRAVAVAN.Frontpage.Controllers.Games
 				prize.PrizeType.Name = flag ? BonusGamePrizeDataVO.PRIZE_TYPE_TOKEN : BonusGamePrizeDataVO.PRIZE_TYPE_CASH;
 				prize.PrizeType.Description = prize.PrizeType.Name;
 				int prizeValue = GetRandomPrize(rand);
-				// A decoy is redrawn until its value differs from the real prize value.
-				while (prizeValue == m_voGameResultData.BonusGamePrizeDataVO.PrizeValue)
+				// A decoy is redrawn until its value differs from the real prize value, or until
+				// the pool is spent.
+				while (prizeValue == m_voGameResultData.BonusGamePrizeDataVO.PrizeValue && m_lstFakePrizes.Count > 0)
 				{
 					prizeValue = GetRandomPrize(rand);
 				}

@@ -152,8 +152,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Games
 					prize.PrizeType.Description = prize.PrizeType.Name;
 					int prizeValue = GetRandomPrize(rand);
 					// A decoy is redrawn until its value differs from the real prize value, so
-					// only the three winning cells share that amount.
-					while (prizeValue == m_voScratchCardResultData.BonusGamePrizeDataVO.PrizeValue)
+					// only the three winning cells share that amount, or until the pool is spent.
+					while (prizeValue == m_voScratchCardResultData.BonusGamePrizeDataVO.PrizeValue && m_lstFakePrizes.Count > 0)
 					{
 						prizeValue = GetRandomPrize(rand);
 					}

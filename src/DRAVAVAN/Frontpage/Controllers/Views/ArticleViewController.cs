@@ -270,6 +270,9 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 					break;
 				case "prev_content":
 					break;
+				case "add_category":
+					((ViewArticle)m_abstractView).AddCategoryPanel(AppContent.LocaleManagerInstance.GetCopy("CP_ADD_CATEGORY").Replace("$category", contentDataVO.Text), contentDataVO.Id, contentDataVO.ImageUrl, contentDataVO.Color, HandleAddCategory);
+					break;
 				case "guided-search":
 					guidedSearchDataVO = contentDataVO;
 

@@ -572,8 +572,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
         {
             RemoveGetFeatureTileServiceListeners();
             
-            // Feature tiles set this flag only on success. A failed feature tile call never sets
-            // it, so StartUIAnimation cannot pass its gate for the rest of the first load.
+            // Feature tiles set this flag here and on failure, so StartUIAnimation can pass its
+            // gate either way.
             m_bHasFeatureTileData = true;
             
             (m_abstractView as ViewHome).AddFeatureTiles(m_getHomeFeaturesService.FeatureTiles.GetEnumerator(), HandleFeatureTileOnClick);
@@ -693,6 +693,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
             RemoveGetFeatureTileServiceListeners();
 
             AppContent.Instance.GlobalLoader.Hide();
+            m_bHasFeatureTileData = true;
+            StartUIAnimation();
 
             CleanupGetFeatureTilesService();
         }

@@ -155,7 +155,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 
 			if (AppContent.Instance.UserData.IsFirstTimeUser == true)
 			{
-				AppContent.Instance.TriggerEntryReturningUserFlow();
+				AppContent.UIFactory.Create(new CategorySelectViewController(true));
 			}
 			else
 			{

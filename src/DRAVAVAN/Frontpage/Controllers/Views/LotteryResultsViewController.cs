@@ -26,9 +26,11 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 
 		public LotteryResultsViewController() : base()
 		{
-			// UserData.State is a short state code; it is matched against StateShortName, while
-			// the screen tracks the full StateName.
-			if (string.IsNullOrEmpty(AppContent.Instance.UserData.State) == true)
+			// The state last picked here (UserLotteryState), else the profile's UserData.State: a
+			// short state code matched against StateShortName, while the screen tracks the full StateName.
+			StateDataVO savedState = AppContent.Instance.UserData.UserLotteryState;
+			string strStateCode = savedState != null && !string.IsNullOrEmpty(savedState.StateShortName) ? savedState.StateShortName : AppContent.Instance.UserData.State;
+			if (string.IsNullOrEmpty(strStateCode) == true)
 			{
 				AppContent.Instance.UserData.UserLotteryState = AppContent.Instance.AppData.LotteryStates[0];
 				m_strCurrentState = AppContent.Instance.UserData.UserLotteryState.StateName;
@@ -37,7 +39,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 			{
 				for (int i = 0; i < AppContent.Instance.AppData.LotteryStates.Count; i++)
 				{
-					if(AppContent.Instance.AppData.LotteryStates[i].StateShortName == AppContent.Instance.UserData.State)
+					if(AppContent.Instance.AppData.LotteryStates[i].StateShortName == strStateCode)
 					{
 						AppContent.Instance.UserData.UserLotteryState = AppContent.Instance.AppData.LotteryStates[i];
 						m_strCurrentState = AppContent.Instance.AppData.LotteryStates[i].StateName;

@@ -143,6 +143,10 @@ namespace DRAVAVAN.Frontpage.UI.UserPrompt
 		/// </summary>
 		protected override void AddListeners()
 		{
+			// Removing first keeps handlers from stacking when the web view's close calls it
+			// again after the error path already did.
+			RemoveListeners();
+
 			RegisterBtn.OnClick				+= HandleRegisterOnClick;
 			BackBtn.OnClick					+= HandleBackOnClick;
 			

@@ -186,7 +186,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 			UpdateUtil.CallLaterSeconds (UnityEngine.Random.Range(0.0f, 1.0f), () => {
 				AnimateCellShrink ();
 			});
-			m_btnClose.gameObject.SetActive (false);
+			m_btnClose.gameObject.SetActive (true);
 			m_currentState = new CategoryTileEditableState (this);
 		}
 
@@ -285,6 +285,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 			m_mainScrollRect = mainScrollRect;
 			m_nCategoryId = categoryId;
 			m_handleTileCloseBtnOnClick = handleTileCloseBtnOnClick;
+			m_btnClose.OnClick += HandleCloseBtnOnClick;
 			scrollRect = sr;
 			pullToRefreshBehaviour = refreshBehaviour;
 			pullToRefreshActivated = false;
@@ -295,6 +296,11 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
             m_getTextureService.OnImageProcessedSuccess += HandleGetTextureFromURLOnSuccess;
             m_getTextureService.OnImageProcessedFailed += HandleGetTextureFromURLOnFailed;
             m_getTextureService.StartDownload();
+		}
+
+		private void HandleCloseBtnOnClick(object sender, UGUIInteractionEventArgs e)
+		{
+			m_handleTileCloseBtnOnClick(this);
 		}
 
 		/// <summary>
@@ -559,6 +565,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
             }
 
 			m_btnClickHandler = null;
+			m_btnClose.OnClick -= HandleCloseBtnOnClick;
             RemoveGetTextureServiceListeners();
             CleanupGetTextureService();
 			

@@ -30,6 +30,7 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 
 		#region Fields
 		private List<CatagoryTileHomeCell> m_tiles = null;
+		private AddCategoryTileHomeCell m_addCategoryTile = null;
 		private Action<List<string>> m_handleTilesFinishedEdit = null;
 		private Action m_handleTilesEdit = null;
 		private List<string> m_lstCellIds = null;
@@ -64,6 +65,17 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 			m_tiles.Add(cell);
 		}
 
+		/// <summary>
+		/// The "+" tile after the category tiles: it adds a category, or in edit mode ends editing.
+		/// It sits outside the tile content panel, so counting, sorting and moving tiles skip it.
+		/// </summary>
+		public void AddCategoryTile(Action handleAddCategoryOnClick, Action handleTileEditDoneOnClick, ScrollRect sr, PullToRefreshBehaviour refreshBehaviour)
+		{
+			m_addCategoryTile = Cell.Create("HomeAddCatagoryTile.prefab") as AddCategoryTileHomeCell;
+			m_addCategoryTile.Init(handleAddCategoryOnClick, handleTileEditDoneOnClick, sr, refreshBehaviour);
+			m_addCategoryTile.SetContentPanel(transform);
+		}
+
 		public void AnimateTilesIn(float mainDelay, Action animateUIComplete)
 		{
 			float delay = 0.0f;
@@ -74,6 +86,10 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 				tile.AnimateIn(mainDelay + delay);
 
 				delay += 0.1f;
+			}
+			if (m_addCategoryTile != null)
+			{
+				m_addCategoryTile.AnimateIn(mainDelay + delay, delegate { });
 			}
 
 			// The completion callback waits only for the summed stagger, not for mainDelay or the
@@ -93,6 +109,10 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 			}
 
 			m_bIsEditingState = false;
+			if (m_addCategoryTile != null)
+			{
+				m_addCategoryTile.SetNormalMode();
+			}
 
 			// The tiles are sorted before the ids are collected, so the reported list follows the
 			// tiles' sort order.
@@ -124,6 +144,10 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 			foreach (CatagoryTileHomeCell tile in m_tiles)
 			{
 				tile.SwitchCellToEditingState();
+			}
+			if (m_addCategoryTile != null)
+			{
+				m_addCategoryTile.SetEditMode();
 			}
 			m_handleTilesEdit();
 		}

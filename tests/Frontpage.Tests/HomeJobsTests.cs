@@ -1,0 +1,337 @@
+// Home, navigation, menus and settings (jobs 9-12, 22-24, 37, 40): the first-run intro, Home, the
+// tiles, My Feed, the side menu, settings, web pages and the back key, and the failures they handle.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using DRAVAVAN.Frontpage.Data.Content;
+using DRAVAVAN.Frontpage.UI;
+using DRAVAVAN.Frontpage.UI.Cells.Home;
+using DRAVAVAN.Frontpage.UI.HUD;
+using Frontpage.Player;
+using UnityEngine;
+using Xunit;
+
+namespace Frontpage.Tests
+{
+    public class HomeJobsTests : AppTest
+    {
+        private readonly ConcurrentQueue<string> m_Calls = new ConcurrentQueue<string>();
+        private LoopbackServer m_Proxy;
+
+        public override void Dispose()
+        {
+            if (m_Proxy != null)
+            {
+                m_Proxy.Dispose();
+            }
+            base.Dispose();
+        }
+
+        // Puts a proxy between the app and the stand-in server that records each call and answers
+        // those whose path contains `failing` with a server error.
+        private void ProxyFailing(string failing)
+        {
+            HttpClient client = new HttpClient();
+            m_Proxy = new LoopbackServer(FreePort(), (request, body) =>
+            {
+                m_Calls.Enqueue(request.Url.PathAndQuery);
+                if (failing != null && request.Url.AbsolutePath.Contains(failing))
+                {
+                    return LoopbackServer.Text(200, "{\"errorCode\":1,\"errorCount\":0,\"errors\":[],\"expires\":0}");
+                }
+                HttpRequestMessage forward = new HttpRequestMessage(new HttpMethod(request.HttpMethod), Server.BaseUrl + request.Url.PathAndQuery);
+                if (request.HttpMethod == "POST")
+                {
+                    forward.Content = new StringContent(body, System.Text.Encoding.UTF8);
+                    forward.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse(request.ContentType ?? "application/x-www-form-urlencoded");
+                }
+                foreach (string key in request.Headers.AllKeys.Where(k => k != "Host" && k != "Content-Length" && k != "Content-Type"))
+                {
+                    forward.Headers.TryAddWithoutValidation(key, request.Headers[key]);
+                }
+                HttpResponseMessage answer = client.SendAsync(forward).Result;
+                return ((int)answer.StatusCode, answer.Content.ReadAsByteArrayAsync().Result);
+            });
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", Server.HostMap.Replace(Server.BaseUrl, m_Proxy.BaseURL));
+        }
+
+        private string Called(string path)
+        {
+            return m_Calls.FirstOrDefault(c => c.Contains(path));
+        }
+
+        // Tap for a name under a parent ("PARENT/NAME"), which the shared Tap's list check lacks.
+        private static void TapPath(string path)
+        {
+            float settled = Time.time + 2f;
+            Pump(() => Time.time >= settled);
+            Assert.True(Host.Tap(path), "nothing to tap named " + path);
+        }
+
+        // A first run as guest: the intro's Skip, then Skip on the startup category select.
+        private static void BootHome()
+        {
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnContinueAsGuest");
+            WaitFor<ViewIntro>();
+            Tap("m_btnSkip");
+            WaitFor<ViewCategorySelect>();
+            Tap("m_btnSkip");
+            Assert.NotNull(WaitFor<ViewHome>());
+        }
+
+        // Steps through the how-to tutorial over Home, which otherwise holds prompts and tile taps.
+        private static void FinishTutorial()
+        {
+            for (int i = 0; i < 10 && !AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete; i++)
+            {
+                Tap("TutorialBtn");
+                Pump(() => false, 300);
+            }
+            Assert.True(Pump(() => Shown<DRAVAVAN.Frontpage.Controllers.Tutorials.TutorialContent>() == null && !AppContent.Instance.GlobalLoader.IsShowing),
+                "tut " + AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete + " content " + (Shown<DRAVAVAN.Frontpage.Controllers.Tutorials.TutorialContent>() != null) + " loader " + AppContent.Instance.GlobalLoader.IsShowing);
+        }
+
+        private static bool HudsIn()
+        {
+            return Shown<HUDTop>() != null && Shown<HUDBottom>() != null && Host.List().Contains("m_btnMenu");
+        }
+
+        // Job 9: the three slides, then category select in its startup mode, whose Skip leads Home,
+        // where the loader goes away and the back key works.
+        [Fact]
+        public void FirstRunIntroLeadsThroughStartupCategorySelectToHome()
+        {
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnContinueAsGuest");
+            Assert.NotNull(WaitFor<ViewIntro>());
+            Tap("m_btnNext");
+            Tap("m_btnNext");
+            Assert.NotNull(Shown<ViewIntro>());
+            Tap("m_btnNext");
+
+            Assert.NotNull(WaitFor<ViewCategorySelect>());
+            Assert.Null(Shown<ViewIntro>());
+            Tap("m_btnSkip");
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing));
+            Assert.False(AppContent.Instance.UserData.IsFirstTimeUser);
+        }
+
+        // Job 10: the panels come from the server, the HUDs slide in and their buttons reach their
+        // screens; pull to refresh reloads.
+        [Fact]
+        public void HomeFillsItsPanelsAndItsButtonsReachTheirScreens()
+        {
+            ProxyFailing(null);
+            BootHome();
+            Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<FeaturesCell>().Length > 0 && UnityEngine.Object.FindObjectsOfType<TrendingNowCell>().Length > 0
+                && UnityEngine.Object.FindObjectsOfType<SearchTermCell>().Length > 0 && UnityEngine.Object.FindObjectsOfType<WeatherCell>().Length > 0
+                && UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length > 0));
+            FinishTutorial();
+
+            Tap("m_btnWeather");
+            Assert.NotNull(WaitFor<ViewWeather>());
+            Tap("m_btnHome");
+            Assert.NotNull(WaitFor<ViewHome>());
+            Tap("m_btnTrending");
+            Assert.NotNull(WaitFor<ViewArticleSelect>());
+            Tap("m_btnHome");
+            Assert.NotNull(WaitFor<ViewHome>());
+
+            int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
+            Pump(() => false, 2500);
+            Host.Drag("m_VerticalScrollbar", 0, -300);
+            Assert.True(Pump(() => m_Calls.Count(c => c.Contains("/content/trending-carousel")) > trending));
+        }
+
+        // Job 10: a failed feature-tile call still lets Home animate in with working HUD buttons.
+        [Fact]
+        public void FailedFeatureTilesStillBringTheHudsIn()
+        {
+            ProxyFailing("/content/get-home-feature-tiles");
+            BootHome();
+            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing));
+            FinishTutorial();
+            Tap("m_btnWeather");
+            Assert.NotNull(WaitFor<ViewWeather>());
+        }
+
+        // Job 11: a long press enters edit mode, the ✕ asks and removes a tile, Done saves the order
+        // and the categories are fetched again; the "+" tile opens category select.
+        [Fact]
+        public void LongPressEditsTheTilesAndDoneSavesThem()
+        {
+            ProxyFailing(null);
+            BootHome();
+            FinishTutorial();
+            int tiles = UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length;
+
+            Assert.True(Host.Hold("CatagoryTileHomeCell", 1.5f));
+            Assert.True(Pump(() => Host.List().Contains("m_btnClose") && Shown<GenericError>() == null, 3000));
+            Tap("m_btnClose");
+            Assert.NotNull(WaitFor<GenericError>());
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length == tiles - 1));
+            int categoryCalls = m_Calls.Count(c => c.Contains("/content/tiles-and-categories"));
+            Tap("m_btnTileEditComplete");
+
+            Assert.True(Pump(() => Called("/app/save-tile-positions") != null && m_Calls.Count(c => c.Contains("/content/tiles-and-categories")) > categoryCalls));
+            Assert.Equal(tiles - 1, Uri.UnescapeDataString(Called("/app/save-tile-positions").Split("ids=")[1].Split('&')[0]).Split(',').Length);
+
+            Tap("m_btnAddCategory");
+            Assert.NotNull(WaitFor<ViewCategorySelect>());
+        }
+
+        // Job 11: the ✕ never takes Home below two tiles, and a failed save is fatal.
+        [Fact]
+        public void TilesNeverGoBelowTwoAndAFailedSaveIsFatal()
+        {
+            ProxyFailing("/app/save-tile-positions");
+            BootHome();
+            FinishTutorial();
+            Host.Hold("CatagoryTileHomeCell", 1.5f);
+            while (UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length > 2)
+            {
+                Tap("m_btnClose");
+                WaitFor<GenericError>();
+                Tap("ActionButtonOne");
+                Assert.True(Pump(() => Shown<GenericError>() == null));
+            }
+            Tap("m_btnClose");
+            Assert.True(Pump(() => Called("/app/save-tile-positions") != null && Shown<GenericError>() != null));
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length);
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => AppContent.Instance == null || AppContent.Instance.IsRestarting || Shown<GenericError>() != null));
+        }
+
+        // Job 12: side menu → Customize → pick → Done saves on the server and leads Home with the HUDs.
+        [Fact]
+        public void CustomizeMyFeedSavesTheChoiceAndLeadsHome()
+        {
+            ProxyFailing(null);
+            BootHome();
+            FinishTutorial();
+            Tap("m_btnMenu");
+            TapPath("m_customizeFrontpageNavigationCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewCategorySelect>());
+            Assert.Null(Shown<HUDTop>());
+            TapPath("CategorySelectCell/m_btnCell");
+            Tap("m_btnDone");
+
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => HudsIn() && Called("/app/save-headline-categories") != null && Called("/app/save-user-settings") != null));
+            string chosen = AppContent.Instance.RemoteUserDataVO.PreferredHeadlineCategory;
+            Assert.False(string.IsNullOrEmpty(chosen));
+            Assert.Contains("categoryIds=", Called("/app/save-headline-categories"));
+        }
+
+        // Jobs 22 and 37: side-menu entries reach their screens; an info page opens in the in-app
+        // browser on the phone and the app carries on when it resumes.
+        [Fact]
+        public void SideMenuEntriesReachTheirTargets()
+        {
+            BootHome();
+            FinishTutorial();
+            Tap("m_btnMenu");
+            TapPath("m_settingsCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewSettings>());
+            Tap("m_btnMenu");
+            TapPath("m_TrendingNowNavigationCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewArticleSelect>());
+            Tap("m_btnMenu");
+            TapPath("m_HomeNavigationCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewHome>());
+
+            StandIn.Platform = RuntimePlatform.Android;
+            Prime31.EtceteraAndroid.LastWebViewUrl = null;
+            Tap("m_btnMenu");
+            TapPath("m_privacyPolicyNavigationCell/m_btnCell");
+            Assert.True(Pump(() => Prime31.EtceteraAndroid.LastWebViewUrl != null));
+            Assert.Equal(Uri.EscapeUriString(AppContent.Instance.AppData.Config.PrivacyPolicyURL.Replace("{uid}", AppContent.Instance.UserData.UID)), Prime31.EtceteraAndroid.LastWebViewUrl);
+            StandIn.SendApplicationPause(true);
+            StandIn.SendApplicationPause(false);
+            Tap("m_btnWeather");
+            Assert.NotNull(WaitFor<ViewWeather>());
+        }
+
+        // Job 24: the toggles are kept in the user data and read back on the next start, with the
+        // audio muted exactly when sound is off.
+        [Fact]
+        public void SettingsTogglesAreKeptAndMuteFollowsSound()
+        {
+            BootHome();
+            FinishTutorial();
+            Tap("m_btnMenu");
+            TapPath("m_settingsCell/m_btnCell");
+            WaitFor<ViewSettings>();
+            TapPath("sfxToggle/Toggle");
+            TapPath("headlineAlertsOptInToggle/Toggle");
+            Assert.True(AppContent.Instance.AudioManager.IsMasterMuted);
+
+            StandIn.Reset();
+            Boot();
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.False(AppContent.Instance.UserData.IsSFXOn);
+            Assert.False(AppContent.Instance.UserData.HeadlineAlertsOptIn);
+            Assert.True(AppContent.Instance.AudioManager.IsMasterMuted);
+        }
+
+        // Job 40: back walks the view history; on Home it asks to quit, No closes the question
+        // and Yes quits.
+        [Fact]
+        public void BackWalksHistoryAndOnHomeAsksToQuit()
+        {
+            BootHome();
+            FinishTutorial();
+            Tap("m_btnWeather");
+            WaitFor<ViewWeather>();
+            Pump(() => false, 2000);
+            Host.Back();
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.Null(Shown<GenericError>());
+            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing));
+
+            Host.Back();
+            Assert.NotNull(WaitFor<GenericError>());
+            Tap("ActionButtonTwo");
+            Assert.True(Pump(() => Shown<GenericError>() == null));
+            Assert.False(StandIn.QuitRequested);
+            Host.Back();
+            Assert.NotNull(WaitFor<GenericError>());
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => StandIn.QuitRequested));
+        }
+
+        // Job 40: back from the next article after a push-opened one, with no view to return to,
+        // goes Home instead of failing on the empty history.
+        [Fact]
+        public void BackAfterNextArticleFromAPushGoesHome()
+        {
+            StandIn.Platform = RuntimePlatform.Android;
+            Queue<string> pending = new Queue<string>(new[] { "1002,1" });
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
+                new Func<object[], object>(args => (string)args[0] == "broadcast" && pending.Count > 0 ? pending.Dequeue() : null));
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnContinueAsGuest");
+            WaitFor<ViewIntro>();
+            Tap("m_btnSkip");
+            WaitFor<ViewCategorySelect>();
+            Tap("m_btnSkip");
+            ViewArticle first = WaitFor<ViewArticle>();
+            Assert.NotNull(first);
+            Tap("m_btnNextContent");
+            Assert.True(Pump(() => first.IsDisposed && Shown<ViewArticle>() != null && !AppContent.Instance.GlobalLoader.IsShowing));
+            Pump(() => false, 2000);
+
+            Host.Back();
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.Null(Shown<ViewArticle>());
+        }
+    }
+}

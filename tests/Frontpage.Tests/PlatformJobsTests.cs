@@ -1,0 +1,449 @@
+// Jobs 32-36, 38, 39 and 41: promo keys and deep links, breaking-news pushes, ads, Outbrain,
+// analytics and EPS, local persistence and caching, pause/resume/restart, connection loss and
+// server errors. Device inputs (launch URLs, push payloads, device answers) are set only through
+// the stand-ins' own calls.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
+using Altetia.UI;
+using DRAVAVAN.Frontpage.Data.Content;
+using DRAVAVAN.Frontpage.Manager;
+using DRAVAVAN.Frontpage.UI;
+using LeanplumSDK;
+using UnityEngine;
+using Xunit;
+
+namespace Frontpage.Tests
+{
+    public class PlatformJobsTests : AppTest
+    {
+        private readonly TextWriter m_Console = Console.Out;
+        private readonly StringBuilder m_Log = new StringBuilder();
+        private Backend.Server m_OwnServer;
+
+        public PlatformJobsTests()
+        {
+            Console.SetOut(TextWriter.Synchronized(new Tee(m_Console, m_Log)));
+        }
+
+        public override void Dispose()
+        {
+            LaunchURLUtil.ClearFakedLaunchURL();
+            Var.SetServerValue("EnableHeroBannerAds", null);
+            Var.SetServerValue("ArticlePreviewAds", null);
+            Var.SetServerValue("EnableArticleInLineAds", null);
+            base.Dispose();
+            if (m_OwnServer != null)
+            {
+                m_OwnServer.Dispose();
+            }
+            Console.SetOut(m_Console);
+        }
+
+        private sealed class Tee : TextWriter
+        {
+            private readonly TextWriter m_Out;
+            private readonly StringBuilder m_Copy;
+
+            public Tee(TextWriter output, StringBuilder copy)
+            {
+                m_Out = output;
+                m_Copy = copy;
+            }
+
+            public override Encoding Encoding { get { return Encoding.UTF8; } }
+
+            public override void Write(char value)
+            {
+                m_Out.Write(value);
+                lock (m_Copy) { m_Copy.Append(value); }
+            }
+
+            public override void Write(string value)
+            {
+                m_Out.Write(value);
+                lock (m_Copy) { m_Copy.Append(value); }
+            }
+        }
+
+        /// <summary>The console lines so far that contain the text.</summary>
+        private int Logged(string text)
+        {
+            string log;
+            lock (m_Log) { log = m_Log.ToString(); }
+            return log.Split('\n').Count(line => line.Contains(text));
+        }
+
+        /// <summary>The requests the stand-in server answered so far whose path and query contain the text.</summary>
+        private int Served(string text)
+        {
+            string log;
+            lock (m_Log) { log = m_Log.ToString(); }
+            return log.Split('\n').Count(line => line.StartsWith("[Server] ") && line.Contains(text));
+        }
+
+        /// <summary>Serves the shipped data.json with an edit, in place of the harness's server.</summary>
+        private Backend.Server ServeWith(Action<JsonObject> edit)
+        {
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(Backend.Server).Assembly.Location), "data.json");
+            JsonObject data = JsonNode.Parse(File.ReadAllText(shipped)).AsObject();
+            edit(data);
+            string file = Path.Combine(TempDir, "data.json");
+            File.WriteAllText(file, data.ToJsonString());
+            m_OwnServer = Backend.Server.Start(0, file);
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", m_OwnServer.HostMap);
+            return m_OwnServer;
+        }
+
+        private static JsonObject Config(JsonObject data, string section)
+        {
+            return data["config"]["appConfigs"][section].AsObject();
+        }
+
+        /// <summary>The device's push utility hands each payload over once, under its key.</summary>
+        private static void Push(string key, string payload)
+        {
+            StandIn.Platform = RuntimePlatform.Android;
+            Queue<string> pending = new Queue<string>(new[] { payload });
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
+                new Func<object[], object>(args => (string)args[0] == key && pending.Count > 0 ? pending.Dequeue() : null));
+        }
+
+        /// <summary>The active screen whose type has the name (a view, modal or error).</summary>
+        private static AbstractUI ShownNamed(string typeName)
+        {
+            return UnityEngine.Object.FindObjectsOfType<AbstractUI>().LastOrDefault(ui => ui.GetType().Name == typeName && ui.gameObject.activeInHierarchy && !ui.IsDisposed);
+        }
+
+        /// <summary>A first run as guest, through the intro and the category pick when it stays up.</summary>
+        private static void BootAsGuest()
+        {
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnContinueAsGuest");
+            WaitFor<ViewIntro>();
+            Tap("m_btnSkip");
+            ViewCategorySelect pick = WaitFor<ViewCategorySelect>(5000);
+            float settled = Time.time + 2f;
+            if (pick != null && Pump(() => pick.IsDisposed || (Time.time >= settled && Frontpage.Player.Host.List().Contains("m_btnSkip"))) && !pick.IsDisposed)
+            {
+                Frontpage.Player.Host.Tap("m_btnSkip");
+            }
+        }
+
+        private static void BootToHome()
+        {
+            BootAsGuest();
+            WaitFor<ViewHome>();
+        }
+
+        private static void PauseAndResume(int framesAway)
+        {
+            StandIn.SendApplicationFocus(false);
+            StandIn.RunFrames(framesAway);
+            StandIn.SendApplicationFocus(true);
+        }
+
+        // Job 32: a launch URL's promo key is checked after sign-in and its token reward shows its
+        // dialog and credits the user.
+        [Fact]
+        public void LaunchLinkPromoShowsItsRewardAndCreditsTheTokens()
+        {
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=WELCOME250");
+            BootToHome();
+
+            Assert.NotNull(WaitFor<GenericError>());
+            long before = AppContent.Instance.UserData.CreditTotal;
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => AppContent.Instance.UserData.CreditTotal == before + 250));
+            Assert.NotNull(Shown<ViewHome>());
+        }
+
+        // Job 32: each deep link location opens its screen; a promo key arriving while the app is
+        // away restarts it (job 39) and the promo is checked on the way back in.
+        [Fact]
+        public void EachDeepLinkOpensItsScreen()
+        {
+            string[][] screens =
+            {
+                new[] { "search_auto", "ModalSearch" }, new[] { "search_via_home", "ViewHome" },
+                new[] { "horoscope", "ViewHoroscopes" }, new[] { "lottery", "ViewLotteryResults" },
+                new[] { "articles", "ViewArticleSelect" }, new[] { "videos", "ViewVideoCategorySelect" },
+                new[] { "weather", "ViewWeather" }, new[] { "settings", "ViewSettings" }
+            };
+            ServeWith(data =>
+            {
+                foreach (string[] screen in screens)
+                {
+                    data["promos"].AsArray().Add(JsonNode.Parse("{\"key\":\"GO-" + screen[0] + "\",\"requiredUserType\":0,\"transactions\":[],"
+                        + "\"launchActivities\":[{\"type\":\"deeplink\",\"params\":{\"location\":\"" + screen[0] + "\"}}]}"));
+                }
+            });
+            BootToHome();
+
+            foreach (string[] screen in screens)
+            {
+                ViewHome home = Shown<ViewHome>();
+                LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=GO-" + screen[0]);
+                PauseAndResume(30);
+                Assert.True(AppContent.Instance.IsRestarting);
+                Assert.True(Pump(() => home == null || home.IsDisposed, 20000), screen[0]);
+                Assert.True(Pump(() => ShownNamed(screen[1]) != null && Shown<ViewPreloader>() == null, 20000), screen[0]);
+            }
+        }
+
+        // Job 32: a promo for members shows a guest the registration gate; an unknown key is dropped.
+        [Fact]
+        public void PromoForMembersShowsTheGateAndAnUnknownKeyIsDropped()
+        {
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=MEMBERS1000");
+            BootToHome();
+
+            Assert.NotNull(WaitFor<GenericError>());
+            Assert.Contains("ActionButtonThree", Frontpage.Player.Host.List());
+            Tap("ActionButtonThree");
+            Assert.True(Pump(() => Shown<GenericError>() == null));
+            Assert.Equal(0, AppContent.Instance.UserData.CreditTotal);
+
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=NO-SUCH-PROMO");
+            PauseAndResume(30);
+            Assert.True(Pump(() => Served("/app/check-promo?") == 2 && Shown<ViewHome>() != null && Shown<ViewPreloader>() == null, 20000));
+            Pump(() => false, 1000);
+            Assert.Null(Shown<GenericError>());
+        }
+
+        // Job 33: a breaking-news push opens its story on start.
+        [Fact]
+        public void BroadcastPushOpensItsStory()
+        {
+            Push("broadcast", "1003,1");
+            BootAsGuest();
+
+            ViewArticle article = WaitFor<ViewArticle>();
+            Assert.NotNull(article);
+            Assert.True(Pump(() => Served("/content/story?") == 1 && Served("&id=1003&") == 1));
+        }
+
+        // Job 33: a story that can't be found falls back to Home; a payload without a category is refused.
+        [Fact]
+        public void BroadcastForAMissingStoryFallsBackToHome()
+        {
+            Push("broadcast", "9999,1");
+            BootToHome();
+            Assert.True(Pump(() => Served("/content/story?") == 1 && Shown<ViewHome>() != null));
+            Assert.Null(Shown<ViewArticle>());
+
+            Push("broadcast", "1003");
+            PauseAndResume(30);
+            Pump(() => false, 1000);
+            Assert.False(AppContent.Instance.IsRestarting);
+            Assert.Null(Shown<ViewArticle>());
+        }
+
+        // Job 34: opening an article plays an ad first (the config's chance set to always); the
+        // Fyber stand-in has none, no ad counts as watched, and the article goes on.
+        [Fact]
+        public void ArticleGoesOnWhenTheAdNetworkHasNoAd()
+        {
+            ServeWith(data => Config(data, "Config")["AdPerArticleTap_v2"] = 1);
+            Push("broadcast", "2001,2");
+            BootAsGuest();
+
+            ViewArticle first = WaitFor<ViewArticle>();
+            Assert.NotNull(first);
+            Tap("m_btnNextContent");
+            Assert.True(Pump(() => Served("/content/story?") == 2 && Shown<ViewArticle>() != first && Logged("VIDEOAD_CATCHALL") > 0));
+            Assert.True(Pump(() => Frontpage.Player.Host.List().Contains("m_btnNextContent")));
+            Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
+        }
+
+        // Job 35: with Outbrain on, the fetches reach the device's Outbrain bridge; with no answer
+        // but "none", Home, the list and the article go on.
+        [Fact]
+        public void OutbrainFetchesReachTheDeviceAndTheScreensGoOn()
+        {
+            ServeWith(data => Config(data, "Api")["IsOutbrainEnabled"] = true);
+            Var.SetServerValue("EnableHeroBannerAds", true);
+            Var.SetServerValue("ArticlePreviewAds", 1);
+            Var.SetServerValue("EnableArticleInLineAds", true);
+            List<string> calls = new List<string>();
+            foreach (string method in new[] { "initOutbrain", "fetchRecommendations", "fetchMultipleRecommendations" })
+            {
+                string name = method;
+                StandIn.SetAndroidValue("com.custompch.OutbrainManager", name, new Func<object[], object>(args =>
+                {
+                    calls.Add(name);
+                    if (name != "initOutbrain")
+                    {
+                        UnityEngine.Object.FindObjectsOfType<GameObject>().First(go => go.name == (string)args[args.Length - 1]).GetComponent<Outbrain.OutbrainSDKEventListener>().onOutbrainRecommendationsFailure("no recommendations");
+                    }
+                    return null;
+                }));
+            }
+            BootToHome();
+            Assert.Contains("initOutbrain", calls);
+            Assert.True(Pump(() => calls.Contains("fetchRecommendations")));
+
+            Tap("m_btnTrending");
+            Assert.NotNull(WaitFor<ViewArticleSelect>());
+            Assert.True(Pump(() => calls.Contains("fetchMultipleRecommendations")));
+        }
+
+        // Job 36: events reach Leanplum; after the profile load the mid-tier token and the
+        // encrypted passthrough reach the server, which decrypts it; a failed call is logged there.
+        [Fact]
+        public void ProfileLoadSendsTheEncryptedAdIdAndFailuresAreLogged()
+        {
+            StandIn.Platform = RuntimePlatform.Android;
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetGoogleAID", "aid-1234");
+            BootToHome();
+
+            Assert.True(Pump(() => Server.Passthroughs.Count > 0));
+            JsonNode sent = JsonNode.Parse(Server.Passthroughs[0]);
+            Assert.Contains("aid-1234", sent.ToJsonString());
+            Assert.Contains(AppContent.Instance.UserData.GMT, sent.ToJsonString());
+            Assert.True(Logged("[Leanplum] Track:") > 0);
+
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=NO-SUCH-PROMO-2");
+            PauseAndResume(30);
+            Assert.True(Pump(() => Server.DebugLog.Any(url => url.Contains("check-promo")), 20000));
+        }
+
+        // Job 36: with limited ad tracking the ad id is left out.
+        [Fact]
+        public void LimitedAdTrackingLeavesTheAdIdOut()
+        {
+            StandIn.Platform = RuntimePlatform.Android;
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetGoogleAID", "aid-1234");
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetIsLimitedAdTrackingEnabled", true);
+            BootToHome();
+
+            Assert.True(Pump(() => Server.Passthroughs.Count > 0));
+            Assert.DoesNotContain("android_aid", Server.Passthroughs[0]);
+        }
+
+        // Job 38: user data, cached replies and the image-cache manifest are written encrypted and
+        // read back on the next start; cached replies and images are reused there.
+        [Fact]
+        public void NextStartReadsBackTheEncryptedStoreAndReusesCachedRepliesAndImages()
+        {
+            BootToHome();
+            Assert.True(Pump(() => Served("/img/") > 0));
+            string uid = AppContent.Instance.UserData.UID;
+            AppContent.Instance.RestartApplication();
+            Assert.True(Pump(() => Shown<ViewPreloader>() != null));
+
+            string dir = Application.persistentDataPath;
+            string[][] stored = { new[] { "PROD_LocalUserDataZ09", uid }, new[] { "PROD_CachedDataZ09", "errorCode" }, new[] { "klcmvo.dat", ".cdata" } };
+            foreach (string[] file in stored)
+            {
+                string text = Encoding.UTF8.GetString(File.ReadAllBytes(Path.Combine(dir, file[0])));
+                Assert.DoesNotContain(file[1], text);
+            }
+            int imageFiles = Directory.GetFiles(dir, "*.cdata").Length;
+            int featureCalls = Served("get-home-feature-tiles");
+            int imageCalls = Served("/img/");
+
+            Assert.NotNull(WaitFor<ViewHome>());
+            Pump(() => false, 2000);
+            Assert.Equal(uid, AppContent.Instance.UserData.UID);
+            Assert.Equal(featureCalls, Served("get-home-feature-tiles"));
+            Assert.Equal(imageCalls, Served("/img/"));
+            Assert.Equal(imageFiles, Directory.GetFiles(dir, "*.cdata").Length);
+        }
+
+        // Job 39: back after the idle threshold, the app restarts and rebuilds to Home.
+        [Fact]
+        public void ResumeAfterTheIdleThresholdRestartsToHome()
+        {
+            ServeWith(data => Config(data, "Config")["RestartTimeoutThreshold"] = 60);
+            BootToHome();
+            ViewHome home = Shown<ViewHome>();
+
+            PauseAndResume(61 * 30);
+            Assert.True(Pump(() => Shown<ViewPreloader>() != null));
+            ViewHome rebuilt = WaitFor<ViewHome>();
+            Assert.NotNull(rebuilt);
+            Assert.NotSame(home, rebuilt);
+            Assert.True(home.IsDisposed);
+            Assert.False(AppContent.Instance.IsRestarting);
+        }
+
+        // Job 39: a short absence keeps the app as it is and clears the notifications; a link
+        // carrying another user restarts it.
+        [Fact]
+        public void ShortAbsenceKeepsTheAppAndAnotherUsersLinkRestartsIt()
+        {
+            ServeWith(data => Config(data, "Config")["RestartTimeoutThreshold"] = 60);
+            StandIn.Platform = RuntimePlatform.Android;
+            int cleared = 0;
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "clearNotifications", new Func<object[], object>(args => { cleared++; return null; }));
+            BootToHome();
+            ViewHome home = Shown<ViewHome>();
+            int clearedBefore = cleared;
+
+            PauseAndResume(30 * 30);
+            Pump(() => false, 500);
+            Assert.False(AppContent.Instance.IsRestarting);
+            Assert.Same(home, Shown<ViewHome>());
+            Assert.Equal(clearedBefore + 1, cleared);
+
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?gmt=OTHER-GMT&email=other%40example.com");
+            PauseAndResume(30);
+            Assert.True(AppContent.Instance.IsRestarting);
+            Assert.True(Pump(() => Shown<ViewPreloader>() != null));
+            Assert.True(Pump(() => AppContent.Instance.UserData != null && AppContent.Instance.UserData.GMT == "OTHER-GMT"));
+        }
+
+        // Job 41: a lost connection shows the overlay after 0.5 s and its return hides it.
+        [Fact]
+        public void LostConnectionShowsTheOverlayUntilItReturns()
+        {
+            BootToHome();
+
+            StandIn.InternetReachability = NetworkReachability.NotReachable;
+            StandIn.RunFrames(10);
+            Assert.False(AppContent.Instance.IsNoConnectionShown);
+            Assert.True(Pump(() => Shown<GenericError>() != null));
+            Assert.True(AppContent.Instance.IsNoConnectionShown);
+
+            StandIn.InternetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+            Assert.True(Pump(() => Shown<GenericError>() == null));
+            Assert.False(AppContent.Instance.IsNoConnectionShown);
+            Assert.NotNull(Shown<ViewHome>());
+        }
+
+        // Job 41: a loss during the preloader shows the overlay too (before tracking exists).
+        [Fact]
+        public void ConnectionLostDuringThePreloaderShowsTheOverlay()
+        {
+            Boot();
+            StandIn.RunFrames(2);
+            Assert.Null(AppContent.Instance.TrackingManager);
+            StandIn.InternetReachability = NetworkReachability.NotReachable;
+
+            Assert.True(Pump(() => Shown<GenericError>() != null));
+            Assert.True(AppContent.Instance.IsNoConnectionShown);
+        }
+
+        // Job 41: maintenance mode, and error 102 alike, show the dialog whose one button quits.
+        [Fact]
+        public void MaintenanceAndServerDownShowTheQuitOnlyDialog()
+        {
+            foreach (string flag in new[] { "isMaintenanceMode", "errorCode" })
+            {
+                StandIn.Reset();
+                ServeWith(data => data["config"][flag] = flag == "errorCode" ? (JsonNode)102 : true);
+                Boot();
+                Assert.NotNull(WaitFor<GenericError>());
+                Assert.DoesNotContain("ActionButtonTwo", Frontpage.Player.Host.List());
+                Tap("ActionButtonOne");
+                Assert.True(Pump(() => StandIn.QuitRequested), flag);
+                m_OwnServer.Dispose();
+            }
+        }
+    }
+}
