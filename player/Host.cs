@@ -1,6 +1,6 @@
 // The host's part of the app, what the Unity scene and the phone did, for the player and the tests:
 // Boot builds the boot scene (the objects FrontpageApplication finds by tag, then the application
-// itself); Tap, Hold, Type, Drag, Back and List are the typed-line stand-in for the touchscreen and the back key.
+// itself); Tap, Hold, Type, Drag, DragTo, Back and List are the typed-line stand-in for the touchscreen and the back key.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -101,6 +101,10 @@ namespace Frontpage.Player
                 {
                     Drag(parts[1], dx, dy);
                 }
+                else if (by.Length == 2 && by[0] == "to")
+                {
+                    DragTo(parts[1], by[1]);
+                }
             }
             else if (verb == "hold" && parts.Length == 2)
             {
@@ -116,7 +120,7 @@ namespace Frontpage.Player
             }
             else if (verb != "")
             {
-                Console.WriteLine("commands: tap NAME | hold NAME | type NAME TEXT | drag NAME DX DY | back | list | quit");
+                Console.WriteLine("commands: tap NAME | hold NAME | type NAME TEXT | drag NAME DX DY | drag NAME to TARGET | back | list | quit");
             }
             return true;
         }
@@ -221,6 +225,35 @@ namespace Frontpage.Player
             return true;
         }
 
+        // A finger pressed on the object, dragged over the target and rested there, and lifted half a
+        // second later: pointer down and begin drag on the object, pointer enter on the target (as the
+        // input module sends it to what lies under a dragged finger), then pointer up and end drag.
+        public static bool DragTo(string name, string target)
+        {
+            GameObject from = Find(name, go => ExecuteEvents.GetEventHandler<IDragHandler>(go) != null);
+            GameObject to = Find(target, go => ExecuteEvents.GetEventHandler<IPointerEnterHandler>(go) != null);
+            if (from == null || to == null)
+            {
+                Console.WriteLine("drag: no active object " + (from == null ? name + " takes drags" : target + " takes a finger over it"));
+                return false;
+            }
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.button = PointerEventData.InputButton.Left;
+            data.pointerEnter = from;
+            data.position = data.pressPosition = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            data.pointerPress = ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
+            data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(from);
+            data.dragging = true;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+            data.delta = new Vector2(0, -60f);
+            data.position += data.delta;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+            data.pointerEnter = to;
+            ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.pointerEnterHandler);
+            new GameObject("Hold").AddComponent<Release>().Set(data, Time.time + 0.5f);
+            return true;
+        }
+
         // A finger held on the object (a long press): pointer down now, and pointer up, with a
         // click when it lands on the pressed handler, once the frames' clock has run the seconds.
         public static bool Hold(string name, float seconds)
@@ -263,6 +296,11 @@ namespace Frontpage.Player
                 if (m_Data.pointerPress != null && m_Data.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(m_Data.pointerEnter))
                 {
                     ExecuteEvents.Execute(m_Data.pointerPress, m_Data, ExecuteEvents.pointerClickHandler);
+                }
+                if (m_Data.dragging)
+                {
+                    m_Data.dragging = false;
+                    ExecuteEvents.Execute(m_Data.pointerDrag, m_Data, ExecuteEvents.endDragHandler);
                 }
             }
         }

@@ -27,38 +27,29 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.position.x,
-                f =>
-                {
-                    Vector3 p = target.position;
-                    target.position = new Vector3(Snap(Lerp(start, endValue, f), snapping), p.y, p.z);
-                });
+            return TweenFloat(target, duration, () => target.position.x, endValue, v =>
+            {
+                Vector3 p = target.position;
+                target.position = new Vector3(Snap(v, snapping), p.y, p.z);
+            });
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.position.y,
-                f =>
-                {
-                    Vector3 p = target.position;
-                    target.position = new Vector3(p.x, Snap(Lerp(start, endValue, f), snapping), p.z);
-                });
+            return TweenFloat(target, duration, () => target.position.y, endValue, v =>
+            {
+                Vector3 p = target.position;
+                target.position = new Vector3(p.x, Snap(v, snapping), p.z);
+            });
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.localPosition.y,
-                f =>
-                {
-                    Vector3 p = target.localPosition;
-                    target.localPosition = new Vector3(p.x, Snap(Lerp(start, endValue, f), snapping), p.z);
-                });
+            return TweenFloat(target, duration, () => target.localPosition.y, endValue, v =>
+            {
+                Vector3 p = target.localPosition;
+                target.localPosition = new Vector3(p.x, Snap(v, snapping), p.z);
+            });
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -90,26 +81,18 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            Vector2 start = Vector2.zero;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.anchoredPosition,
-                f => target.anchoredPosition = new Vector2(Snap(Lerp(start.x, endValue.x, f), snapping), Snap(Lerp(start.y, endValue.y, f), snapping)));
+            return TweenVector2(target, duration, () => target.anchoredPosition, endValue, snapping, v => target.anchoredPosition = v);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.anchoredPosition.x,
-                f => target.anchoredPosition = new Vector2(Snap(Lerp(start, endValue, f), snapping), target.anchoredPosition.y));
+            return TweenFloat(target, duration, () => target.anchoredPosition.x, endValue,
+                v => target.anchoredPosition = new Vector2(Snap(v, snapping), target.anchoredPosition.y));
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
         {
-            Vector2 start = Vector2.zero;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.sizeDelta,
-                f => target.sizeDelta = new Vector2(Snap(Lerp(start.x, endValue.x, f), snapping), Snap(Lerp(start.y, endValue.y, f), snapping)));
+            return TweenVector2(target, duration, () => target.sizeDelta, endValue, snapping, v => target.sizeDelta = v);
         }
 
         // Image
@@ -124,37 +107,42 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.color.a,
-                f =>
-                {
-                    Color c = target.color;
-                    c.a = Lerp(start, endValue, f);
-                    target.color = c;
-                });
+            return TweenFloat(target, duration, () => target.color.a, endValue, v =>
+            {
+                Color c = target.color;
+                c.a = v;
+                target.color = c;
+            });
         }
 
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
-            float start = 0f;
             endValue = Math.Max(0f, Math.Min(1f, endValue));
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.fillAmount,
-                f => target.fillAmount = Lerp(start, endValue, f));
+            return TweenFloat(target, duration, () => target.fillAmount, endValue, v => target.fillAmount = v);
         }
 
         // CanvasGroup
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.alpha,
-                f => target.alpha = Lerp(start, endValue, f));
+            return TweenFloat(target, duration, () => target.alpha, endValue, v => target.alpha = v);
         }
 
-        internal static float Lerp(float a, float b, float f)
+        // A tween of one float: get reads the start value when the tween starts; set takes each step's value.
+        internal static Tweener TweenFloat(object target, float duration, Func<float> get, float endValue, Action<float> set)
+        {
+            float start = 0f;
+            return TweenManager.AddTweener(target, duration, () => start = get(), f => set(Lerp(start, endValue, f)));
+        }
+
+        private static Tweener TweenVector2(object target, float duration, Func<Vector2> get, Vector2 endValue, bool snapping, Action<Vector2> set)
+        {
+            Vector2 start = Vector2.zero;
+            return TweenManager.AddTweener(target, duration, () => start = get(),
+                f => set(new Vector2(Snap(Lerp(start.x, endValue.x, f), snapping), Snap(Lerp(start.y, endValue.y, f), snapping))));
+        }
+
+        private static float Lerp(float a, float b, float f)
         {
             return a + (b - a) * f;
         }

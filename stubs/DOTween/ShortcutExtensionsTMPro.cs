@@ -7,10 +7,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this TextMeshProUGUI target, float endValue, float duration)
         {
-            float start = 0f;
-            return TweenManager.AddTweener(target, duration,
-                () => start = target.alpha,
-                f => target.alpha = ShortcutExtensions.Lerp(start, endValue, f));
+            return ShortcutExtensions.TweenFloat(target, duration, () => target.alpha, endValue, v => target.alpha = v);
         }
 
         // Types endValue over the label's text: the first characters are endValue's, the rest the old text's,

@@ -883,7 +883,8 @@ namespace Backend
         {
             User u = Caller(r);
             JsonArray tiles = new JsonArray();
-            foreach (JsonObject t in TopTiles())
+            // In the user's saved order: Home lays the tiles out in the order of this list.
+            foreach (JsonObject t in TopTiles().OrderBy(x => u != null && u.TilePosition.ContainsKey((int)x["id"]) ? u.TilePosition[(int)x["id"]] : (int)x["position"]))
             {
                 JsonObject tile = Copy(t).AsObject();
                 ApplyChoices(u, tile);

@@ -86,18 +86,11 @@ namespace UnityEngine
         }
     }
 
-    public class AssetBundleRequest : AsyncOperation
+    /// <summary>As in later Unity versions, a ResourceRequest: the same asset once done.</summary>
+    public class AssetBundleRequest : ResourceRequest
     {
-        private readonly Object m_Asset;
-
-        internal AssetBundleRequest(Object asset) : base(null)
+        internal AssetBundleRequest(Object asset) : base(asset)
         {
-            m_Asset = asset;
-        }
-
-        public Object asset
-        {
-            get { return m_Asset; }
         }
     }
 

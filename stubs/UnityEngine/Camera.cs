@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
-        [SerializeField] private bool m_Orthographic = true;
         [SerializeField] private float m_Aspect = -1f;
         // Not serialized: a blank placeholder camera must render to the screen, not to a blank texture.
         private RenderTexture m_TargetTexture;
@@ -18,22 +17,11 @@ namespace UnityEngine
             set { m_OrthographicSize = value; }
         }
 
-        public bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
-        }
-
         /// <summary>Width over height; from the pixel size unless set.</summary>
         public float aspect
         {
             get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         public RenderTexture targetTexture

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine (engine core): coroutines and yield instructions. A coroutine runs to
 // its first yield when started and is resumed once per frame after Update; it waits on null (one
-// frame), WaitForSeconds (simulated Time), a nested IEnumerator or Coroutine, a
-// CustomYieldInstruction (keepWaiting) or an AsyncOperation (isDone). It stops when its
+// frame), WaitForSeconds (simulated Time), a nested IEnumerator or Coroutine, or an AsyncOperation
+// (isDone). It stops when its
 // MonoBehaviour is destroyed or its GameObject deactivated.
 using System;
 using System.Collections;
@@ -11,25 +11,6 @@ namespace UnityEngine
 {
     public class YieldInstruction
     {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -160,11 +141,6 @@ namespace UnityEngine
             {
                 Coroutine inner = (Coroutine)current;
                 c.m_WaitUntil = () => inner.m_Done;
-            }
-            else if (current is CustomYieldInstruction)
-            {
-                CustomYieldInstruction inner = (CustomYieldInstruction)current;
-                c.m_WaitUntil = () => !inner.keepWaiting;
             }
             else if (current is AsyncOperation)
             {

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (media assets): Texture, Texture2D, Sprite, RenderTexture, Material,
-// Font and Graphics. Plain objects that keep their values; no pixels are decoded or drawn.
+// Stand-in for UnityEngine (media assets): Texture, Texture2D, Sprite, RenderTexture, Material
+// and Graphics. Plain objects that keep their values; no pixels are decoded or drawn.
 // Texture2D.LoadImage reads width and height from PNG (IHDR) or JPEG (SOFn) bytes.
 using System;
 
@@ -49,32 +49,13 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        [SerializeField] private TextureFormat m_Format = TextureFormat.RGBA32;
-        [SerializeField] private bool m_MipChain = true;
-
-        private Texture2D() : this(0, 0)
-        {
-        }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        private Texture2D()
         {
         }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
             SetSize(width, height);
-            m_Format = format;
-            m_MipChain = mipChain;
-        }
-
-        public TextureFormat format
-        {
-            get { return m_Format; }
-        }
-
-        public int mipmapCount
-        {
-            get { return m_MipChain ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(width, height)), 2)) : 1; }
         }
 
         /// <summary>
@@ -197,17 +178,10 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        [SerializeField] private Texture2D m_Texture;
         [SerializeField] private Rect m_Rect;
-        [SerializeField] private Vector2 m_Pivot;
 
         internal Sprite()
         {
-        }
-
-        public Texture2D texture
-        {
-            get { return m_Texture; }
         }
 
         public Rect rect
@@ -215,19 +189,11 @@ namespace UnityEngine
             get { return m_Rect; }
         }
 
-        /// <summary>Pivot in pixels from the rect's bottom-left corner, as in Unity.</summary>
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-        }
-
         /// <summary>A sprite over part of a texture; pivot is normalised (0.5, 0.5 is the centre).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite sprite = new Sprite();
-            sprite.m_Texture = texture;
             sprite.m_Rect = rect;
-            sprite.m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
             if (texture != null)
             {
                 sprite.name = texture.name;
@@ -238,11 +204,8 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        [SerializeField] private int m_Depth;
-        [SerializeField] private RenderTextureFormat m_Format;
         [SerializeField] private bool m_UseMipMap;
         [SerializeField] private bool m_GenerateMips = true;
-        private bool m_Created;
 
         private RenderTexture() : this(0, 0, 0)
         {
@@ -255,20 +218,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             SetSize(width, height);
-            m_Depth = depth;
-            m_Format = format;
-        }
-
-        public int depth
-        {
-            get { return m_Depth; }
-            set { m_Depth = value; }
-        }
-
-        public RenderTextureFormat format
-        {
-            get { return m_Format; }
-            set { m_Format = value; }
         }
 
         public bool useMipMap
@@ -285,18 +234,7 @@ namespace UnityEngine
 
         public bool Create()
         {
-            m_Created = true;
             return true;
-        }
-
-        public void Release()
-        {
-            m_Created = false;
-        }
-
-        public bool IsCreated()
-        {
-            return m_Created;
         }
     }
 
@@ -304,26 +242,6 @@ namespace UnityEngine
     {
         private Material()
         {
-        }
-
-        public Material(Material source)
-        {
-            if (source != null)
-            {
-                name = source.name;
-            }
-        }
-    }
-
-    public sealed class Font : Object
-    {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
         }
     }
 

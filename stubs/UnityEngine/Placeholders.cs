@@ -21,13 +21,21 @@ namespace UnityEngine
         // 0 for a reference left empty. ViewIntro has three slides, and no main scroll rect (it
         // never hides the loader that AbstractView.PlayIn shows for one); nor has ViewHome (its own
         // m_scrollRect; its AnimateUIIn waits for that loader to hide). The checklist has five rows
-        // (HUDTop.PlayUnlockStepAudio counts five slots). ModalTokenInfo has a badge per level (eight).
+        // (HUDTop.PlayUnlockStepAudio counts five slots). ModalTokenInfo and ViewUserProfile have a badge per level (eight).
+        // For a scroll rect the count is how many viewports tall its content is, laid from the top: the
+        // pull-to-refresh's scroll rect holds a list longer than its view, scrolled to its top (the
+        // behaviour counts a pull only at normalized y 1, where it starts), so two.
+        // The spinners cycle through their colours (LoaderSpinner's comment: an empty list would throw).
+        // For a transform the count is its children: the prize wheel's lights (GamePrizeWheel.InitData
+        // takes each child of m_LightsOn as a light, lit in an odd and even pattern, so at least two).
+        // Press your luck has a cell position per prize: the real one and PressYourLuckGameController's 15 decoys.
         private static readonly System.Collections.Generic.Dictionary<string, int> s_Layout = new System.Collections.Generic.Dictionary<string, int>
         {
             { "ViewIntro.m_uiMainScrollRect", 0 }, { "ViewIntro.m_contentPanelRectTransform", 3 },
             { "ViewHome.m_uiMainScrollRect", 0 },
             { "DailyChecklistMenuRight.m_lstChecklistCells", 5 }, { "HUDTop.m_goCheckMarks", 5 }, { "HUDTop.m_goNumberLbls", 5 }, { "HUDTop.m_uiCircles", 5 },
-            { "ModalTokenInfo.m_goLevelBadges", 8 },
+            { "ModalTokenInfo.m_goLevelBadges", 8 }, { "ViewUserProfile.m_goLevelBadges", 8 }, { "PullToRefreshBehaviour.scrollRect", 2 },
+            { "GamePrizeWheel.m_LightsOn", 2 }, { "GamePressYourLuck.m_CellPositions", 16 }, { "LoaderSpinner.spinnerColors", 2 }, { "ViewPreloader.m_spinnerColors", 2 },
         };
 
         internal static GameObject NewBlank(string name, bool isAsset)
@@ -115,6 +123,17 @@ namespace UnityEngine
                         continue;
                     }
                     ((IList)value).Add(Blank(f.FieldType.GetGenericArguments()[0], f.Name + i, owner, depth));
+                }
+                for (int i = 0; value is Transform && i < count; i++)
+                {
+                    NewChild(((Transform)value).gameObject, f.Name + i);
+                }
+                UI.ScrollRect scroll = value as UI.ScrollRect;
+                if (scroll != null && count > 1 && scroll.content != null)
+                {
+                    float height = scroll.content.rect.height;
+                    scroll.content.sizeDelta += new Vector2(0, height * (count - 1));
+                    scroll.content.anchoredPosition -= new Vector2(0, height * (count - 1) / 2);
                 }
                 if (value != null)
                 {

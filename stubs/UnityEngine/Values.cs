@@ -19,14 +19,6 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
@@ -65,12 +57,6 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
@@ -215,13 +201,6 @@ namespace UnityEngine
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
 
         public static bool operator ==(Color x, Color y)
         {
@@ -252,8 +231,6 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
         public float x { get { return m_XMin; } set { m_XMin = value; } }
         public float y { get { return m_YMin; } set { m_YMin = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
@@ -264,7 +241,6 @@ namespace UnityEngine
         public float yMax { get { return m_YMin + m_Height; } }
         public Vector2 position { get { return new Vector2(m_XMin, m_YMin); } }
         public Vector2 size { get { return new Vector2(m_Width, m_Height); } }
-        public Vector2 center { get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); } }
 
         public bool Contains(Vector2 point)
         {
@@ -288,7 +264,6 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int value) { return Math.Abs(value); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
@@ -300,7 +275,6 @@ namespace UnityEngine
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
 
         public static float Clamp(float value, float min, float max)
@@ -309,8 +283,6 @@ namespace UnityEngine
         }
 
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     /// <summary>Random numbers as in Unity: the int Range excludes max, the float Range includes it.</summary>
@@ -341,36 +313,23 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public enum TouchPhase
     {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Began = 0
     }
 
     public enum TouchScreenKeyboardType
     {
-        Default = 0,
-        ASCIICapable = 1,
-        NumbersAndPunctuation = 2,
-        URL = 3,
-        NumberPad = 4,
-        PhonePad = 5,
-        NamePhonePad = 6,
-        EmailAddress = 7
+        Default = 0
     }
 
     [Flags]
     public enum DrivenTransformProperties
     {
-        None = 0,
         AnchoredPositionX = 2,
         AnchoredPositionY = 4,
         AnchoredPosition = AnchoredPositionX | AnchoredPositionY,
@@ -399,9 +358,7 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
@@ -412,16 +369,12 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
         Default = 7
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (HTTP): WWW and UnityEngine.Networking.UnityWebRequest with its
-// upload and download handlers, over one shared core (HttpCore) that does real HTTP through a
+// Stand-in for UnityEngine (HTTP): WWW's URL decoding and UnityEngine.Networking.UnityWebRequest
+// with its upload and download handlers, over a core (HttpCore) that does real HTTP through a
 // static HttpClient. Requests run on the thread pool and are polled from the main thread (isDone,
 // progress). file:// URLs read local files. The setting UNITY_HOST_MAP (environment variable,
 // "host=http://127.0.0.1:5080;other=http://127.0.0.1:5081") sends a URL whose host is in the map
@@ -25,13 +25,11 @@ namespace UnityEngine
         private volatile bool m_Done;
         private long m_Received;
         private long m_Expected = -1;
-        private volatile bool m_Sent;
         private volatile bool m_Aborted;
 
         // Results, valid once Done.
         public long ResponseCode;
         public string StatusLine;
-        public string ReasonPhrase;
         public byte[] Data = new byte[0];
         public string Charset;
         public Dictionary<string, string> ResponseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -40,11 +38,6 @@ namespace UnityEngine
         public bool Done
         {
             get { return m_Done; }
-        }
-
-        public float UploadProgress
-        {
-            get { return m_Done || m_Sent ? 1f : 0f; }
         }
 
         public float DownloadProgress
@@ -62,11 +55,6 @@ namespace UnityEngine
                 }
                 return Math.Min(1f, (float)Interlocked.Read(ref m_Received) / expected);
             }
-        }
-
-        public long ReceivedBytes
-        {
-            get { return Interlocked.Read(ref m_Received); }
         }
 
         public bool IsHttpError
@@ -176,7 +164,6 @@ namespace UnityEngine
             Data = File.ReadAllBytes(path);
             Interlocked.Exchange(ref m_Received, Data.Length);
             ResponseCode = 200;
-            ReasonPhrase = "OK";
             StatusLine = "HTTP/1.1 200 OK";
         }
 
@@ -198,10 +185,8 @@ namespace UnityEngine
                 }
                 using (HttpResponseMessage response = await s_Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, m_Cancel.Token))
                 {
-                    m_Sent = true;
                     ResponseCode = (int)response.StatusCode;
-                    ReasonPhrase = response.ReasonPhrase ?? "";
-                    StatusLine = "HTTP/" + response.Version.Major + "." + response.Version.Minor + " " + ResponseCode + " " + ReasonPhrase;
+                    StatusLine = "HTTP/" + response.Version.Major + "." + response.Version.Minor + " " + ResponseCode + " " + (response.ReasonPhrase ?? "");
                     foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
                     {
                         ResponseHeaders[h.Key] = string.Join(", ", h.Value);
@@ -254,139 +239,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// Unity's old HTTP class: a GET, or a POST when post data is given (Content-Type
-    /// application/x-www-form-urlencoded unless a header says otherwise). Yield it from a coroutine
-    /// or poll isDone.
-    /// </summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    /// <summary>Unity's old HTTP class; only its URL decoding is used.</summary>
+    public class WWW
     {
-        private readonly string m_Url;
-        private readonly HttpCore m_Core;
-
-        public WWW(string url) : this(url, null, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            m_Url = url;
-            Dictionary<string, string> all = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            if (headers != null)
-            {
-                foreach (KeyValuePair<string, string> h in headers)
-                {
-                    all[h.Key] = h.Value;
-                }
-            }
-            if (postData != null && !all.ContainsKey("Content-Type"))
-            {
-                all["Content-Type"] = "application/x-www-form-urlencoded";
-            }
-            m_Core = HttpCore.Start(url, postData != null ? "POST" : "GET", postData, all, 0);
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Core.Done; }
-        }
-
-        public string url
-        {
-            get { return m_Url; }
-        }
-
-        public bool isDone
-        {
-            get { return m_Core.Done; }
-        }
-
-        public float progress
-        {
-            get { return m_Core.DownloadProgress; }
-        }
-
-        public float uploadProgress
-        {
-            get { return m_Core.UploadProgress; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return (int)m_Core.ReceivedBytes; }
-        }
-
-        /// <summary>Null on success; a network error message, or for a non-2xx status e.g. "404 Not Found".</summary>
-        public string error
-        {
-            get
-            {
-                if (!m_Core.Done)
-                {
-                    return null;
-                }
-                if (m_Core.NetworkError != null)
-                {
-                    return m_Core.NetworkError;
-                }
-                if (m_Core.ResponseCode >= 300 || m_Core.ResponseCode < 200)
-                {
-                    return m_Core.ResponseCode + " " + m_Core.ReasonPhrase;
-                }
-                return null;
-            }
-        }
-
-        public string text
-        {
-            get { return m_Core.Done ? m_Core.Text() : ""; }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_Core.Done ? m_Core.Data : new byte[0]; }
-        }
-
-        /// <summary>As in Unity: header names in upper case, and the status line under "STATUS".</summary>
-        public Dictionary<string, string> responseHeaders
-        {
-            get
-            {
-                Dictionary<string, string> result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                if (!m_Core.Done)
-                {
-                    return result;
-                }
-                if (m_Core.StatusLine != null)
-                {
-                    result["STATUS"] = m_Core.StatusLine;
-                }
-                foreach (KeyValuePair<string, string> h in m_Core.ResponseHeaders)
-                {
-                    result[h.Key.ToUpperInvariant()] = h.Value;
-                }
-                return result;
-            }
-        }
-
-        public void Dispose()
-        {
-            if (!m_Core.Done)
-            {
-                m_Core.Abort();
-            }
-        }
-
-        /// <summary>URL-encodes a string: unsafe characters as %XX of their UTF-8 bytes, space as '+'.</summary>
-        public static string EscapeURL(string s)
-        {
-            return s == null ? null : WebUtility.UrlEncode(s);
-        }
-
         public static string UnEscapeURL(string s)
         {
             return s == null ? null : WebUtility.UrlDecode(s);
@@ -404,8 +259,6 @@ namespace UnityEngine.Networking
         {
             get { return m_Data; }
         }
-
-        public string contentType { get; set; }
 
         public void Dispose()
         {
@@ -448,7 +301,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    /// <summary>Returned by Send/SendWebRequest; done when the request is.</summary>
+    /// <summary>Returned by Send; done when the request is.</summary>
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
         private readonly UnityWebRequest m_Request;
@@ -456,11 +309,6 @@ namespace UnityEngine.Networking
         internal UnityWebRequestAsyncOperation(UnityWebRequest request) : base(null)
         {
             m_Request = request;
-        }
-
-        public UnityWebRequest webRequest
-        {
-            get { return m_Request; }
         }
 
         public override bool isDone
@@ -475,28 +323,13 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>
-    /// Unity's newer HTTP class. Get gives a GET with a DownloadHandlerBuffer. As in Unity 5,
-    /// Post(url, string) URL-encodes the string and sends it as application/x-www-form-urlencoded;
-    /// for a raw body use new UnityWebRequest(url, "POST") with an UploadHandlerRaw.
+    /// Unity's newer HTTP class. Get gives a GET with a DownloadHandlerBuffer; for a body use
+    /// new UnityWebRequest(url, "POST") with an UploadHandlerRaw.
     /// </summary>
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-
         private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private HttpCore m_Core;
-
-        public UnityWebRequest()
-        {
-            method = kHttpVerbGET;
-        }
-
-        public UnityWebRequest(string url) : this()
-        {
-            this.url = url;
-        }
 
         public UnityWebRequest(string url, string method)
         {
@@ -523,25 +356,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string uri)
         {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            byte[] body = Encoding.UTF8.GetBytes(WWW.EscapeURL(postData ?? ""));
-            UploadHandlerRaw upload = new UploadHandlerRaw(body);
-            upload.contentType = "application/x-www-form-urlencoded";
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
+            return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null);
         }
 
         public void SetRequestHeader(string name, string value)
@@ -549,18 +364,7 @@ namespace UnityEngine.Networking
             m_RequestHeaders[name] = value;
         }
 
-        public string GetRequestHeader(string name)
-        {
-            string value;
-            return m_RequestHeaders.TryGetValue(name, out value) ? value : null;
-        }
-
         public UnityWebRequestAsyncOperation Send()
-        {
-            return SendWebRequest();
-        }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (m_Core != null)
             {
@@ -570,7 +374,7 @@ namespace UnityEngine.Networking
             Dictionary<string, string> headers = new Dictionary<string, string>(m_RequestHeaders, StringComparer.OrdinalIgnoreCase);
             if (body != null && !headers.ContainsKey("Content-Type"))
             {
-                headers["Content-Type"] = uploadHandler.contentType ?? "application/octet-stream";
+                headers["Content-Type"] = "application/octet-stream";
             }
             m_Core = HttpCore.Start(url, method, body, headers, timeout);
             if (downloadHandler != null)
@@ -585,20 +389,10 @@ namespace UnityEngine.Networking
             get { return m_Core != null && m_Core.Done; }
         }
 
-        public bool isNetworkError
-        {
-            get { return isDone && m_Core.NetworkError != null; }
-        }
-
         /// <summary>As in Unity 5: a network (system) error, not an HTTP error status.</summary>
         public bool isError
         {
-            get { return isNetworkError; }
-        }
-
-        public bool isHttpError
-        {
-            get { return m_Core != null && m_Core.IsHttpError; }
+            get { return isDone && m_Core.NetworkError != null; }
         }
 
         /// <summary>Null on success; the network error, or the status line for a status of 400 or more.</summary>
@@ -627,22 +421,6 @@ namespace UnityEngine.Networking
         public float downloadProgress
         {
             get { return m_Core != null ? m_Core.DownloadProgress : -1f; }
-        }
-
-        public float uploadProgress
-        {
-            get { return m_Core != null ? m_Core.UploadProgress : -1f; }
-        }
-
-        public ulong downloadedBytes
-        {
-            get { return m_Core != null ? (ulong)m_Core.ReceivedBytes : 0UL; }
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            string value;
-            return isDone && m_Core.ResponseHeaders.TryGetValue(name, out value) ? value : null;
         }
 
         public Dictionary<string, string> GetResponseHeaders()

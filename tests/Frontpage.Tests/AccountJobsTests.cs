@@ -2,15 +2,12 @@
 // taps, with the error paths the code checks. Job 3's first run as a guest and job 6's start with a
 // saved UID are StartTests.FirstRunReachesHomeAsGuestAndSecondStartGoesStraightThere.
 using System;
-using System.IO;
-using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
 using DRAVAVAN.Frontpage.Data.Constants;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.UserPrompt;
-using Frontpage.Player;
 using UnityEngine;
 using Xunit;
 
@@ -20,193 +17,53 @@ namespace Frontpage.Tests
     {
         private const string ACTIVITY = "com.custompch.DRAVAVANFrontpageMainActivity";
 
-        private readonly StringBuilder m_Log = new StringBuilder();
-        private readonly TextWriter m_Out;
-        private readonly TextWriter m_Error;
-
-        public AccountJobsTests()
-        {
-            m_Out = Console.Out;
-            m_Error = Console.Error;
-            Console.SetOut(new Tee(m_Out, m_Log));
-            Console.SetError(new Tee(m_Error, m_Log));
-        }
-
         public override void Dispose()
         {
-            Console.SetOut(m_Out);
-            Console.SetError(m_Error);
             AppsFlyer.StandInConversionData = null;
             base.Dispose();
-        }
-
-        // Console output and errors (the app's log and the stand-in server's request lines) passed through and kept.
-        private sealed class Tee : TextWriter
-        {
-            private readonly TextWriter m_To;
-            private readonly StringBuilder m_Kept;
-
-            public Tee(TextWriter to, StringBuilder kept)
-            {
-                m_To = to;
-                m_Kept = kept;
-            }
-
-            public override Encoding Encoding { get { return Encoding.UTF8; } }
-
-            public override void Write(char value)
-            {
-                lock (m_Kept)
-                {
-                    m_Kept.Append(value);
-                }
-                m_To.Write(value);
-            }
-
-            public override void Write(string value)
-            {
-                lock (m_Kept)
-                {
-                    m_Kept.Append(value);
-                }
-                m_To.Write(value);
-            }
-        }
-
-        private int Logged(string text)
-        {
-            lock (m_Log)
-            {
-                string log = m_Log.ToString();
-                int count = 0;
-                for (int i = log.IndexOf(text, StringComparison.Ordinal); i >= 0; i = log.IndexOf(text, i + 1, StringComparison.Ordinal))
-                {
-                    count++;
-                }
-                return count;
-            }
-        }
-
-        /// <summary>An account made on the stand-in server directly (not through the app); its reply.</summary>
-        private JsonNode CreateAccount(string firstName, string email, string password)
-        {
-            string query = "firstName=" + firstName + "&email=" + Uri.EscapeDataString(email) + "&confirmEmail=" + Uri.EscapeDataString(email)
-                + "&password=" + password + "&confirmPassword=" + password;
-            using (HttpClient http = new HttpClient())
-            {
-                JsonNode reply = JsonNode.Parse(http.GetStringAsync(Server.BaseUrl + "/api/1.0/auth/register/mini?" + query).Result);
-                Assert.Equal(0, (int)reply["errorCode"]);
-                return reply;
-            }
-        }
-
-        /// <summary>A stand-in server of its own, serving data.json with the launch values changed.</summary>
-        private Backend.Server StartServerWithLaunch(string key, string value)
-        {
-            string data = Path.Combine(Path.GetDirectoryName(typeof(Backend.Server).Assembly.Location), "data.json");
-            JsonNode json = JsonNode.Parse(File.ReadAllText(data));
-            json["config"]["appConfigs"]["Launch"][key] = value;
-            string copy = Path.Combine(TempDir, "data.json");
-            File.WriteAllText(copy, json.ToJsonString());
-            Backend.Server server = Backend.Server.Start(0, copy);
-            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", server.HostMap);
-            return server;
-        }
-
-        /// <summary>The dialog whose header shows that key (labels carry the keys the caller adds).</summary>
-        private static GenericError WaitForDialog(string headerKey)
-        {
-            GenericError found = null;
-            Pump(() => (found = Shown<GenericError>()) != null && found.HeaderLabel.text == headerKey, 20000);
-            return found != null && found.HeaderLabel.text == headerKey ? found : null;
-        }
-
-        /// <summary>Two simulated seconds, for a panel to slide in and take input.</summary>
-        private static void Settle()
-        {
-            float settled = Time.time + 2f;
-            Pump(() => Time.time >= settled);
-        }
-
-        /// <summary>Taps "PARENT/NAME" as Tap taps a name (its wait looks for plain names only).</summary>
-        private static void TapIn(string path)
-        {
-            Settle();
-            if (!Host.Tap(path))
-            {
-                throw new InvalidOperationException("nothing to tap at " + path);
-            }
-        }
-
-        /// <summary>
-        /// A guest's first start on Home, once Home has played in (the how-to tutorial comes after
-        /// the bottom bar's slide-in has started; its buttons take taps when it ends).
-        /// </summary>
-        private static void GuestToHome()
-        {
-            BootToHomeAsGuest();
-            WaitFor<DRAVAVAN.Frontpage.Controllers.Tutorials.TutorialContent>();
         }
 
         /// <summary>A signed-in first start: the daily bonus prompt comes over Home and is collected.</summary>
         private static void SignInToHome(string email, string password)
         {
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            SignInOnThePanel(email, password);
-            WaitFor<ViewHome>();
-            WaitFor<PromptDailyBonus>();
-            Tap("m_btnCollectTokenBonus");
-            Pump(() => Shown<PromptDailyBonus>() == null, 20000);
-        }
-
-        private static void SignInOnThePanel(string email, string password)
-        {
-            Tap("m_btnConnectToDRAVAVANAccount");
-            Tap("SignInBtn");
-            Settle();
-            Type("EmailInput", email);
-            Type("PasswordInput", password);
+            BootAndSignIn(email, password);
+            CollectDailyBonus();
         }
 
         #region Job 2: version gate
         [Fact]
         public void UpdateRequiredStopsTheStartOpensTheStoreAndChecksAgainOnResume()
         {
-            using (StartServerWithLaunch("MinAppVersionAndroid", "9.0"))
-            {
-                Boot();
-                GenericError gate = WaitForDialog("CP_UPDATE_REQUIRED_HEADER");
-                Assert.NotNull(gate);
-                Assert.Equal("CP_BUTTON_UPDATE", gate.ActionButtonOne.Label.text);
-                Assert.False(gate.ActionButtonTwo.gameObject.activeInHierarchy);
+            StartServerWithData(data => data["config"]["appConfigs"]["Launch"]["MinAppVersionAndroid"] = "9.0");
+            Boot();
+            GenericError gate = WaitForError("CP_UPDATE_REQUIRED_HEADER");
+            Assert.NotNull(gate);
+            Assert.Equal("CP_BUTTON_UPDATE", gate.ActionButtonOne.Label.text);
+            Assert.False(gate.ActionButtonTwo.gameObject.activeInHierarchy);
 
-                Tap("ActionButtonOne");
-                Assert.True(Pump(() => Logged("Application.OpenURL: " + AppContent.Instance.AppData.Config.StoreURL) == 1 && Shown<GenericError>() == null));
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => Logged("Application.OpenURL: " + AppContent.Instance.AppData.Config.StoreURL) == 1 && Shown<GenericError>() == null));
 
-                StandIn.SendApplicationPause(true);
-                StandIn.SendApplicationPause(false);
-                Assert.NotNull(WaitForDialog("CP_UPDATE_REQUIRED_HEADER"));
-                StandIn.RunFrames(300);
-                Assert.Null(Shown<LoginUserPrompt>());
-                Assert.True(string.IsNullOrEmpty(AppContent.Instance.UserData.UID));
-            }
+            StandIn.SendApplicationPause(true);
+            StandIn.SendApplicationPause(false);
+            Assert.NotNull(WaitForError("CP_UPDATE_REQUIRED_HEADER"));
+            StandIn.RunFrames(300);
+            Assert.Null(Shown<LoginUserPrompt>());
+            Assert.True(string.IsNullOrEmpty(AppContent.Instance.UserData.UID));
         }
 
         [Fact]
         public void UpdateRecommendedNoThanksGoesOnToTheWelcomeScreen()
         {
-            using (StartServerWithLaunch("RecAppVersionAndroid", "9.0"))
-            {
-                Boot();
-                GenericError offer = WaitForDialog("CP_UPDATE_RECOMMENDED_HEADER");
-                Assert.NotNull(offer);
-                Assert.Null(Shown<LoginUserPrompt>());
-                Assert.Equal("CP_BUTTON_NO_THANKS", offer.ActionButtonTwo.Label.text);
+            StartServerWithData(data => data["config"]["appConfigs"]["Launch"]["RecAppVersionAndroid"] = "9.0");
+            Boot();
+            GenericError offer = WaitForError("CP_UPDATE_RECOMMENDED_HEADER");
+            Assert.NotNull(offer);
+            Assert.Null(Shown<LoginUserPrompt>());
+            Assert.Equal("CP_BUTTON_NO_THANKS", offer.ActionButtonTwo.Label.text);
 
-                Tap("ActionButtonTwo");
-                Assert.NotNull(WaitFor<LoginUserPrompt>());
-            }
+            Tap("ActionButtonTwo");
+            Assert.NotNull(WaitFor<LoginUserPrompt>());
         }
         #endregion
 
@@ -219,7 +76,7 @@ namespace Frontpage.Tests
             Server.Stop();
             Tap("m_btnContinueAsGuest");
 
-            Assert.Equal("CP_CANT_LOGIN_USER", WaitForDialog("CP_FATAL_ERROR").MessageLabel.text);
+            Assert.Equal("CP_CANT_LOGIN_USER", WaitForError("CP_FATAL_ERROR").MessageLabel.text);
             Assert.Null(Shown<ViewIntro>());
             Assert.True(string.IsNullOrEmpty(AppContent.Instance.UserData.UID));
         }
@@ -230,11 +87,7 @@ namespace Frontpage.Tests
         public void SignInWithEmailAndPasswordReachesHome()
         {
             CreateAccount("Ann", "ann@example.com", "secret1");
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            SignInOnThePanel("ann@example.com", "secret1");
-
-            Assert.NotNull(WaitFor<ViewHome>());
+            BootAndSignIn("ann@example.com", "secret1");
             Assert.Null(Shown<ViewIntro>());
             Assert.Equal("ann@example.com", AppContent.Instance.UserData.Email);
             Assert.Equal(ServerConstants.USER_TYPE_MINI_REG, AppContent.Instance.UserData.UserType);
@@ -247,7 +100,7 @@ namespace Frontpage.Tests
             CreateAccount("Ann", "ann@example.com", "secret1");
             Boot();
             WaitFor<LoginUserPrompt>();
-            SignInOnThePanel("", "secret1");
+            SignInOnWelcome("", "secret1");
             DRAVAVANSignInPanel panel = Shown<LoginUserPrompt>().DRAVAVANSignInPanel;
 
             Tap("SignInBtn");
@@ -356,7 +209,7 @@ namespace Frontpage.Tests
         public void LaunchURLWithAnotherUsersGmtAndEmailSignsThatUserIn()
         {
             JsonNode bea = CreateAccount("Bea", "bea@example.com", "secret2");
-            GuestToHome();
+            BootToHomeAsGuestAndFinishTutorial();
             string guestUid = AppContent.Instance.UserData.UID;
 
             StandIn.Reset();
@@ -376,7 +229,7 @@ namespace Frontpage.Tests
             StandIn.SetAndroidValue(ACTIVITY, "getLaunchURL", "frontpage://open?gmt=NOBODY&email=nobody%40example.com");
             Boot();
 
-            Assert.Equal("CP_CANT_LOGIN_USER", WaitForDialog("CP_FATAL_ERROR").MessageLabel.text);
+            Assert.Equal("CP_CANT_LOGIN_USER", WaitForError("CP_FATAL_ERROR").MessageLabel.text);
             Assert.Null(Shown<ViewHome>());
             Assert.True(string.IsNullOrEmpty(AppContent.Instance.UserData.GMT));
             Assert.True(string.IsNullOrEmpty(AppContent.Instance.UserData.UID));
@@ -409,10 +262,10 @@ namespace Frontpage.Tests
         public void GuestTappingTokensGetsTheGateAndSignsInThroughTheUpgradePanel()
         {
             CreateAccount("Bea", "bea@example.com", "secret2");
-            GuestToHome();
+            BootToHomeAsGuestAndFinishTutorial();
 
             Tap("m_btnToken");
-            GenericError gate = WaitForDialog("CP_GUEST_GATE_HEADER");
+            GenericError gate = WaitForError("CP_GUEST_GATE_HEADER");
             Assert.Equal("CP_BUTTON_SIGN_IN", gate.ActionButtonOne.Label.text);
             Tap("ActionButtonOne");
             DRAVAVANUpgradeSignInPanel panel = WaitFor<DRAVAVANUpgradeSignInPanel>();
@@ -425,7 +278,7 @@ namespace Frontpage.Tests
 
             Type("EmailInput", "bea@example.com");
             Type("PasswordInput", "secret2");
-            Assert.NotNull(WaitForDialog("CP_REFRESH_USER_RESTART_HEADER"));
+            Assert.NotNull(WaitForError("CP_REFRESH_USER_RESTART_HEADER"));
             Assert.Equal("bea@example.com", AppContent.Instance.UserData.Email);
             Assert.Equal(ServerConstants.USER_TYPE_MINI_REG, AppContent.Instance.UserData.UserType);
 
@@ -438,18 +291,20 @@ namespace Frontpage.Tests
         [Fact]
         public void GuestGatesNoThanksRegisterAndRemindMeLaterGoOnAsTheirCallbacksSay()
         {
-            GuestToHome();
+            BootToHomeAsGuestAndFinishTutorial();
+            Backend.User guest = Server.UserOf(AppContent.Instance.UserData.UID);
+            Assert.Null(Shown<PromptDailyBonus>()); // a guest gets no daily bonus
 
             // Eight-argument form (HUD Tokens): No thanks runs the callback, which frees the button.
             Tap("m_btnToken");
-            GenericError gate = WaitForDialog("CP_GUEST_GATE_HEADER");
+            GenericError gate = WaitForError("CP_GUEST_GATE_HEADER");
             Assert.Equal("CP_BUTTON_NO_THANKS", gate.ActionButtonThree.Label.text);
             Tap("ActionButtonThree");
             Assert.True(Pump(() => Shown<GenericError>() == null));
             Assert.Null(Shown<ModalTokenInfo>());
 
             Tap("m_btnToken");
-            Assert.NotNull(WaitForDialog("CP_GUEST_GATE_HEADER"));
+            Assert.NotNull(WaitForError("CP_GUEST_GATE_HEADER"));
             Tap("ActionButtonTwo");
             Assert.NotNull(WaitFor<RegisterWebViewPrompt>());
             Assert.True(Pump(() => Logged("[UniWebView] Load: https://app.example/api/1.0/auth/register/full") == 1));
@@ -460,12 +315,14 @@ namespace Frontpage.Tests
             Tap("m_btnWeather");
             WaitFor<ViewWeather>();
             Tap("m_btnClaimReward");
-            gate = WaitForDialog("CP_SHOULD_REGISTER_HEADER");
+            gate = WaitForError("CP_SHOULD_REGISTER_HEADER");
             Assert.Equal("CP_BUTTON_REMIND_ME_LATER", gate.ActionButtonThree.Label.text);
             Tap("ActionButtonThree");
             Assert.True(Pump(() => Shown<GenericError>() == null));
             StandIn.RunFrames(60);
             Assert.Equal(0, Logged("/app/claim-reward?"));
+            Assert.Equal(0, guest.Credits);
+            Assert.Empty(guest.ClaimedZones);
         }
 
         [Fact]
@@ -478,7 +335,7 @@ namespace Frontpage.Tests
             Tap("m_btnToken");
             Assert.NotNull(WaitFor<ModalTokenInfo>());
             Tap("m_btnTokenHistory");
-            GenericError gate = WaitForDialog("CP_SHOULD_REGISTER_HEADER");
+            GenericError gate = WaitForError("CP_SHOULD_REGISTER_HEADER");
             Assert.Equal("CP_BUTTON_REGISTER", gate.ActionButtonOne.Label.text);
             Assert.False(gate.ActionButtonThree.gameObject.activeInHierarchy);
             Tap("ActionButtonTwo");
@@ -489,7 +346,7 @@ namespace Frontpage.Tests
             Tap("m_btnWeather");
             WaitFor<ViewWeather>();
             Tap("m_btnClaimReward");
-            gate = WaitForDialog("CP_SHOULD_REGISTER_HEADER");
+            gate = WaitForError("CP_SHOULD_REGISTER_HEADER");
             Assert.Equal("CP_BUTTON_REMIND_ME_LATER", gate.ActionButtonTwo.Label.text);
             Tap("ActionButtonThree");
             Assert.True(Pump(() => Logged("/app/claim-reward?") == 1));
@@ -509,15 +366,15 @@ namespace Frontpage.Tests
             SignInToHome("bea@example.com", "secret2");
 
             Tap("m_btnMenu");
-            TapIn("m_signOutNavigationCell/m_btnCell");
-            GenericError confirm = WaitForDialog("CP_SIGN_OUT_HEADER");
+            Tap("m_signOutNavigationCell/m_btnCell");
+            GenericError confirm = WaitForError("CP_SIGN_OUT_HEADER");
             Assert.Equal("CP_BTN_CANCEL", confirm.ActionButtonTwo.Label.text);
             Tap("ActionButtonTwo");
             Assert.True(Pump(() => Shown<GenericError>() == null));
             Assert.Equal("bea@example.com", AppContent.Instance.UserData.Email);
 
-            TapIn("m_signOutNavigationCell/m_btnCell");
-            WaitForDialog("CP_SIGN_OUT_HEADER");
+            Tap("m_signOutNavigationCell/m_btnCell");
+            WaitForError("CP_SIGN_OUT_HEADER");
             Tap("ActionButtonOne");
             Assert.NotNull(WaitFor<LoginUserPrompt>(30000));
             Assert.Equal(1, Logged("[UniWebView] Load: https://app.example/api/1.0/auth/logout"));
@@ -528,10 +385,10 @@ namespace Frontpage.Tests
         [Fact]
         public void GuestSignsOutWithoutConfirming()
         {
-            GuestToHome();
+            BootToHomeAsGuestAndFinishTutorial();
 
             Tap("m_btnMenu");
-            TapIn("m_signOutNavigationCell/m_btnCell");
+            Tap("m_signOutNavigationCell/m_btnCell");
             Assert.NotNull(WaitFor<LoginUserPrompt>(30000));
             Assert.Equal(0, Logged("SHOWING GenericError"));
             Assert.True(string.IsNullOrEmpty(AppContent.Instance.UserData.UID));

@@ -1,14 +1,12 @@
 // Articles and search (jobs 13, 14, 16 and 17 of issue 9): the article list, reading an article,
 // guided and popular search and the search modal, and the failures their code handles.
-using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using DRAVAVAN.Frontpage.Controllers.Tutorials;
 using DRAVAVAN.Frontpage.Controllers.Modals;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.ArticleSelect;
+using DRAVAVAN.Frontpage.UI.Controls;
 using Frontpage.Player;
 using TMPro;
 using UnityEngine;
@@ -18,91 +16,21 @@ namespace Frontpage.Tests
 {
     public class ContentJobsTests : AppTest
     {
-        // Home as a new guest sees it: past the welcome, intro, category choice and how-to tutorial.
-        private static void ReachHome()
-        {
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnContinueAsGuest");
-            WaitFor<ViewIntro>();
-            Tap("m_btnSkip");
-            if (WaitFor<ViewCategorySelect>(5000) != null)
-            {
-                Tap("m_btnDone");
-            }
-            Assert.NotNull(WaitFor<ViewHome>());
-            WaitFor<TutorialContent>(10000);
-            for (int i = 0; i < 40 && Shown<TutorialContent>() != null; i++)
-            {
-                if (!Pump(() => Host.List().Contains("TutorialBtn") || Shown<TutorialContent>() == null, 3000) || Shown<TutorialContent>() == null)
-                {
-                    continue;
-                }
-                float settled = Time.time + 2f;
-                Pump(() => Time.time >= settled);
-                Host.Tap("TutorialBtn");
-            }
-            Assert.Null(Shown<TutorialContent>());
-        }
-
-        // A tap on what the harness list does not name: a tile by its title, a cell's button by its cell.
-        private static void TapOn(string name)
-        {
-            float settled = Time.time + 2f;
-            Pump(() => Time.time >= settled);
-            Assert.True(Host.Tap(name), "nothing to tap at " + name);
-        }
-
-        private static string Label(string name)
-        {
-            TextMeshProUGUI label = UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().LastOrDefault(l => l.name == name);
-            return label != null ? label.text : null;
-        }
-
-        private static int Active<T>() where T : Component
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy);
-        }
-
         private static string WebViewUrl()
         {
             UniWebView view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault();
             return view != null && view.url != null ? view.url : "";
         }
 
-        // A stand-in server on the shipped data changed by edit, for the failures the shipped data never gives.
-        private Backend.Server ServerWith(Action<JsonObject> edit)
-        {
-            JsonObject data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json"))).AsObject();
-            edit(data);
-            string file = Path.Combine(TempDir, "data.json");
-            File.WriteAllText(file, data.ToJsonString());
-            Backend.Server server = Backend.Server.Start(0, file);
-            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", server.HostMap);
-            return server;
-        }
-
         [Fact]
-        public void MyFeedListsTrendingStoriesAndATapOpensOne()
+        public void MyFeedListsTrendingStoriesAndTheArticleShowsGalleryKeepsTheTextSizeAndNextWrapsToTheFirst()
         {
-            ReachHome();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnTrending");
             Assert.NotNull(WaitFor<ViewArticleSelect>());
             Assert.True(Pump(() => Active<ArticlePreviewCell>() == 5));
-
             Tap("m_btn");
             Assert.NotNull(WaitFor<ViewArticle>());
-            Assert.True(Pump(() => Label("m_lblHeadline") == "Cooking show finale draws record audience"));
-        }
-
-        [Fact]
-        public void ArticleShowsGalleryKeepsTheTextSizeAndNextWrapsToTheFirst()
-        {
-            ReachHome();
-            Tap("m_btnTrending");
-            WaitFor<ViewArticleSelect>();
-            Tap("m_btn");
-            WaitFor<ViewArticle>();
             Assert.True(Pump(() => Label("m_lblHeadline") == "Cooking show finale draws record audience" && Active<TextMeshProUGUI>() > 0));
 
             Tap("m_btnTile");
@@ -111,7 +39,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Shown<ModalArticleGallery>() == null));
 
             Tap("m_btnResizeText");
-            Assert.True(Host.Type("m_uiSlider", "0.8"));
+            Type("m_uiSlider", "0.8");
             Tap("m_btnNextContent");
             Assert.True(Pump(() => Label("m_lblHeadline") == "Late field goal seals season opener"));
             string uid = AppContent.Instance.UserData.UID;
@@ -123,11 +51,25 @@ namespace Frontpage.Tests
             Assert.Equal(0.8f, AppContent.Instance.RemoteUserDataVO.PreferredReadingSize);
         }
 
+        // Job 13: a pull down on the list at its top fetches the stories again and the spinner goes.
+        [Fact]
+        public void PullToRefreshReloadsTheList()
+        {
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("m_btnTrending");
+            Assert.NotNull(WaitFor<ViewArticleSelect>());
+            Assert.True(Pump(() => Active<ArticlePreviewCell>() == 5 && Served("/content/trending-now") == 1));
+            Settle();
+            Assert.True(Host.Drag("ArticlePreviewCellSmall/m_btn", 0, -300));
+            Assert.True(Pump(() => Served("/content/trending-now") == 2));
+            Assert.True(Pump(() => !UnityEngine.Object.FindObjectsOfType<PullToRefreshBehaviour>().Any(p => p.IsActive())));
+        }
+
         [Fact]
         public void AStoryOfACategoryTheUserHasOffOffersToAddIt()
         {
-            ReachHome();
-            TapOn("Sports");
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("Sports");
             Assert.NotNull(WaitFor<ViewArticleSelect>());
             Tap("m_btn");
             WaitFor<ViewArticle>();
@@ -140,25 +82,10 @@ namespace Frontpage.Tests
         }
 
         [Fact]
-        public void AnEmptyListSaysSoAndOkGoesBack()
-        {
-            using (ServerWith(data => { foreach (JsonNode s in data["stories"].AsArray()) s["trending"] = false; }))
-            {
-                ReachHome();
-                Tap("m_btnTrending");
-                GenericError error = WaitFor<GenericError>();
-                Assert.NotNull(error);
-                Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_STORIES_NOT_AVAILABLE"), error.MessageLabel.text);
-                Tap("ActionButtonOne");
-                Assert.NotNull(WaitFor<ViewHome>());
-            }
-        }
-
-        [Fact]
         public void APopularTermAndARelatedSearchOpenTheResultsAndClosingRefreshesTokens()
         {
-            ReachHome();
-            TapOn("SearchTermCell/m_btn");
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("SearchTermCell/m_btn");
             Assert.NotNull(WaitFor<SearchWebViewContent>());
             Assert.True(Pump(() => WebViewUrl().StartsWith("https://app.example/api/1.0/app/app-popular-search?q=")));
             Server.UserOf(AppContent.Instance.UserData.UID).Credits = 4321;
@@ -179,7 +106,7 @@ namespace Frontpage.Tests
         [Fact]
         public void SearchModalTopicOpensTheResultsBetweenTheBarsAndCatchEndsThem()
         {
-            ReachHome();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnSearch");
             Assert.NotNull(WaitFor<ModalSearch>());
             Tap("m_btnCell");
@@ -194,17 +121,52 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Shown<ModalSearch>() == null));
         }
 
+        // Data the shipped server never gives: no trending story, and no guided-search topics.
         [Fact]
-        public void SearchTopicsThatFailToLoadEndInTheFatalRestart()
+        public void AnEmptyListSaysSoAndSearchTopicsThatFailToLoadEndInTheFatalRestart()
         {
-            using (ServerWith(data => data.Remove("guidedSearch")))
+            StartServerWithData(data =>
             {
-                ReachHome();
-                Tap("m_btnSearch");
-                GenericError error = WaitFor<GenericError>();
-                Assert.NotNull(error);
-                Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_SEARCH_ERROR_BODY"), error.MessageLabel.text);
-            }
+                foreach (JsonNode s in data["stories"].AsArray()) s["trending"] = false;
+                data.Remove("guidedSearch");
+            });
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("m_btnTrending");
+            GenericError error = WaitFor<GenericError>();
+            Assert.NotNull(error);
+            Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_STORIES_NOT_AVAILABLE"), error.MessageLabel.text);
+            Tap("ActionButtonOne");
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => Shown<GenericError>() == null));
+
+            Tap("m_btnSearch");
+            error = WaitFor<GenericError>();
+            Assert.NotNull(error);
+            Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_SEARCH_ERROR_BODY"), error.MessageLabel.text);
+        }
+
+        // Job 11: in edit mode a tile dragged onto another takes its place, and Done saves the new
+        // order, which the server gives back on the next start.
+        [Fact]
+        public void DraggingATileReordersAndDoneSavesTheOrder()
+        {
+            BootToHomeAsGuestAndFinishTutorial();
+            Assert.True(Host.Hold("Sports", 1.5f));
+            Settle();
+            Assert.Contains("m_btnClose", Host.List());
+            Assert.True(Host.DragTo("Sports", "News"));
+            Settle();
+            Tap("m_btnTileEditComplete");
+            Assert.True(Pump(() => Served("/app/save-tile-positions?") == 1));
+            Backend.User user = Server.UserOf(AppContent.Instance.UserData.UID);
+            Assert.Equal(new[] { 3, 1, 2 }, user.TilePosition.OrderBy(t => t.Value).Select(t => t.Key).Take(3));
+
+            StandIn.Reset();
+            Boot();
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => Active<DRAVAVAN.Frontpage.UI.Cells.Home.CatagoryTileHomeCell>() > 2));
+            Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<DRAVAVAN.Frontpage.UI.Cells.Home.CatagoryTileHomeCell>()
+                .OrderBy(t => t.transform.GetSiblingIndex()).First().TileId);
         }
     }
 }

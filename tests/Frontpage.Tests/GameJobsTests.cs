@@ -10,6 +10,7 @@ using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Data.GamePath;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Controls;
+using DRAVAVAN.Frontpage.UI.Games;
 using DRAVAVAN.Frontpage.UI.HUD;
 using UnityEngine;
 using Xunit;
@@ -83,6 +84,187 @@ namespace Frontpage.Tests
             Tap("m_CellBtn");   // the last row: check the lottery
             Assert.NotNull(WaitFor<ViewLotteryResults>());
             Assert.True(Pump(() => (bool)Read("/bonus/daily-checklist")["dailyChecklist"]["items"][4]["redeemed"]));
+        }
+
+        private static bool IsActive(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameObject>().Any(go => go.name == name && go.activeInHierarchy);
+        }
+
+        // The level-up prompt animated in (its backdrop faded up), not just loaded.
+        private static bool LevelUpShown()
+        {
+            UpperPromptLevelUp prompt = Shown<UpperPromptLevelUp>();
+            return prompt != null && UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Any(i => i.name == "m_uiBlackBg" && i.color.a > 0.5f && Under(i.transform, prompt.transform));
+        }
+
+        private static bool Under(Transform t, Transform parent)
+        {
+            for (; t != null; t = t.parent)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static bool AllMissionsDone()
+        {
+            return AppContent.Instance.UserData.DailyChecklist.DailyChecklistItems.All(item => item.Redeemed);
+        }
+
+        /// <summary>A member (mini-reg) on bonus path `path` with today's missions all done on the server, signed in by taps.</summary>
+        private Backend.User MemberWithMissionsDone(int path, long credits = 0)
+        {
+            string email = "g" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
+            Backend.User user = Server.UserOf((string)CreateAccount("Ann", email, "secret1")["uid"]);
+            user.PathIndex = path;
+            user.Credits = credits;
+            user.ChecklistDay = DateTime.UtcNow.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+            user.ChecklistDone.UnionWith(new[] { 2, 3, 5, 6, 7 });
+            BootAndSignIn(email, "secret1");
+            return user;
+        }
+
+        /// <summary>Plays from the HUD's Play now through the member's gate ("remind me later") to the first game.</summary>
+        private static void PlayFromTheHud()
+        {
+            Assert.True(Pump(() => IsActive("m_goPlayNowBar")));
+            Tap("m_btnDailyChecklistLauncher");
+            Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
+            Tap("ActionButtonTwo");
+        }
+
+        private static void ConfirmWin(string amount)
+        {
+            Assert.NotNull(WaitFor<GameWinPrompt>());
+            Assert.Equal(amount, Label("m_lblTokenAmount"));
+            Tap("m_btnConfirm");
+        }
+
+        // Job 28 for a member: missions done in their screens tick after the refresh a claim brings; all done turns
+        // the checklist's contest image into Play, and the HUD's launcher into Play now.
+        [Fact]
+        public void MissionsTickAfterTheRefreshAndAllDoneTurnsTheContestImageIntoPlay()
+        {
+            BootAndSignInAsNewMember(3);
+            CollectDailyBonus();
+            FinishTutorial();
+            Tap("Lottery");
+            Assert.NotNull(WaitFor<ViewLotteryResults>());
+            Tap("m_btnHome");
+            Tap("Horoscopes");
+            Assert.NotNull(WaitFor<ViewHoroscopes>());
+            Tap("m_btnHome");
+            Tap("m_btnTile");
+            Assert.NotNull(WaitFor<ViewArticle>());
+            Assert.False(AllMissionsDone());
+
+            Tap("m_btnClaimReward");
+            Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
+            Tap("ActionButtonTwo");
+            Assert.True(Pump(AllMissionsDone));
+            Tap("m_btnDailyChecklistLauncher");
+            Assert.NotNull(WaitFor<DailyChecklistMenuRight>());
+            Assert.True(IsActive("m_goPlayBtn") && IsActive("m_btnGamePath") && !IsActive("m_goContestImg"));
+            Tap("m_btnClose");
+            Assert.True(Pump(() => IsActive("m_goPlayNowBar")));
+        }
+
+        // Job 28: past the last path the server answers 206 and the checklist is gone (missions complete); any other
+        // failure is the restart error.
+        [Fact]
+        public void ChecklistPastTheLastPathIsGoneAndAFailedOneAsksToRestart()
+        {
+            Backend.User user = BootAndSignInAsNewMember(3);
+            CollectDailyBonus();
+            FinishTutorial();
+            user.PathIndex = 2;
+            Tap("m_btnWeather");
+            Assert.NotNull(WaitFor<ViewWeather>());
+            Tap("m_btnClaimReward");
+            Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
+            Tap("ActionButtonTwo");
+            Assert.True(Pump(() => AppContent.Instance.UserData.DailyChecklist == null));
+            Assert.True(Pump(() => IsActive("m_goDailyMissionsComplete")));
+
+            Server.Dispose();
+            AppContent.Instance.UserUtil.RefreshDailyChecklist();
+            Assert.NotNull(WaitForError("CP_UNABLE_TO_SYNC_WITH_SERVER"));
+        }
+
+        // Job 29: Play, the gate, then each step the server sends: scratch card, prize wheel, contest entry and ad
+        // step; each win shows the server's prize and is claimed through its own redeem call, up to path complete.
+        [Fact]
+        public void BonusPathPlaysEachStepAndClaimsTheServersPrizes()
+        {
+            Backend.User user = MemberWithMissionsDone(0);
+            CollectDailyBonus();
+            FinishTutorial();
+            long before = user.Credits;
+            PlayFromTheHud();
+
+            Assert.NotNull(WaitFor<GameScratchCard>());
+            Tap("m_btnRevealAll");
+            ConfirmWin("250");
+            Assert.NotNull(WaitFor<GamePrizeWheel>());
+            Assert.Equal(before + 250, user.Credits);
+            Tap("m_btnSpin");
+            ConfirmWin("1,000");
+            Assert.NotNull(WaitFor<GameContestEntry>());
+            Assert.Equal(before + 1250, user.Credits);
+            Tap("m_btnContinue");
+
+            Assert.NotNull(WaitFor<BonusGamePathPrompt>());
+            Assert.Equal("CP_BONUS_GAME_PROMPT_NEXT_PATH_HDR", Label("m_lblHeader"));
+            Assert.Equal(1, user.PathIndex);
+            Assert.Equal(1, Served("/bonus/redeem-spin-wheel"));
+            Assert.Equal(2, Served("/bonus/redeem-scratch-card"));
+        }
+
+        // Job 29: press your luck on the last path, then path complete (the checklist is gone past the last path) and,
+        // asked again, the all-paths-complete prompt.
+        [Fact]
+        public void PressYourLuckEndsTheLastPathThenAllPathsAreComplete()
+        {
+            Backend.User user = MemberWithMissionsDone(1);
+            CollectDailyBonus();
+            FinishTutorial();
+            PlayFromTheHud();
+            Assert.NotNull(WaitFor<GamePressYourLuck>());
+            Tap("m_btnPress");
+            ConfirmWin("500");
+            Assert.NotNull(WaitFor<BonusGamePathPrompt>());
+            Assert.Equal(2, user.PathIndex);
+            Assert.True(Pump(() => AppContent.Instance.UserData.DailyChecklist == null));
+            Tap("m_btnConfirm");
+            Assert.True(Pump(() => Shown<BonusGamePathPrompt>() == null));
+
+            AppContent.GamePathUtil().GetNextItemInPath();
+            Assert.NotNull(WaitFor<BonusGamePathPrompt>());
+            Assert.Equal("CP_BONUS_GAME_PROMPT_COMPLETE_HDR", Label("m_lblHeader"));
+        }
+
+        // Job 30: a credit change rolls the HUD total up; crossing a level brings the level-up prompt, once the
+        // tutorial the member has not done yet is finished.
+        [Fact]
+        public void CreditsRollTheHudUpAndALevelCrossedShowsTheLevelUpAfterTheTutorial()
+        {
+            Backend.User user = MemberWithMissionsDone(0, 9800);
+            CollectDailyBonus();
+            Assert.True(Pump(() => Label("m_TokensLbl") != "9,800" && Label("m_TokensLbl") != "10,300"));
+            Assert.True(Pump(() => Label("m_TokensLbl") == "10,300"));
+            Assert.Equal(10300, user.Credits);
+
+            Assert.NotNull(WaitFor<TutorialContent>());
+            Assert.NotNull(WaitFor<UpperPromptLevelUp>());
+            Pump(() => false, 3000);
+            Assert.False(LevelUpShown());
+            FinishTutorial();
+            Assert.True(Pump(LevelUpShown));
+            Assert.Equal("silver", AppContent.Instance.UserData.LevelData.LevelName);
         }
 
         // Job 29: a decoy is redrawn while it equals the prize; with a pool that holds only the prize's value, the draw still ends.

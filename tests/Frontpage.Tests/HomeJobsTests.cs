@@ -259,6 +259,74 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewWeather>());
         }
 
+        // Job 23: a member's profile (side menu, My account) shows their data; settings, token info,
+        // customize and complete registration each reach their target.
+        [Fact]
+        public void MemberProfileShowsTheUserAndItsButtonsReachTheirTargets()
+        {
+            BootAndSignInAsNewMember(3);
+            CollectDailyBonus();
+            FinishTutorial();
+            Tap("m_btnMenu");
+            TapPath("m_myAccountCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewUserProfile>());
+            Assert.Equal(AppContent.Instance.UserData.Email, Label("m_lblEmail"));
+            Assert.Equal(AppContent.Instance.UserData.CreditTotal.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Label("m_lblTokenBalance"));
+            Assert.Equal("Bronze", Label("m_lblDRAVAVANStatus"));
+            Assert.Contains("m_btnCompleteRegistration", Host.List());
+            Assert.DoesNotContain("m_btnRedeemTokens", Host.List());
+
+            Tap("m_btnSettings");
+            Assert.NotNull(WaitFor<ViewSettings>());
+            Settle();
+            Host.Back();
+            Assert.NotNull(WaitFor<ViewUserProfile>());
+            StandIn.Platform = RuntimePlatform.Android;
+            Prime31.EtceteraAndroid.LastWebViewUrl = null;
+            Tap("m_btnTokenInfo");
+            Assert.True(Pump(() => Prime31.EtceteraAndroid.LastWebViewUrl != null));
+            Assert.Equal(Uri.EscapeUriString(AppContent.Instance.AppData.Config.TokenInformationURL.Replace("{uid}", AppContent.Instance.UserData.UID)), Prime31.EtceteraAndroid.LastWebViewUrl);
+            StandIn.SendApplicationPause(true);
+            StandIn.SendApplicationPause(false);
+            Tap("m_btnCustomizeFrontpage");
+            Assert.NotNull(WaitFor<ViewCategorySelect>());
+            Settle();
+            Host.Back();
+            Assert.NotNull(WaitFor<ViewUserProfile>());
+            Tap("m_btnCompleteRegistration");
+            Assert.NotNull(WaitFor<RegisterWebViewPrompt>());
+        }
+
+        // Job 23: a guest gets the gate and no profile; a gold member's profile offers Redeem, which opens the redeem page.
+        [Fact]
+        public void GuestIsGatedFromTheProfileAndAGoldMemberRedeems()
+        {
+            BootHome();
+            FinishTutorial();
+            Tap("m_btnMenu");
+            TapPath("m_myAccountCell/m_btnCell");
+            Assert.NotNull(WaitForError("CP_GUEST_GATE_BODY"));
+            Tap("ActionButtonThree");
+            Assert.True(Pump(() => Shown<GenericError>() == null));
+            Pump(() => false, 2000);
+            Assert.Null(Shown<ViewUserProfile>());
+
+            StandIn.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Path.Combine(TempDir, "Persistent2"));
+            BootAndSignInAsNewMember(1);
+            CollectDailyBonus();
+            FinishTutorial();
+            Tap("m_btnMenu");
+            TapPath("m_myAccountCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewUserProfile>());
+            Assert.DoesNotContain("m_btnCompleteRegistration", Host.List());
+            StandIn.Platform = RuntimePlatform.Android;
+            Prime31.EtceteraAndroid.LastWebViewUrl = null;
+            Tap("m_btnRedeemTokens");
+            Assert.True(Pump(() => Prime31.EtceteraAndroid.LastWebViewUrl != null));
+            Assert.Equal(Uri.EscapeUriString(AppContent.Instance.AppData.Config.RedeemTokenURL.Replace("{uid}", AppContent.Instance.UserData.UID)), Prime31.EtceteraAndroid.LastWebViewUrl);
+        }
+
         // Job 24: the toggles are kept in the user data and read back on the next start, with the
         // audio muted exactly when sound is off.
         [Fact]

@@ -2,13 +2,10 @@
 // their controllers handle.
 using System.Linq;
 using Altetia.NetworkREST;
-using DRAVAVAN.Frontpage.Controllers.Tutorials;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.Weather;
 using DRAVAVAN.Frontpage.Util;
-using Frontpage.Player;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -22,59 +19,10 @@ namespace Frontpage.Tests
             LocationServiceManager.invalidGPSCoords = false;
         }
 
-        // The texts of the active labels of that name (a blank prefab's label is named after its field), oldest first.
-        private static string[] Labels(string name)
-        {
-            return Object.FindObjectsOfType<TextMeshProUGUI>().Where(l => l.gameObject.activeInHierarchy && l.name == name).Select(l => l.text).ToArray();
-        }
-
-        private static string Label(string name)
-        {
-            return Labels(name).LastOrDefault();
-        }
-
-        private static int Active<T>() where T : Component
-        {
-            return Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy);
-        }
-
-        // Taps a tile by its title or a part by PARENT/NAME, as the player does (the shared Tap looks only for plain names).
-        private static void TapOn(string what)
-        {
-            Settle();
-            Assert.True(Host.Tap(what), "nothing to tap for " + what);
-        }
-
-        // Lets slide-ins finish, as a user waits for them before typing or tapping.
-        private static void Settle()
-        {
-            float settled = Time.time + 2f;
-            Pump(() => Time.time >= settled);
-        }
-
-        // Home as a first-run guest (Skip on the intro and on the startup category select), with its
-        // how-to tutorial tapped through: tiles take taps only after it.
-        private static void Home()
-        {
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnContinueAsGuest");
-            WaitFor<ViewIntro>();
-            Tap("m_btnSkip");
-            WaitFor<ViewCategorySelect>();
-            Tap("m_btnSkip");
-            Assert.NotNull(WaitFor<TutorialContent>());
-            for (int i = 0; i < 10 && !Pump(() => Shown<TutorialContent>() == null, 500); i++)
-            {
-                Tap("TutorialBtn");
-            }
-            Assert.True(AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete);
-        }
-
         [Fact]
         public void WeatherShowsTheZipsForecastAndKeepsANewZipAndDayCount()
         {
-            Home();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnWeather");
             Assert.NotNull(WaitFor<ViewWeather>());
             Assert.True(Pump(() => Label("m_lblLocation") == "New York, NY"));
@@ -98,8 +46,8 @@ namespace Frontpage.Tests
         [Fact]
         public void WeatherRefusesANonUsZipRevertsAnUnknownOneAndLeavesForHomeWhenTheServerIsGone()
         {
-            Home();
-            TapOn("WeatherCell/m_btn");
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("WeatherCell/m_btn");
             WaitFor<ViewWeather>();
             Assert.True(Pump(() => Label("m_lblLocation") == "New York, NY"));
 
@@ -137,7 +85,7 @@ namespace Frontpage.Tests
             StandIn.SetAndroidValue(activity, "getIsLocationAvailable", 1);
             StandIn.SetAndroidValue(activity, "getLastLatitude", 123f);
             StandIn.SetAndroidValue(activity, "getLastLongitude", 0f);
-            Home();
+            BootToHomeAsGuestAndFinishTutorial();
             GenericError error = WaitFor<GenericError>();
             Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_WEATHER_COULD_BAD_LAT_LONG"), error.MessageLabel.text);
             Tap("ActionButtonOne");
@@ -152,7 +100,7 @@ namespace Frontpage.Tests
         [Fact]
         public void VideosPlayAfterTheMissingPreRollAndStepOnAndBack()
         {
-            Home();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnVideos");
             Assert.NotNull(WaitFor<ViewVideoCategorySelect>());
             Tap("CellBtn");
@@ -172,8 +120,8 @@ namespace Frontpage.Tests
         [Fact]
         public void HoroscopesShowTheSavedSignOpenACelebrityGalleryAndReloadAnotherSign()
         {
-            Home();
-            TapOn("Horoscopes");
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("Horoscopes");
             Assert.NotNull(WaitFor<ViewHoroscopes>());
             Assert.True(Pump(() => Label("m_lblTodaysAstrologySummary") == "Say yes to the invitation you were unsure about."));
             Assert.Equal("An old plan finally moves forward.", Label("m_lblYesturdaysAstrologySummary"));
@@ -196,8 +144,8 @@ namespace Frontpage.Tests
         [Fact]
         public void LotteryShowsTheFirstStateAndRemembersAnotherOnceChosen()
         {
-            Home();
-            TapOn("Lottery");
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("Lottery");
             Assert.NotNull(WaitFor<ViewLotteryResults>());
             Assert.True(Pump(() => Labels("m_lblLottoName").Contains("Take 5")));
             Assert.Equal("New York", Label("m_lblCurrentSelection"));
@@ -210,7 +158,7 @@ namespace Frontpage.Tests
 
             Tap("m_btnBack");
             WaitFor<ViewHome>();
-            TapOn("Lottery");
+            Tap("Lottery");
             Assert.NotNull(WaitFor<ViewLotteryResults>());
             Assert.True(Pump(() => Labels("m_lblLottoName").Contains("Lotto Texas")));
             Assert.Equal("Texas", Label("m_lblCurrentSelection"));
@@ -220,7 +168,7 @@ namespace Frontpage.Tests
         [Fact]
         public void FailedVideoAndHoroscopeLoadsShowTheirErrors()
         {
-            Home();
+            BootToHomeAsGuestAndFinishTutorial();
             RESTContent.GLOBAL_OVERRIDE_BEHAVIOUR = RESTResponseOverrideBehaviour.FORCE_FAILURE;
             Tap("m_btnVideos");
             GenericError error = WaitFor<GenericError>();
@@ -230,7 +178,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewHome>());
 
             RESTContent.GLOBAL_OVERRIDE_BEHAVIOUR = RESTResponseOverrideBehaviour.FORCE_FAILURE;
-            TapOn("Horoscopes");
+            Tap("Horoscopes");
             error = WaitFor<GenericError>();
             Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_GET_HOROSCOPES_ERROR_BODY"), error.MessageLabel.text);
             Tap("ActionButtonOne");

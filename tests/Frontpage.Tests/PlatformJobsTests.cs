@@ -12,6 +12,7 @@ using Altetia.UI;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Manager;
 using DRAVAVAN.Frontpage.UI;
+using Frontpage.Player;
 using LeanplumSDK;
 using UnityEngine;
 using Xunit;
@@ -20,15 +21,6 @@ namespace Frontpage.Tests
 {
     public class PlatformJobsTests : AppTest
     {
-        private readonly TextWriter m_Console = Console.Out;
-        private readonly StringBuilder m_Log = new StringBuilder();
-        private Backend.Server m_OwnServer;
-
-        public PlatformJobsTests()
-        {
-            Console.SetOut(TextWriter.Synchronized(new Tee(m_Console, m_Log)));
-        }
-
         public override void Dispose()
         {
             LaunchURLUtil.ClearFakedLaunchURL();
@@ -36,66 +28,6 @@ namespace Frontpage.Tests
             Var.SetServerValue("ArticlePreviewAds", null);
             Var.SetServerValue("EnableArticleInLineAds", null);
             base.Dispose();
-            if (m_OwnServer != null)
-            {
-                m_OwnServer.Dispose();
-            }
-            Console.SetOut(m_Console);
-        }
-
-        private sealed class Tee : TextWriter
-        {
-            private readonly TextWriter m_Out;
-            private readonly StringBuilder m_Copy;
-
-            public Tee(TextWriter output, StringBuilder copy)
-            {
-                m_Out = output;
-                m_Copy = copy;
-            }
-
-            public override Encoding Encoding { get { return Encoding.UTF8; } }
-
-            public override void Write(char value)
-            {
-                m_Out.Write(value);
-                lock (m_Copy) { m_Copy.Append(value); }
-            }
-
-            public override void Write(string value)
-            {
-                m_Out.Write(value);
-                lock (m_Copy) { m_Copy.Append(value); }
-            }
-        }
-
-        /// <summary>The console lines so far that contain the text.</summary>
-        private int Logged(string text)
-        {
-            string log;
-            lock (m_Log) { log = m_Log.ToString(); }
-            return log.Split('\n').Count(line => line.Contains(text));
-        }
-
-        /// <summary>The requests the stand-in server answered so far whose path and query contain the text.</summary>
-        private int Served(string text)
-        {
-            string log;
-            lock (m_Log) { log = m_Log.ToString(); }
-            return log.Split('\n').Count(line => line.StartsWith("[Server] ") && line.Contains(text));
-        }
-
-        /// <summary>Serves the shipped data.json with an edit, in place of the harness's server.</summary>
-        private Backend.Server ServeWith(Action<JsonObject> edit)
-        {
-            string shipped = Path.Combine(Path.GetDirectoryName(typeof(Backend.Server).Assembly.Location), "data.json");
-            JsonObject data = JsonNode.Parse(File.ReadAllText(shipped)).AsObject();
-            edit(data);
-            string file = Path.Combine(TempDir, "data.json");
-            File.WriteAllText(file, data.ToJsonString());
-            m_OwnServer = Backend.Server.Start(0, file);
-            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", m_OwnServer.HostMap);
-            return m_OwnServer;
         }
 
         private static JsonObject Config(JsonObject data, string section)
@@ -128,16 +60,10 @@ namespace Frontpage.Tests
             Tap("m_btnSkip");
             ViewCategorySelect pick = WaitFor<ViewCategorySelect>(5000);
             float settled = Time.time + 2f;
-            if (pick != null && Pump(() => pick.IsDisposed || (Time.time >= settled && Frontpage.Player.Host.List().Contains("m_btnSkip"))) && !pick.IsDisposed)
+            if (pick != null && Pump(() => pick.IsDisposed || (Time.time >= settled && Host.List().Contains("m_btnSkip"))) && !pick.IsDisposed)
             {
-                Frontpage.Player.Host.Tap("m_btnSkip");
+                Host.Tap("m_btnSkip");
             }
-        }
-
-        private static void BootToHome()
-        {
-            BootAsGuest();
-            WaitFor<ViewHome>();
         }
 
         private static void PauseAndResume(int framesAway)
@@ -153,7 +79,7 @@ namespace Frontpage.Tests
         public void LaunchLinkPromoShowsItsRewardAndCreditsTheTokens()
         {
             LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=WELCOME250");
-            BootToHome();
+            BootToHomeAsGuest();
 
             Assert.NotNull(WaitFor<GenericError>());
             long before = AppContent.Instance.UserData.CreditTotal;
@@ -174,7 +100,7 @@ namespace Frontpage.Tests
                 new[] { "articles", "ViewArticleSelect" }, new[] { "videos", "ViewVideoCategorySelect" },
                 new[] { "weather", "ViewWeather" }, new[] { "settings", "ViewSettings" }
             };
-            ServeWith(data =>
+            StartServerWithData(data =>
             {
                 foreach (string[] screen in screens)
                 {
@@ -182,7 +108,7 @@ namespace Frontpage.Tests
                         + "\"launchActivities\":[{\"type\":\"deeplink\",\"params\":{\"location\":\"" + screen[0] + "\"}}]}"));
                 }
             });
-            BootToHome();
+            BootToHomeAsGuest();
 
             foreach (string[] screen in screens)
             {
@@ -200,10 +126,10 @@ namespace Frontpage.Tests
         public void PromoForMembersShowsTheGateAndAnUnknownKeyIsDropped()
         {
             LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=MEMBERS1000");
-            BootToHome();
+            BootToHomeAsGuest();
 
             Assert.NotNull(WaitFor<GenericError>());
-            Assert.Contains("ActionButtonThree", Frontpage.Player.Host.List());
+            Assert.Contains("ActionButtonThree", Host.List());
             Tap("ActionButtonThree");
             Assert.True(Pump(() => Shown<GenericError>() == null));
             Assert.Equal(0, AppContent.Instance.UserData.CreditTotal);
@@ -232,7 +158,7 @@ namespace Frontpage.Tests
         public void BroadcastForAMissingStoryFallsBackToHome()
         {
             Push("broadcast", "9999,1");
-            BootToHome();
+            BootToHomeAsGuest();
             Assert.True(Pump(() => Served("/content/story?") == 1 && Shown<ViewHome>() != null));
             Assert.Null(Shown<ViewArticle>());
 
@@ -248,7 +174,7 @@ namespace Frontpage.Tests
         [Fact]
         public void ArticleGoesOnWhenTheAdNetworkHasNoAd()
         {
-            ServeWith(data => Config(data, "Config")["AdPerArticleTap_v2"] = 1);
+            StartServerWithData(data => Config(data, "Config")["AdPerArticleTap_v2"] = 1);
             Push("broadcast", "2001,2");
             BootAsGuest();
 
@@ -256,7 +182,7 @@ namespace Frontpage.Tests
             Assert.NotNull(first);
             Tap("m_btnNextContent");
             Assert.True(Pump(() => Served("/content/story?") == 2 && Shown<ViewArticle>() != first && Logged("VIDEOAD_CATCHALL") > 0));
-            Assert.True(Pump(() => Frontpage.Player.Host.List().Contains("m_btnNextContent")));
+            Assert.True(Pump(() => Host.List().Contains("m_btnNextContent")));
             Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
         }
 
@@ -265,7 +191,7 @@ namespace Frontpage.Tests
         [Fact]
         public void OutbrainFetchesReachTheDeviceAndTheScreensGoOn()
         {
-            ServeWith(data => Config(data, "Api")["IsOutbrainEnabled"] = true);
+            StartServerWithData(data => Config(data, "Api")["IsOutbrainEnabled"] = true);
             Var.SetServerValue("EnableHeroBannerAds", true);
             Var.SetServerValue("ArticlePreviewAds", 1);
             Var.SetServerValue("EnableArticleInLineAds", true);
@@ -283,7 +209,7 @@ namespace Frontpage.Tests
                     return null;
                 }));
             }
-            BootToHome();
+            BootToHomeAsGuest();
             Assert.Contains("initOutbrain", calls);
             Assert.True(Pump(() => calls.Contains("fetchRecommendations")));
 
@@ -293,18 +219,30 @@ namespace Frontpage.Tests
         }
 
         // Job 36: events reach Leanplum; after the profile load the mid-tier token and the
-        // encrypted passthrough reach the server, which decrypts it; a failed call is logged there.
+        // encrypted passthrough reach the server, which decrypts it, with the ad id left out under
+        // limited ad tracking; a failed call is logged there.
         [Fact]
-        public void ProfileLoadSendsTheEncryptedAdIdAndFailuresAreLogged()
+        public void ProfileLoadSendsTheEncryptedAdIdUnlessTrackingIsLimitedAndFailuresAreLogged()
         {
+            const string activity = "com.custompch.DRAVAVANFrontpageMainActivity";
             StandIn.Platform = RuntimePlatform.Android;
-            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetGoogleAID", "aid-1234");
-            BootToHome();
-
+            StandIn.SetAndroidValue(activity, "GetGoogleAID", "aid-1234");
+            StandIn.SetAndroidValue(activity, "GetIsLimitedAdTrackingEnabled", true);
+            BootToHomeAsGuest();
             Assert.True(Pump(() => Server.Passthroughs.Count > 0));
-            JsonNode sent = JsonNode.Parse(Server.Passthroughs[0]);
-            Assert.Contains("aid-1234", sent.ToJsonString());
-            Assert.Contains(AppContent.Instance.UserData.GMT, sent.ToJsonString());
+            Assert.DoesNotContain("android_aid", Server.Passthroughs[0]);
+            Assert.DoesNotContain("aid-1234", Server.Passthroughs[0]);
+
+            StandIn.Reset();
+            StandIn.Platform = RuntimePlatform.Android;
+            StandIn.SetAndroidValue(activity, "GetGoogleAID", "aid-1234");
+            int sent = Server.Passthroughs.Count;
+            Boot();
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => Server.Passthroughs.Count > sent));
+            string passthrough = JsonNode.Parse(Server.Passthroughs[sent]).ToJsonString();
+            Assert.Contains("aid-1234", passthrough);
+            Assert.Contains(AppContent.Instance.UserData.GMT, passthrough);
             Assert.True(Logged("[Leanplum] Track:") > 0);
 
             LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=NO-SUCH-PROMO-2");
@@ -312,25 +250,12 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Server.DebugLog.Any(url => url.Contains("check-promo")), 20000));
         }
 
-        // Job 36: with limited ad tracking the ad id is left out.
-        [Fact]
-        public void LimitedAdTrackingLeavesTheAdIdOut()
-        {
-            StandIn.Platform = RuntimePlatform.Android;
-            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetGoogleAID", "aid-1234");
-            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetIsLimitedAdTrackingEnabled", true);
-            BootToHome();
-
-            Assert.True(Pump(() => Server.Passthroughs.Count > 0));
-            Assert.DoesNotContain("android_aid", Server.Passthroughs[0]);
-        }
-
         // Job 38: user data, cached replies and the image-cache manifest are written encrypted and
         // read back on the next start; cached replies and images are reused there.
         [Fact]
         public void NextStartReadsBackTheEncryptedStoreAndReusesCachedRepliesAndImages()
         {
-            BootToHome();
+            BootToHomeAsGuest();
             Assert.True(Pump(() => Served("/img/") > 0));
             string uid = AppContent.Instance.UserData.UID;
             AppContent.Instance.RestartApplication();
@@ -355,33 +280,17 @@ namespace Frontpage.Tests
             Assert.Equal(imageFiles, Directory.GetFiles(dir, "*.cdata").Length);
         }
 
-        // Job 39: back after the idle threshold, the app restarts and rebuilds to Home.
+        // Job 39: a short absence keeps the app as it is and clears the notifications; back after
+        // the idle threshold, the app restarts and rebuilds to Home; a link carrying another user
+        // restarts it.
         [Fact]
-        public void ResumeAfterTheIdleThresholdRestartsToHome()
+        public void ShortAbsenceKeepsTheAppALongOneAndAnotherUsersLinkRestartIt()
         {
-            ServeWith(data => Config(data, "Config")["RestartTimeoutThreshold"] = 60);
-            BootToHome();
-            ViewHome home = Shown<ViewHome>();
-
-            PauseAndResume(61 * 30);
-            Assert.True(Pump(() => Shown<ViewPreloader>() != null));
-            ViewHome rebuilt = WaitFor<ViewHome>();
-            Assert.NotNull(rebuilt);
-            Assert.NotSame(home, rebuilt);
-            Assert.True(home.IsDisposed);
-            Assert.False(AppContent.Instance.IsRestarting);
-        }
-
-        // Job 39: a short absence keeps the app as it is and clears the notifications; a link
-        // carrying another user restarts it.
-        [Fact]
-        public void ShortAbsenceKeepsTheAppAndAnotherUsersLinkRestartsIt()
-        {
-            ServeWith(data => Config(data, "Config")["RestartTimeoutThreshold"] = 60);
+            StartServerWithData(data => Config(data, "Config")["RestartTimeoutThreshold"] = 60);
             StandIn.Platform = RuntimePlatform.Android;
             int cleared = 0;
             StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "clearNotifications", new Func<object[], object>(args => { cleared++; return null; }));
-            BootToHome();
+            BootToHomeAsGuest();
             ViewHome home = Shown<ViewHome>();
             int clearedBefore = cleared;
 
@@ -390,6 +299,14 @@ namespace Frontpage.Tests
             Assert.False(AppContent.Instance.IsRestarting);
             Assert.Same(home, Shown<ViewHome>());
             Assert.Equal(clearedBefore + 1, cleared);
+
+            PauseAndResume(61 * 30);
+            Assert.True(Pump(() => Shown<ViewPreloader>() != null));
+            ViewHome rebuilt = WaitFor<ViewHome>();
+            Assert.NotNull(rebuilt);
+            Assert.NotSame(home, rebuilt);
+            Assert.True(home.IsDisposed);
+            Assert.False(AppContent.Instance.IsRestarting);
 
             LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?gmt=OTHER-GMT&email=other%40example.com");
             PauseAndResume(30);
@@ -402,7 +319,7 @@ namespace Frontpage.Tests
         [Fact]
         public void LostConnectionShowsTheOverlayUntilItReturns()
         {
-            BootToHome();
+            BootToHomeAsGuest();
 
             StandIn.InternetReachability = NetworkReachability.NotReachable;
             StandIn.RunFrames(10);
@@ -436,14 +353,39 @@ namespace Frontpage.Tests
             foreach (string flag in new[] { "isMaintenanceMode", "errorCode" })
             {
                 StandIn.Reset();
-                ServeWith(data => data["config"][flag] = flag == "errorCode" ? (JsonNode)102 : true);
+                StartServerWithData(data => data["config"][flag] = flag == "errorCode" ? (JsonNode)102 : true);
                 Boot();
                 Assert.NotNull(WaitFor<GenericError>());
-                Assert.DoesNotContain("ActionButtonTwo", Frontpage.Player.Host.List());
+                Assert.DoesNotContain("ActionButtonTwo", Host.List());
                 Tap("ActionButtonOne");
                 Assert.True(Pump(() => StandIn.QuitRequested), flag);
-                m_OwnServer.Dispose();
             }
+        }
+
+        // Job 32: a promo for members shows a guest the gate; signing in from it retries the promo
+        // after the restart, and its reward is credited to the member.
+        [Fact]
+        public void GatedPromoIsRetriedAfterSigningInFromTheGate()
+        {
+            // A key of its own: the app keeps the keys it has checked for as long as it runs.
+            StartServerWithData(data => data["promos"].AsArray().Add(JsonNode.Parse(data["promos"].AsArray()
+                .First(p => (string)p["key"] == "MEMBERS1000").ToJsonString().Replace("MEMBERS1000", "MEMBERS-RETRY"))));
+            CreateAccount("Cal", "cal@example.com", "secret3");
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=MEMBERS-RETRY");
+            BootToHomeAsGuest();
+            Assert.NotNull(WaitForError("CP_GATE_PROMO_HDR"));
+            Tap("ActionButtonOne");
+            Assert.NotNull(WaitFor<DRAVAVAN.Frontpage.UI.UserPrompt.DRAVAVANUpgradeSignInPanel>());
+            Settle();
+            Type("EmailInput", "cal@example.com");
+            Type("PasswordInput", "secret3");
+            Assert.NotNull(WaitForError("CP_REFRESH_USER_RESTART_HEADER"));
+            Tap("ActionButtonOne");
+
+            Assert.True(Pump(() => Served("/app/check-promo?") >= 2 && Shown<GenericError>() != null, 20000));
+            long before = AppContent.Instance.UserData.CreditTotal;
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => AppContent.Instance.UserData.CreditTotal == before + 1000));
         }
     }
 }

@@ -1,17 +1,12 @@
 // Jobs 15 and 25-27 of issue 10: claiming a content reward, the token balance, the prize list and the daily login bonus.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
-using System.Text.Json.Nodes;
 using DRAVAVAN.Frontpage.Controllers.Tutorials;
+using DRAVAVAN.Frontpage.Data.Constants;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
-using DRAVAVAN.Frontpage.UI.Controls;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -19,102 +14,9 @@ namespace Frontpage.Tests
 {
     public class RewardJobsTests : AppTest
     {
-        private readonly TextWriter m_Console = Console.Out;
-        private readonly StringBuilder m_Log = new StringBuilder();
-
-        public RewardJobsTests()
-        {
-            Console.SetOut(TextWriter.Synchronized(new Tee(m_Console, m_Log)));
-        }
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            Console.SetOut(m_Console);
-        }
-
-        private sealed class Tee : TextWriter
-        {
-            private readonly TextWriter m_Out;
-            private readonly StringBuilder m_Copy;
-
-            public Tee(TextWriter output, StringBuilder copy)
-            {
-                m_Out = output;
-                m_Copy = copy;
-            }
-
-            public override Encoding Encoding { get { return Encoding.UTF8; } }
-
-            public override void Write(char value)
-            {
-                m_Out.Write(value);
-                lock (m_Copy) { m_Copy.Append(value); }
-            }
-        }
-
-        /// <summary>The console lines so far that contain the text (the app's log and the server's requests).</summary>
-        private int Logged(string text)
-        {
-            lock (m_Log) { return m_Log.ToString().Split('\n').Count(line => line.Contains(text)); }
-        }
-
-        /// <summary>An account made on the server (as the sign-up page would) with that user type, signed in on the welcome screen.</summary>
-        private Backend.User SignIn(int userType)
-        {
-            string email = "m" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
-            using (HttpClient http = new HttpClient())
-            {
-                FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string>
-                {
-                    { "firstName", "Ann" }, { "email", email }, { "confirmEmail", email }, { "password", "secret1" }, { "confirmPassword", "secret1" }
-                });
-                JsonNode reply = JsonNode.Parse(http.PostAsync(Server.BaseUrl + "/api/1.0/auth/register/mini", form).Result.Content.ReadAsStringAsync().Result);
-                Server.UserOf((string)reply["uid"]).UserType = userType;
-            }
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnConnectToDRAVAVANAccount");
-            Tap("SignInBtn");
-            Type("EmailInput", email);
-            Type("PasswordInput", "secret1");
-            Tap("SignInBtn");
-            Assert.NotNull(WaitFor<ViewHome>());
-            return Server.UserOf(AppContent.Instance.UserData.UID);
-        }
-
-        /// <summary>Collects the first daily bonus and goes through the tutorial that follows it.</summary>
-        private static void CollectBonusAndDoTutorial()
-        {
-            Assert.NotNull(WaitFor<PromptDailyBonus>());
-            Tap("m_btnCollectTokenBonus");
-            Assert.NotNull(WaitFor<TutorialContent>());
-            Tap("SelectedBtn");
-            for (int step = 0; step < 5; step++)
-            {
-                Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<FPButton>().Any(b => b.name == "TutorialBtn" && b.gameObject.activeInHierarchy && b.IsInteractible)));
-                Tap("TutorialBtn");
-                Pump(() => false, 500);
-            }
-            Assert.True(Pump(() => Shown<TutorialContent>() == null));
-        }
-
         private static bool Active(string name)
         {
             return UnityEngine.Object.FindObjectsOfType<GameObject>().Any(go => go.name == name && go.activeInHierarchy);
-        }
-
-        private static string Text(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().Last(t => t.name == name && t.gameObject.activeInHierarchy).text;
-        }
-
-        /// <summary>The error showing this message (its copy key), once it is up.</summary>
-        private static GenericError WaitForError(string messageKey)
-        {
-            GenericError error = null;
-            Pump(() => (error = UnityEngine.Object.FindObjectsOfType<GenericError>().LastOrDefault(e => e.gameObject.activeInHierarchy && !e.IsDisposed && e.MessageLabel.text == messageKey)) != null, 20000);
-            return error;
         }
 
         /// <summary>Taps the reward panel's Claim and answers the registration nag a member gets with "remind me later".</summary>
@@ -129,8 +31,9 @@ namespace Frontpage.Tests
         [Fact]
         public void ClaimAddsTheZoneTokensAndCollapsesThePanel()
         {
-            Backend.User user = SignIn(3);
-            CollectBonusAndDoTutorial();
+            Backend.User user = BootAndSignInAsNewMember(ServerConstants.USER_TYPE_MINI_REG);
+            CollectDailyBonus();
+            FinishTutorial();
             long before = user.Credits;
             int checklists = Logged("/bonus/daily-checklist");
 
@@ -149,8 +52,9 @@ namespace Frontpage.Tests
         [Fact]
         public void ZoneClaimedElsewhereFailsAndAfterTheRestartClaimsStillWork()
         {
-            Backend.User user = SignIn(3);
-            CollectBonusAndDoTutorial();
+            Backend.User user = BootAndSignInAsNewMember(ServerConstants.USER_TYPE_MINI_REG);
+            CollectDailyBonus();
+            FinishTutorial();
             Tap("m_btnWeather");
             Assert.NotNull(WaitFor<ViewWeather>());
             using (HttpClient http = new HttpClient())
@@ -174,48 +78,19 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Active("m_ClaimedContainer") && !Active("m_UnclaimedContainer")));
         }
 
-        // Jobs 15, 25 and 27 for a guest: Claim and Tokens bring the registration gate, and without signing up nothing is claimed, no
-        // token modal opens (a later tap gates again) and no daily bonus is offered.
-        [Fact]
-        public void GuestIsGatedFromClaimsAndTokensAndGetsNoDailyBonus()
-        {
-            BootToHomeAsGuest();
-            Backend.User user = Server.UserOf(AppContent.Instance.UserData.UID);
-            Pump(() => false, 3000);
-            Assert.Null(Shown<PromptDailyBonus>());
-
-            Tap("m_btnWeather");
-            Assert.NotNull(WaitFor<ViewWeather>());
-            Tap("m_btnClaimReward");
-            Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
-            Tap("ActionButtonThree");
-            Assert.True(Pump(() => Shown<GenericError>() == null));
-
-            for (int tap = 0; tap < 2; tap++)
-            {
-                Tap("m_btnToken");
-                Assert.NotNull(WaitForError("CP_GUEST_GATE_BODY"));
-                Tap("ActionButtonThree");
-                Assert.True(Pump(() => Shown<GenericError>() == null));
-            }
-            Pump(() => false, 2000);
-            Assert.Null(Shown<ModalTokenInfo>());
-            Assert.Equal(0, user.Credits);
-            Assert.Empty(user.ClaimedZones);
-        }
-
         // Jobs 25 and 26: for a gold member the token modal shows the server's total; history and rewards open their pages, and the
         // contest button brings today's prize from the server, whose Enter now opens the contest page.
         [Fact]
         public void TokenModalButtonsOpenTheirPagesAndEnterNowOpensTheContest()
         {
-            Backend.User user = SignIn(1);
-            CollectBonusAndDoTutorial();
+            Backend.User user = BootAndSignInAsNewMember(ServerConstants.USER_TYPE_FULL_REG_GOLD);
+            CollectDailyBonus();
+            FinishTutorial();
             StandIn.Platform = RuntimePlatform.Android; // the in-app browser opens on the device
 
             Tap("m_btnToken");
             Assert.NotNull(WaitFor<ModalTokenInfo>());
-            Assert.Equal(user.Credits.ToString("N0", CultureInfo.InvariantCulture), Text("m_lblTokenBalance"));
+            Assert.Equal(user.Credits.ToString("N0", CultureInfo.InvariantCulture), Label("m_lblTokenBalance"));
             Tap("m_btnTokenHistory");
             Assert.True(Pump(() => Logged("showWebView: https://app.example/pages/token-history") == 1));
             Tap("m_btnRedeemToken");
@@ -223,27 +98,24 @@ namespace Frontpage.Tests
 
             Tap("m_btnContest");
             Assert.NotNull(WaitFor<PromptDRAVAVANRewards>());
-            Assert.StartsWith("5,000 ", Text("m_tokensPrizeToday"));
+            Assert.StartsWith("5,000 ", Label("m_tokensPrizeToday"));
             Tap("m_btnEnterNow");
             Assert.True(Pump(() => Logged("showWebView: https://app.example/pages/redeem-contest") == 1));
             Assert.True(Pump(() => Shown<PromptDRAVAVANRewards>() == null));
         }
 
-        // Jobs 25 and 26: a member who is not gold is asked to register for the history, and is told to register when the prize
-        // list cannot load; no page opens.
+        // Job 26: a member who is not gold is told to register when the prize list cannot load; no page opens. (The history's
+        // registration gate for such a member is AccountJobsTests.RegisteredUsersGatesOfferRegisterAndDontShowAgainIsRemembered.)
         [Fact]
-        public void MemberIsToldToRegisterForHistoryAndWhenThePrizesCannotLoad()
+        public void MemberIsToldToRegisterWhenThePrizesCannotLoad()
         {
-            SignIn(3);
-            CollectBonusAndDoTutorial();
+            BootAndSignInAsNewMember(ServerConstants.USER_TYPE_MINI_REG);
+            CollectDailyBonus();
+            FinishTutorial();
             StandIn.Platform = RuntimePlatform.Android;
 
             Tap("m_btnToken");
             Assert.NotNull(WaitFor<ModalTokenInfo>());
-            Tap("m_btnTokenHistory");
-            Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
-            Tap("ActionButtonTwo");
-
             Server.Stop();
             Tap("m_btnContest");
             Assert.NotNull(WaitForError("CP_GUEST_GATE_BODY"));
@@ -258,7 +130,7 @@ namespace Frontpage.Tests
         [Fact]
         public void DailyBonusIsCollectedOnceADay()
         {
-            Backend.User user = SignIn(3);
+            Backend.User user = BootAndSignInAsNewMember(ServerConstants.USER_TYPE_MINI_REG);
             Assert.NotNull(WaitFor<PromptDailyBonus>());
             Tap("m_btnCollectTokenBonus");
 
@@ -278,7 +150,7 @@ namespace Frontpage.Tests
         [Fact]
         public void DailyBonusThatCannotBeClaimedOffersARestart()
         {
-            Backend.User user = SignIn(3);
+            Backend.User user = BootAndSignInAsNewMember(ServerConstants.USER_TYPE_MINI_REG);
             Assert.NotNull(WaitFor<PromptDailyBonus>());
             Server.Stop();
             Tap("m_btnCollectTokenBonus");

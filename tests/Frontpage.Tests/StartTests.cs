@@ -1,6 +1,5 @@
 // The start (job 1): from the boot scene through the preloader to Home, and the failure it handles.
 using System;
-using System.Linq;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
@@ -12,11 +11,6 @@ namespace Frontpage.Tests
 {
     public class StartTests : AppTest
     {
-        private static int Active<T>() where T : Component
-        {
-            return UnityEngine.Object.FindObjectsOfType<T>().Count(c => c.gameObject.activeInHierarchy);
-        }
-
         [Fact]
         public void FirstRunReachesHomeAsGuestAndSecondStartGoesStraightThere()
         {

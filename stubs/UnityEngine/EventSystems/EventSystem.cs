@@ -24,11 +24,6 @@ namespace UnityEngine.EventSystems
 			get { return m_CurrentSelected; }
 		}
 
-		public bool alreadySelecting
-		{
-			get { return m_SelectionGuard; }
-		}
-
 		// Sends deselect to the old selection and select to the new one.
 		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
 		{

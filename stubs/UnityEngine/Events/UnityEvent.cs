@@ -33,11 +33,6 @@ namespace UnityEngine.Events
 		{
 			return m_Calls == null ? new Delegate[0] : m_Calls.ToArray();
 		}
-
-		public void RemoveAllListeners()
-		{
-			if (m_Calls != null) m_Calls.Clear();
-		}
 	}
 
 	[Serializable]

@@ -1,40 +1,13 @@
-// Stand-in for UnityEngine.UI.Button (engine UI): a click or submit invokes onClick while the button is
-// active and interactable.
-using System;
-using UnityEngine.Events;
+// Stand-in for UnityEngine.UI.Button (engine UI): a click target. The app listens to clicks through its own
+// components (FPButton), not onClick, so the click itself does nothing here.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Button : Selectable, IPointerClickHandler
 	{
-		[Serializable]
-		public class ButtonClickedEvent : UnityEvent { }
-
-		[SerializeField]
-		private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-		public ButtonClickedEvent onClick
-		{
-			get { return m_OnClick; }
-			set { m_OnClick = value; }
-		}
-
-		private void Press()
-		{
-			if (!IsActive() || !IsInteractable()) return;
-			m_OnClick.Invoke();
-		}
-
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			Press();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			Press();
 		}
 	}
 }

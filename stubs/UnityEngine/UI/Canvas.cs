@@ -20,11 +20,7 @@ namespace UnityEngine
 		[SerializeField]
 		private float m_Alpha = 1f;
 		[SerializeField]
-		private bool m_Interactable = true;
-		[SerializeField]
 		private bool m_BlocksRaycasts = true;
-		[SerializeField]
-		private bool m_IgnoreParentGroups;
 
 		public float alpha
 		{
@@ -32,22 +28,10 @@ namespace UnityEngine
 			set { m_Alpha = Mathf.Clamp01(value); }
 		}
 
-		public bool interactable
-		{
-			get { return m_Interactable; }
-			set { m_Interactable = value; }
-		}
-
 		public bool blocksRaycasts
 		{
 			get { return m_BlocksRaycasts; }
 			set { m_BlocksRaycasts = value; }
-		}
-
-		public bool ignoreParentGroups
-		{
-			get { return m_IgnoreParentGroups; }
-			set { m_IgnoreParentGroups = value; }
 		}
 	}
 

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class InputField : Selectable, IUpdateSelectedHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler, ISubmitHandler
+	public class InputField : Selectable, IUpdateSelectedHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler
 	{
 		[Serializable]
 		public class SubmitEvent : UnityEvent<string> { }
@@ -81,12 +81,6 @@ namespace UnityEngine.UI
 		{
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			ActivateInputField();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			if (!IsActive() || !IsInteractable()) return;
-			if (!isFocused) ActivateInputField();
 		}
 
 		// Sent each frame to the selected object by the EventSystem: Return ends the edit.

@@ -1,10 +1,10 @@
-// Stand-in for UnityEngine.UI.ScrollRect (engine UI): scrolls its content when drag or scroll events reach
-// it. A drag moves the content by the pointer delta (taken into the viewport's space) on the enabled axes,
-// kept within the content's overflow over the viewport unless movementType is Unrestricted (Elastic acts as
+// Stand-in for UnityEngine.UI.ScrollRect (engine UI): scrolls its content when drag events reach it.
+// A drag moves the content by the pointer delta (taken into the viewport's space) on the enabled axes,
+// kept within the content's overflow over the viewport unless its movement type is Unrestricted (Elastic acts as
 // Clamped: no overscroll, no spring, no inertia). As in the engine, content smaller than the viewport counts
 // as viewport-sized, and the normalized positions are 0 at the left/bottom and 1 at the right/top. When the
 // content's place or either rect changes (after a move, or found at the end of a frame), the vertical
-// scrollbar follows and onValueChanged fires with normalizedPosition.
+// scrollbar follows and onValueChanged fires with the normalized position.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
-	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public enum MovementType
 		{
@@ -39,8 +39,6 @@ namespace UnityEngine.UI
 		private bool m_Vertical = true;
 		[SerializeField]
 		private MovementType m_MovementType = MovementType.Elastic;
-		[SerializeField]
-		private float m_ScrollSensitivity = 1f;
 		[SerializeField]
 		private RectTransform m_Viewport;
 		[SerializeField]
@@ -77,18 +75,6 @@ namespace UnityEngine.UI
 			set { m_Vertical = value; }
 		}
 
-		public MovementType movementType
-		{
-			get { return m_MovementType; }
-			set { m_MovementType = value; }
-		}
-
-		public RectTransform viewport
-		{
-			get { return m_Viewport; }
-			set { m_Viewport = value; }
-		}
-
 		public Scrollbar verticalScrollbar
 		{
 			get { return m_VerticalScrollbar; }
@@ -117,26 +103,6 @@ namespace UnityEngine.UI
 		protected RectTransform viewRect
 		{
 			get { return m_Viewport != null ? m_Viewport : transform as RectTransform; }
-		}
-
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-			set
-			{
-				SetNormalizedPosition(value.x, 0);
-				SetNormalizedPosition(value.y, 1);
-			}
-		}
-
-		public float horizontalNormalizedPosition
-		{
-			get
-			{
-				UpdateBounds();
-				return NormalizedOnAxis(0);
-			}
-			set { SetNormalizedPosition(value, 0); }
 		}
 
 		public float verticalNormalizedPosition
@@ -189,25 +155,6 @@ namespace UnityEngine.UI
 		{
 			if (eventData.button != PointerEventData.InputButton.Left) return;
 			m_Dragging = false;
-		}
-
-		// A wheel's down is positive, the UI's up is; with one axis enabled the larger delta drives it.
-		public virtual void OnScroll(PointerEventData eventData)
-		{
-			if (!IsActive()) return;
-			Vector2 delta = eventData.scrollDelta;
-			delta.y *= -1;
-			if (m_Vertical && !m_Horizontal)
-			{
-				if (Math.Abs(delta.x) > Math.Abs(delta.y)) delta.y = delta.x;
-				delta.x = 0;
-			}
-			if (m_Horizontal && !m_Vertical)
-			{
-				if (Math.Abs(delta.y) > Math.Abs(delta.x)) delta.x = delta.y;
-				delta.y = 0;
-			}
-			ScrollBy(delta * m_ScrollSensitivity);
 		}
 
 		protected virtual void LateUpdate()

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider (engine UI): value is clamped to [minValue, maxValue] and fires
+// Stand-in for UnityEngine.UI.Slider (engine UI): value is clamped to [m_MinValue, m_MaxValue] and fires
 // onValueChanged when it changes.
 using System;
 using UnityEngine.Events;
@@ -18,18 +18,6 @@ namespace UnityEngine.UI
 		private float m_Value;
 		[SerializeField]
 		private SliderEvent m_OnValueChanged = new SliderEvent();
-
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set { m_MinValue = value; Set(m_Value); }
-		}
-
-		public float maxValue
-		{
-			get { return m_MaxValue; }
-			set { m_MaxValue = value; Set(m_Value); }
-		}
 
 		public virtual float value
 		{

@@ -1,12 +1,12 @@
-// Stand-in for UnityEngine.UI.Toggle (engine UI): isOn fires onValueChanged when it changes; a click or
-// submit flips it while the toggle is active and interactable.
+// Stand-in for UnityEngine.UI.Toggle (engine UI): isOn fires onValueChanged when it changes; a click
+// flips it while the toggle is active and interactable.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+	public class Toggle : Selectable, IPointerClickHandler
 	{
 		[Serializable]
 		public class ToggleEvent : UnityEvent<bool> { }
@@ -27,21 +27,11 @@ namespace UnityEngine.UI
 			}
 		}
 
-		private void InternalToggle()
-		{
-			if (!IsActive() || !IsInteractable()) return;
-			isOn = !isOn;
-		}
-
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if (eventData.button != PointerEventData.InputButton.Left) return;
-			InternalToggle();
-		}
-
-		public virtual void OnSubmit(BaseEventData eventData)
-		{
-			InternalToggle();
+			if (!IsActive() || !IsInteractable()) return;
+			isOn = !isOn;
 		}
 	}
 }

@@ -73,10 +73,10 @@ namespace DRAVAVAN.Frontpage.UI
 			SpinnerTransform.Rotate(new Vector3(0f, 0f, -74f*Time.deltaTime));
 
 			elapsedTime += Time.deltaTime;
-			if (isHiden == false && elapsedTime > colorChangeTime && spinnerColors.Length > 0)
+			if (isHiden == false && elapsedTime > colorChangeTime)
 			{
-				// Index climbs without limit and the modulo wraps it; an empty spinnerColors is
-				// skipped above.
+				// Index climbs without limit and the modulo wraps it; an empty spinnerColors would
+				// throw here.
 				SpinnerImg.DOColor(spinnerColors[(++spinnerColorIndex) % spinnerColors.Length], 0.5f).SetEase(Ease.InBack);
 				elapsedTime = 0f;
 			}

@@ -255,7 +255,7 @@ namespace DRAVAVAN.Frontpage.UI
             // Every m_colorChangeTime seconds the spinner tweens to the next colour over 0.5 s,
             // wrapping through m_spinnerColors; any running colour tween is killed first so they
             // never stack.
-            if (m_elapsedTime > m_colorChangeTime && m_spinnerColors.Length > 0)
+            if (m_elapsedTime > m_colorChangeTime)
             {
                 m_spinnerImage.DOKill();
                 m_spinnerImage.DOColor(m_spinnerColors[++m_spinnerColorIndex % m_spinnerColors.Length], .5f).SetEase(Ease.InBack);

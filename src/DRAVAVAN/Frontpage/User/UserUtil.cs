@@ -274,7 +274,6 @@ namespace DRAVAVAN.Frontpage.User
 
 		private void HandleUserSignIn()
 		{
-			m_UserWebViewAction = null;
 			if(AppContent.Instance.AppData.Config.InAppUserUpgrade)
 			{
 				HandleShowSignInView();
@@ -300,6 +299,8 @@ namespace DRAVAVAN.Frontpage.User
 		{
 			_args.Loader.OnComplete -= HandleSignInPanelCreated;
 			_args.Loader.UIInstance.Activate();
+			// As the sign-in web view does, the panel's close ends the gate with its callback (a gated promo's retry).
+			_args.Loader.UIInstance.OnPlayOutComplete += delegate { CompleteUserWebView(); };
 		}
 
 		private void HandleShowFullRegisterWebView()

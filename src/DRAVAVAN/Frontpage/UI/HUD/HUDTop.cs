@@ -272,7 +272,6 @@ namespace DRAVAVAN.Frontpage.UI.HUD {
 
         void ShowTaskComplete(int taskIndex)
 		{
-			if (taskIndex >= m_goCheckMarks.Length) return; // a layout without this slot
 			// After the first draw, only items whose check mark is not already showing animate and
 			// play audio; on the first draw they are set instantly.
 			if (m_hasInitialChecklist) {
@@ -312,7 +311,6 @@ namespace DRAVAVAN.Frontpage.UI.HUD {
 
 		void ShowTaskIncomplete(int taskIndex)
 		{
-			if (taskIndex >= m_goCheckMarks.Length) return; // a layout without this slot
 			m_goCheckMarks[taskIndex].SetActive(false);
 			m_goNumberLbls[taskIndex].SetActive(true);
 			m_uiCircles[taskIndex].color = CIRCLE_INCOMPLETE_COLOR;
