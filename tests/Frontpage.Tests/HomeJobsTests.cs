@@ -144,8 +144,9 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewHome>());
 
             int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
-            Pump(() => false, 2500);
-            Host.Drag("m_VerticalScrollbar", 0, -300);
+            Pump(() => false, 8000);
+            trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
+            Host.Drag("WeatherCell", 0, -300);
             Assert.True(Pump(() => m_Calls.Count(c => c.Contains("/content/trending-carousel")) > trending));
         }
 
