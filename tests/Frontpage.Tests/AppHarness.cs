@@ -200,14 +200,13 @@ namespace Frontpage.Tests
             Tap("m_btnSkip");
             WaitFor<ViewCategorySelect>();
             Tap("m_btnSkip");
-            WaitFor<ViewHome>();
+            Assert.NotNull(WaitFor<ViewHome>());
         }
 
         /// <summary>A usable Home on a first run as guest: BootToHomeAsGuest, then the how-to tutorial over it (which holds taps until done) tapped through.</summary>
         protected static void BootToHomeAsGuestAndFinishTutorial()
         {
             BootToHomeAsGuest();
-            Assert.NotNull(Shown<ViewHome>());
             FinishTutorial();
         }
 

@@ -62,27 +62,6 @@ namespace Frontpage.Tests
             return m_Calls.FirstOrDefault(c => c.Contains(path));
         }
 
-        // Tap for a name under a parent ("PARENT/NAME"), which the shared Tap's list check lacks.
-        private static void TapPath(string path)
-        {
-            float settled = Time.time + 2f;
-            Pump(() => Time.time >= settled);
-            Assert.True(Host.Tap(path), "nothing to tap named " + path);
-        }
-
-        // A first run as guest: the intro's Skip, then Skip on the startup category select.
-        private static void BootHome()
-        {
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnContinueAsGuest");
-            WaitFor<ViewIntro>();
-            Tap("m_btnSkip");
-            WaitFor<ViewCategorySelect>();
-            Tap("m_btnSkip");
-            Assert.NotNull(WaitFor<ViewHome>());
-        }
-
         // Steps through the how-to tutorial over Home, which otherwise holds prompts and tile taps.
         private static void FinishTutorial()
         {
@@ -128,7 +107,7 @@ namespace Frontpage.Tests
         public void HomeFillsItsPanelsAndItsButtonsReachTheirScreens()
         {
             ProxyFailing(null);
-            BootHome();
+            BootToHomeAsGuest();
             Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<FeaturesCell>().Length > 0 && UnityEngine.Object.FindObjectsOfType<TrendingNowCell>().Length > 0
                 && UnityEngine.Object.FindObjectsOfType<SearchTermCell>().Length > 0 && UnityEngine.Object.FindObjectsOfType<WeatherCell>().Length > 0
                 && UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length > 0));
@@ -155,7 +134,7 @@ namespace Frontpage.Tests
         public void FailedFeatureTilesStillBringTheHudsIn()
         {
             ProxyFailing("/content/get-home-feature-tiles");
-            BootHome();
+            BootToHomeAsGuest();
             Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing));
             FinishTutorial();
             Tap("m_btnWeather");
@@ -168,7 +147,7 @@ namespace Frontpage.Tests
         public void LongPressEditsTheTilesAndDoneSavesThem()
         {
             ProxyFailing(null);
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             int tiles = UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length;
 
@@ -193,7 +172,7 @@ namespace Frontpage.Tests
         public void TilesNeverGoBelowTwoAndAFailedSaveIsFatal()
         {
             ProxyFailing("/app/save-tile-positions");
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             Host.Hold("CatagoryTileHomeCell", 1.5f);
             while (UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length > 2)
@@ -215,13 +194,13 @@ namespace Frontpage.Tests
         public void CustomizeMyFeedSavesTheChoiceAndLeadsHome()
         {
             ProxyFailing(null);
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             Tap("m_btnMenu");
-            TapPath("m_customizeFrontpageNavigationCell/m_btnCell");
+            Tap("m_customizeFrontpageNavigationCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewCategorySelect>());
             Assert.Null(Shown<HUDTop>());
-            TapPath("CategorySelectCell/m_btnCell");
+            Tap("CategorySelectCell/m_btnCell");
             Tap("m_btnDone");
 
             Assert.NotNull(WaitFor<ViewHome>());
@@ -236,22 +215,22 @@ namespace Frontpage.Tests
         [Fact]
         public void SideMenuEntriesReachTheirTargets()
         {
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             Tap("m_btnMenu");
-            TapPath("m_settingsCell/m_btnCell");
+            Tap("m_settingsCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewSettings>());
             Tap("m_btnMenu");
-            TapPath("m_TrendingNowNavigationCell/m_btnCell");
+            Tap("m_TrendingNowNavigationCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewArticleSelect>());
             Tap("m_btnMenu");
-            TapPath("m_HomeNavigationCell/m_btnCell");
+            Tap("m_HomeNavigationCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewHome>());
 
             StandIn.Platform = RuntimePlatform.Android;
             Prime31.EtceteraAndroid.LastWebViewUrl = null;
             Tap("m_btnMenu");
-            TapPath("m_privacyPolicyNavigationCell/m_btnCell");
+            Tap("m_privacyPolicyNavigationCell/m_btnCell");
             Assert.True(Pump(() => Prime31.EtceteraAndroid.LastWebViewUrl != null));
             Assert.Equal(Uri.EscapeUriString(AppContent.Instance.AppData.Config.PrivacyPolicyURL.Replace("{uid}", AppContent.Instance.UserData.UID)), Prime31.EtceteraAndroid.LastWebViewUrl);
             StandIn.SendApplicationPause(true);
@@ -269,7 +248,7 @@ namespace Frontpage.Tests
             CollectDailyBonus();
             FinishTutorial();
             Tap("m_btnMenu");
-            TapPath("m_myAccountCell/m_btnCell");
+            Tap("m_myAccountCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewUserProfile>());
             Assert.Equal(AppContent.Instance.UserData.Email, Label("m_lblEmail"));
             Assert.Equal(AppContent.Instance.UserData.CreditTotal.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), Label("m_lblTokenBalance"));
@@ -302,10 +281,10 @@ namespace Frontpage.Tests
         [Fact]
         public void GuestIsGatedFromTheProfileAndAGoldMemberRedeems()
         {
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             Tap("m_btnMenu");
-            TapPath("m_myAccountCell/m_btnCell");
+            Tap("m_myAccountCell/m_btnCell");
             Assert.NotNull(WaitForError("CP_GUEST_GATE_BODY"));
             Tap("ActionButtonThree");
             Assert.True(Pump(() => Shown<GenericError>() == null));
@@ -318,7 +297,7 @@ namespace Frontpage.Tests
             CollectDailyBonus();
             FinishTutorial();
             Tap("m_btnMenu");
-            TapPath("m_myAccountCell/m_btnCell");
+            Tap("m_myAccountCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewUserProfile>());
             Assert.DoesNotContain("m_btnCompleteRegistration", Host.List());
             StandIn.Platform = RuntimePlatform.Android;
@@ -333,13 +312,13 @@ namespace Frontpage.Tests
         [Fact]
         public void SettingsTogglesAreKeptAndMuteFollowsSound()
         {
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             Tap("m_btnMenu");
-            TapPath("m_settingsCell/m_btnCell");
+            Tap("m_settingsCell/m_btnCell");
             WaitFor<ViewSettings>();
-            TapPath("sfxToggle/Toggle");
-            TapPath("headlineAlertsOptInToggle/Toggle");
+            Tap("sfxToggle/Toggle");
+            Tap("headlineAlertsOptInToggle/Toggle");
             Assert.True(AppContent.Instance.AudioManager.IsMasterMuted);
 
             StandIn.Reset();
@@ -355,7 +334,7 @@ namespace Frontpage.Tests
         [Fact]
         public void BackWalksHistoryAndOnHomeAsksToQuit()
         {
-            BootHome();
+            BootToHomeAsGuest();
             FinishTutorial();
             Tap("m_btnWeather");
             WaitFor<ViewWeather>();
