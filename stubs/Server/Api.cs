@@ -22,7 +22,7 @@ namespace Backend
         private const int ERROR_PATH_COMPLETE = 204;
         private const int ERROR_ALL_PATHS_COMPLETE = 206;
         private const int ERROR_PROMO_NEEDS_MINI_REG = 206;
-        private const int ERROR_PROMO_NEEDS_FULL_REG = 207;
+        private const int ERROR_NEEDS_FULL_REG = 207;
         private const int ERROR_ALREADY_CLAIMED = 208;
         private const int ERROR_LOCATION_UNKNOWN = 250;
         private const int ERROR_BAD_COORDINATES = 251;
@@ -42,6 +42,14 @@ namespace Backend
         public Api(string dataJson)
         {
             m_Data = JsonNode.Parse(dataJson).AsObject();
+            // Accounts made in full on the website beforehand: the app itself makes mini registrations only.
+            foreach (JsonNode m in m_Data["members"].AsArray())
+            {
+                User u = m_Users.Create((int)m["userType"]);
+                u.FirstName = (string)m["firstName"];
+                u.Email = (string)m["email"];
+                u.Password = (string)m["password"];
+            }
         }
 
         public User UserOf(string uid)
@@ -120,7 +128,7 @@ namespace Backend
                 case "/content/popular-search-terms": return PopularSearchTerms();
                 case "/content/videos": return Videos(r);
                 case "/content/video-categories": return VideoCategories();
-                case "/content/prizes": return Prizes();
+                case "/content/prizes": return Prizes(r);
 
                 case "/bonus/load-path": return LoadPath(r);
                 case "/bonus/daily-checklist": return DailyChecklist(r);
@@ -619,7 +627,7 @@ namespace Backend
             }
             if (required == 1 && u.UserType != 1)
             {
-                return Fail(ERROR_PROMO_NEEDS_FULL_REG, "Please complete your registration to use this promo");
+                return Fail(ERROR_NEEDS_FULL_REG, "Please complete your registration to use this promo");
             }
             if (!u.UsedPromos.Add((string)promo["key"]))
             {
@@ -1325,9 +1333,17 @@ namespace Backend
             return Json(o);
         }
 
-        /// <summary>Prizes with their day relative to today (0 today, 1 tomorrow); entries close at the end of that day.</summary>
-        private Reply Prizes()
+        /// <summary>
+        /// Prizes with their day relative to today (0 today, 1 tomorrow); entries close at the end of that day.
+        /// Only full (gold) members may enter: others are refused, and the app gates them for registration.
+        /// </summary>
+        private Reply Prizes(Request r)
         {
+            User u = Caller(r);
+            if (u == null || u.UserType != 1)
+            {
+                return Fail(ERROR_NEEDS_FULL_REG, "Please complete your registration to enter");
+            }
             JsonArray prizes = new JsonArray();
             foreach (JsonNode p in m_Data["prizes"].AsArray())
             {

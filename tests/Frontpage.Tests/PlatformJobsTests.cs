@@ -6,9 +6,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
 using Altetia.UI;
+using DRAVAVAN.Frontpage.Core;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.Manager;
 using DRAVAVAN.Frontpage.UI;
@@ -281,10 +283,10 @@ namespace Frontpage.Tests
         }
 
         // Job 39: a short absence keeps the app as it is and clears the notifications; back after
-        // the idle threshold, the app restarts and rebuilds to Home; a link carrying another user
-        // restarts it.
+        // the idle threshold or on a new day, the app restarts and rebuilds to Home; a link carrying
+        // another user restarts it.
         [Fact]
-        public void ShortAbsenceKeepsTheAppALongOneAndAnotherUsersLinkRestartIt()
+        public void ShortAbsenceKeepsTheAppALongOneANewDayAndAnotherUsersLinkRestartIt()
         {
             StartServerWithData(data => Config(data, "Config")["RestartTimeoutThreshold"] = 60);
             StandIn.Platform = RuntimePlatform.Android;
@@ -307,6 +309,14 @@ namespace Frontpage.Tests
             Assert.NotSame(home, rebuilt);
             Assert.True(home.IsDisposed);
             Assert.False(AppContent.Instance.IsRestarting);
+
+            // The clock can't be moved, so the start is moved back a day: a resume on a later calendar day restarts.
+            typeof(FrontpageApplication).GetField("m_DateLastOpened", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(UnityEngine.Object.FindObjectsOfType<FrontpageApplication>().Single(), DateTime.Now.Date.AddDays(-1));
+            PauseAndResume(30);
+            Assert.True(AppContent.Instance.IsRestarting);
+            Assert.True(Pump(() => Shown<ViewPreloader>() != null));
+            Assert.NotSame(rebuilt, WaitFor<ViewHome>());
 
             LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?gmt=OTHER-GMT&email=other%40example.com");
             PauseAndResume(30);

@@ -7,6 +7,7 @@ using DRAVAVAN.Frontpage.Controllers.Tutorials;
 using DRAVAVAN.Frontpage.Data.Constants;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
+using DRAVAVAN.Frontpage.UI.Cells.Home;
 using UnityEngine;
 using Xunit;
 
@@ -48,7 +49,8 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Logged("/bonus/daily-checklist") > checklists));
         }
 
-        // Job 15: a zone already claimed elsewhere fails with the restart error; after the restart claiming works again.
+        // Job 15: a zone already claimed elsewhere fails with the restart error; after the restart claiming works again, past
+        // the claim's ad step.
         [Fact]
         public void ZoneClaimedElsewhereFailsAndAfterTheRestartClaimsStillWork()
         {
@@ -73,9 +75,13 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewHome>(30000));
             Tap("m_btnTile");
             Assert.NotNull(WaitFor<ViewArticle>());
+            int ads = Logged("VIDEOAD_CATCHALL");
             ClaimAsMember();
             Assert.True(Pump(() => user.Credits == before + 60));
             Assert.True(Pump(() => Active("m_ClaimedContainer") && !Active("m_UnclaimedContainer")));
+            // The article's claim went through the ad step (job 34); the Fyber stand-in had none to show.
+            Assert.True(Logged("VIDEOAD_CATCHALL") > ads);
+            Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
         }
 
         // Jobs 25 and 26: for a gold member the token modal shows the server's total; history and rewards open their pages, and the
@@ -104,21 +110,22 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Shown<PromptDRAVAVANRewards>() == null));
         }
 
-        // Job 26: a member who is not gold is told to register when the prize list cannot load; no page opens. (The history's
-        // registration gate for such a member is AccountJobsTests.RegisteredUsersGatesOfferRegisterAndDontShowAgainIsRemembered.)
+        // Job 26: the server refuses the prize list to a member who is not gold: Home's rewards banner gates them, and past the
+        // gate they are told to register; no page opens. (The history's registration gate for such a member is
+        // AccountJobsTests.RegisteredUsersGatesOfferRegisterAndDontShowAgainIsRemembered.)
         [Fact]
-        public void MemberIsToldToRegisterWhenThePrizesCannotLoad()
+        public void MemberWhoIsNotGoldIsToldToRegisterForTheContest()
         {
             BootAndSignInAsNewMember(ServerConstants.USER_TYPE_MINI_REG);
             CollectDailyBonus();
             FinishTutorial();
             StandIn.Platform = RuntimePlatform.Android;
 
-            Tap("m_btnToken");
-            Assert.NotNull(WaitFor<ModalTokenInfo>());
-            Server.Stop();
-            Tap("m_btnContest");
-            Assert.NotNull(WaitForError("CP_GUEST_GATE_BODY"));
+            // The user tells the banner by its look: it is the feature cell in rewards mode.
+            UnityEngine.Object.FindObjectsOfType<FeaturesCell>()
+                .Single(c => c.transform.Cast<Transform>().Any(t => t.name == "m_goDRAVAVANRewards" && t.gameObject.activeSelf)).name = "RewardsBanner";
+            Tap("RewardsBanner/m_btnCell");
+            Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
             Tap("ActionButtonTwo");
             Assert.NotNull(WaitForError("CP_USER_MUST_BE_FULL_REGISTERED"));
             Assert.Null(Shown<PromptDRAVAVANRewards>());
