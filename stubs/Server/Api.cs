@@ -93,22 +93,22 @@ namespace Backend
                 case "/auth/register/guest": return RegisterGuest();
                 case "/auth/get-uid": return GetUid(r);
                 case "/auth/auto-login": return AutoLogin(r);
-                case "/auth/gmt-email": return GmtEmail(r);
+                case "/auth/gmt-email": return ForCaller(r, (q, u) => UserReply(u));
                 case "/auth/login": return Login(r);
                 case "/auth/register/mini": return MiniReg(r);
-                case "/auth/profile": return Profile(r);
-                case "/auth/tokens": return Tokens(r);
+                case "/auth/profile": return ForCaller(r, Profile);
+                case "/auth/tokens": return ForCaller(r, Tokens);
 
-                case "/app/claim-daily-bonus": return ClaimDailyBonus(r);
-                case "/app/claim-reward": return ClaimReward(r);
-                case "/app/claim-transaction": return ClaimTransaction(r);
-                case "/app/save-categories": return SaveCategories(r);
-                case "/app/save-category": return SaveCategory(r);
-                case "/app/save-tile-positions": return SaveTilePositions(r);
-                case "/app/save-headline-categories": return SaveHeadlines(r);
-                case "/app/save-user-settings": return SaveUserSettings(r);
-                case "/app/get-user-settings": return GetUserSettings(r);
-                case "/app/save-user-tutorial": return SaveUserTutorial(r);
+                case "/app/claim-daily-bonus": return ForCaller(r, ClaimDailyBonus);
+                case "/app/claim-reward": return ForCaller(r, ClaimReward);
+                case "/app/claim-transaction": return ForCaller(r, ClaimTransaction);
+                case "/app/save-categories": return ForCaller(r, SaveCategories);
+                case "/app/save-category": return ForCaller(r, SaveCategory);
+                case "/app/save-tile-positions": return ForCaller(r, SaveTilePositions);
+                case "/app/save-headline-categories": return ForCaller(r, SaveHeadlines);
+                case "/app/save-user-settings": return ForCaller(r, SaveUserSettings);
+                case "/app/get-user-settings": return ForCaller(r, GetUserSettings);
+                case "/app/save-user-tutorial": return ForCaller(r, SaveUserTutorial);
                 case "/app/check-promo": return CheckPromo(r);
                 case "/intercepted-promo": return InterceptedPromo(r);
                 case "/debug/log": return Log(r);
@@ -130,11 +130,11 @@ namespace Backend
                 case "/content/video-categories": return VideoCategories();
                 case "/content/prizes": return Prizes(r);
 
-                case "/bonus/load-path": return LoadPath(r);
-                case "/bonus/daily-checklist": return DailyChecklist(r);
-                case "/bonus/redeem-scratch-card": return RedeemGame(r, 0, 2);
-                case "/bonus/redeem-spin-wheel": return RedeemGame(r, 3, 3);
-                case "/bonus/redeem-press-your-luck": return RedeemGame(r, 4, 4);
+                case "/bonus/load-path": return ForCaller(r, LoadPath);
+                case "/bonus/daily-checklist": return ForCaller(r, DailyChecklist);
+                case "/bonus/redeem-scratch-card": return ForCaller(r, (q, u) => RedeemGame(q, u, 0, 2));
+                case "/bonus/redeem-spin-wheel": return ForCaller(r, (q, u) => RedeemGame(q, u, 3, 3));
+                case "/bonus/redeem-press-your-luck": return ForCaller(r, (q, u) => RedeemGame(q, u, 4, 4));
 
                 case "midtier:/authserver/getaccesstoken": return MidTierToken(r);
                 case "midtier:/content/passthrough": return MidTierPassthrough(r);
@@ -193,6 +193,13 @@ namespace Backend
         private User Caller(Request r)
         {
             return m_Users.FindByUid(r.Header("X-dravavan-uid"));
+        }
+
+        /// <summary>An endpoint for a known user: it gets the user the request's UID names, or the caller gets the unknown-user error.</summary>
+        private Reply ForCaller(Request r, Func<Request, User, Reply> endpoint)
+        {
+            User u = Caller(r);
+            return u == null ? UnknownUser() : endpoint(r, u);
         }
 
         private static int Int(string text)
@@ -387,12 +394,6 @@ namespace Backend
             return u == null ? UnknownUser() : UserReply(u);
         }
 
-        private Reply GmtEmail(Request r)
-        {
-            User u = Caller(r);
-            return u == null ? UnknownUser() : UserReply(u);
-        }
-
         private Reply Login(Request r)
         {
             string email = r.GetText("email").Trim();
@@ -464,13 +465,8 @@ namespace Backend
             return UserReply(u);
         }
 
-        private Reply Profile(Request r)
+        private Reply Profile(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             JsonObject o = Ok();
             o["uid"] = Users.Uid(u);
             o["userType"] = u.UserType;
@@ -509,13 +505,8 @@ namespace Backend
             return name;
         }
 
-        private Reply Tokens(Request r)
+        private Reply Tokens(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             JsonObject o = Ok();
             o["creditTotal"] = u.Credits;
             return Json(o);
@@ -546,13 +537,8 @@ namespace Backend
             return rewards.Count == 0 ? 0 : rewards[Math.Min(Math.Max(dayOfRun, 0), rewards.Count - 1)];
         }
 
-        private Reply ClaimDailyBonus(Request r)
+        private Reply ClaimDailyBonus(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             if (u.LastBonusDay == Day())
             {
                 return Fail(ERROR_ALREADY_CLAIMED, "The daily bonus was already claimed today");
@@ -568,13 +554,8 @@ namespace Backend
             return Json(o);
         }
 
-        private Reply ClaimReward(Request r)
+        private Reply ClaimReward(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             int zoneType = Int(r.Get("rewardZoneType"));
             string zoneId = r.Get("rewardZoneId");
             if (RewardValue(zoneType) <= 0 || zoneId.Length == 0)
@@ -659,13 +640,8 @@ namespace Backend
             return Json(o);
         }
 
-        private Reply ClaimTransaction(Request r)
+        private Reply ClaimTransaction(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             string id = r.Get("transactionId");
             JsonNode t = m_Data["promos"].AsArray().SelectMany(p => p["transactions"].AsArray()).FirstOrDefault(x => (string)x["id"] == id);
             if (t == null)
@@ -713,13 +689,8 @@ namespace Backend
             return TopTiles().Where(t => t["subcategory"] != null).SelectMany(t => t["subcategory"].AsArray().Select(s => s.AsObject()));
         }
 
-        private Reply SaveCategories(Request r)
+        private Reply SaveCategories(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             List<int> subs = Ints(r.Get("categoryIds"));
             List<int> tiles = Ints(r.Get("tileIds"));
             foreach (JsonObject t in TopTiles())
@@ -734,13 +705,8 @@ namespace Backend
         }
 
         /// <summary>Turns one category on (a subcategory turns its tile on too).</summary>
-        private Reply SaveCategory(Request r)
+        private Reply SaveCategory(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             int id = Int(r.Get("categoryId"));
             foreach (JsonObject t in TopTiles())
             {
@@ -757,13 +723,8 @@ namespace Backend
         }
 
         /// <summary>The home tiles in their new order; tiles left out are off.</summary>
-        private Reply SaveTilePositions(Request r)
+        private Reply SaveTilePositions(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             List<int> ids = Ints(r.Get("ids"));
             foreach (JsonObject t in TopTiles())
             {
@@ -778,13 +739,8 @@ namespace Backend
             return Json(Ok());
         }
 
-        private Reply SaveHeadlines(Request r)
+        private Reply SaveHeadlines(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             HashSet<int> known = new HashSet<int>(m_Data["headlines"].AsArray().Select(h => (int)h["id"]));
             List<int> ids = Ints(r.Get("categoryIds")).Where(known.Contains).ToList();
             if (ids.Count == 0)
@@ -796,13 +752,8 @@ namespace Backend
         }
 
         /// <summary>POST: the RemoteUserDataVO JSON, read back in the profile. GET: the whole local user data, kept.</summary>
-        private Reply SaveUserSettings(Request r)
+        private Reply SaveUserSettings(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             string value = r.Get("value");
             try
             {
@@ -824,13 +775,8 @@ namespace Backend
         }
 
         /// <summary>The tutorial flags: those in the saved settings, then the steps saved one by one.</summary>
-        private Reply GetUserSettings(Request r)
+        private Reply GetUserSettings(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             JsonObject tutorials = new JsonObject();
             if (u.UserSettings != null && JsonNode.Parse(u.UserSettings)["TutorialDataVO_v2"] is JsonObject saved)
             {
@@ -849,13 +795,8 @@ namespace Backend
         }
 
         /// <summary>Tutorial steps ("IsCompleteTutorialStep_N"); completing step N the first time earns tutorial.rewarded.amounts[N-1].</summary>
-        private Reply SaveUserTutorial(Request r)
+        private Reply SaveUserTutorial(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             string[] keys = r.Get("values").Split(',', StringSplitOptions.TrimEntries);
             string[] states = r.Get("states").Split(',', StringSplitOptions.TrimEntries);
             List<int> amounts = ConfigInts("tutorial.rewarded.amounts");
@@ -1375,13 +1316,8 @@ namespace Backend
         /// complete) and the user moves to the next path; past the last path it is 206. An ad step
         /// has no redeem call (the app loads the next step once the ad ends), so serving it moves on.
         /// </summary>
-        private Reply LoadPath(Request r)
+        private Reply LoadPath(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             if (u.PathIndex >= Paths.Count)
             {
                 return Fail(ERROR_ALL_PATHS_COMPLETE, "All bonus paths complete");
@@ -1415,13 +1351,8 @@ namespace Backend
         }
 
         /// <summary>Redeems the current game (its item id and kind must match), pays a token prize and moves on.</summary>
-        private Reply RedeemGame(Request r, int gameType, int otherGameType)
+        private Reply RedeemGame(Request r, User u, int gameType, int otherGameType)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             if (u.PathIndex >= Paths.Count)
             {
                 return Fail(ERROR_ALL_PATHS_COMPLETE, "All bonus paths complete");
@@ -1444,13 +1375,8 @@ namespace Backend
             return Json(o);
         }
 
-        private Reply DailyChecklist(Request r)
+        private Reply DailyChecklist(Request r, User u)
         {
-            User u = Caller(r);
-            if (u == null)
-            {
-                return UnknownUser();
-            }
             if (u.PathIndex >= Paths.Count)
             {
                 return Fail(ERROR_ALL_PATHS_COMPLETE, "All bonus paths complete");

@@ -85,7 +85,8 @@ namespace Backend
             Stop();
         }
 
-        private static int FreePort()
+        /// <summary>A loopback port that is free now.</summary>
+        public static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

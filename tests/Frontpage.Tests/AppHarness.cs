@@ -190,6 +190,31 @@ namespace Frontpage.Tests
             }
         }
 
+        /// <summary>The device's push utility hands each payload over once, under its key.</summary>
+        protected static void Push(string key, string payload)
+        {
+            StandIn.Platform = RuntimePlatform.Android;
+            Queue<string> pending = new Queue<string>(new[] { payload });
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
+                new Func<object[], object>(args => (string)args[0] == key && pending.Count > 0 ? pending.Dequeue() : null));
+        }
+
+        /// <summary>A first run as guest, through the intro and the category pick when it stays up.</summary>
+        protected static void BootAsGuest()
+        {
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnContinueAsGuest");
+            WaitFor<ViewIntro>();
+            Tap("m_btnSkip");
+            ViewCategorySelect pick = WaitFor<ViewCategorySelect>(5000);
+            float settled = Time.time + 2f;
+            if (pick != null && Pump(() => pick.IsDisposed || (Time.time >= settled && Host.List().Contains("m_btnSkip"))) && !pick.IsDisposed)
+            {
+                Host.Tap("m_btnSkip");
+            }
+        }
+
         /// <summary>Boots on a first run, continues as guest, skips the intro and the category pick, and waits for Home.</summary>
         protected static void BootToHomeAsGuest()
         {

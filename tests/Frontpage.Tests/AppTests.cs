@@ -42,7 +42,7 @@ namespace Frontpage.Tests
             string reply = Convert.ToBase64String(server.Encrypt_ECB(Encoding.UTF8.GetBytes(json))).TrimEnd('=');
 
             string requested = null;
-            using (LoopbackServer loopback = new LoopbackServer(FreePort(), (request, body) =>
+            using (LoopbackServer loopback = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
             {
                 requested = request.Url.AbsolutePath;
                 return LoopbackServer.Text(200, reply);

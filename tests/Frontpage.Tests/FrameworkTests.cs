@@ -216,7 +216,7 @@ namespace Frontpage.Tests
         [Fact]
         public void RESTServiceCompletesGetAndPostAndFailsAfterItsRetries()
         {
-            using (LoopbackServer server = new LoopbackServer(FreePort(), (request, body) =>
+            using (LoopbackServer server = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
                 LoopbackServer.Text(200, request.HttpMethod + "|" + request.Url.Query + "|" + body + "|" + request.ContentType)))
             {
                 TestService get = new TestService(server.BaseURL + "/echo");
@@ -233,7 +233,7 @@ namespace Frontpage.Tests
                 Assert.False(get.Populated);
             }
 
-            TestService closed = new TestService("http://127.0.0.1:" + FreePort() + "/none", RESTRequestMethod.GET, 3, 0.5f);
+            TestService closed = new TestService("http://127.0.0.1:" + Backend.Server.FreePort() + "/none", RESTRequestMethod.GET, 3, 0.5f);
             int failures = 0;
             float failedAt = 0f;
             closed.AddFailureCallback((s, e) => { failures++; failedAt = Time.time; }).Call();
@@ -248,7 +248,7 @@ namespace Frontpage.Tests
         public void RESTServiceRetriesErrorStatusButNotFailedValidationAndOverridesOnlyWhenForced()
         {
             ConcurrentDictionary<string, int> hits = new ConcurrentDictionary<string, int>();
-            using (LoopbackServer server = new LoopbackServer(FreePort(), (request, body) =>
+            using (LoopbackServer server = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
             {
                 hits.AddOrUpdate(request.Url.AbsolutePath, 1, (k, n) => n + 1);
                 return LoopbackServer.Text(request.Url.AbsolutePath == "/error" ? 500 : 200, "ok");
@@ -266,7 +266,7 @@ namespace Frontpage.Tests
             }
 
             RESTContent.GLOBAL_OVERRIDE_BEHAVIOUR = RESTResponseOverrideBehaviour.FORCE_SUCCESS;
-            TestService forced = new TestService("http://127.0.0.1:" + FreePort() + "/none");
+            TestService forced = new TestService("http://127.0.0.1:" + Backend.Server.FreePort() + "/none");
             bool succeeded = false;
             forced.AddSuccessCallback((s, e) => succeeded = true).Call();
             Assert.True(StandIn.RunUntil(() => succeeded, 3));
@@ -312,7 +312,7 @@ namespace Frontpage.Tests
         {
             byte[] bundle = Encoding.UTF8.GetBytes("bundle bytes");
             string requested = null;
-            using (LoopbackServer server = new LoopbackServer(FreePort(), (request, body) =>
+            using (LoopbackServer server = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
             {
                 requested = request.Url.AbsolutePath;
                 return (200, bundle);
@@ -345,7 +345,7 @@ namespace Frontpage.Tests
             manager.AssetManagerVO = new AssetManagerVO();
             Assert.Throws<Exception>(() => manager.LoadLibrary("NoSuchLibrary"));
 
-            using (LoopbackServer server = new LoopbackServer(FreePort(), (request, body) => LoopbackServer.Text(200, "tampered")))
+            using (LoopbackServer server = new LoopbackServer(Backend.Server.FreePort(), (request, body) => LoopbackServer.Text(200, "tampered")))
             {
                 manager.DefaultExternalBundleURL = server.BaseURL;
                 manager.AddAssetLibraryVO(BundleLibrary("LibBroken", MD5Util.MD5HashToHexString(Encoding.UTF8.GetBytes("original"))));

@@ -34,7 +34,7 @@ namespace Frontpage.Tests
         private void ProxyFailing(string failing)
         {
             HttpClient client = new HttpClient();
-            m_Proxy = new LoopbackServer(FreePort(), (request, body) =>
+            m_Proxy = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
             {
                 m_Calls.Enqueue(request.Url.PathAndQuery);
                 if (failing != null && request.Url.AbsolutePath.Contains(failing))
@@ -360,17 +360,8 @@ namespace Frontpage.Tests
         [Fact]
         public void BackAfterNextArticleFromAPushGoesHome()
         {
-            StandIn.Platform = RuntimePlatform.Android;
-            Queue<string> pending = new Queue<string>(new[] { "1002,1" });
-            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
-                new Func<object[], object>(args => (string)args[0] == "broadcast" && pending.Count > 0 ? pending.Dequeue() : null));
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnContinueAsGuest");
-            WaitFor<ViewIntro>();
-            Tap("m_btnSkip");
-            WaitFor<ViewCategorySelect>();
-            Tap("m_btnSkip");
+            Push("broadcast", "1002,1");
+            BootAsGuest();
             ViewArticle first = WaitFor<ViewArticle>();
             Assert.NotNull(first);
             Tap("m_btnNextContent");

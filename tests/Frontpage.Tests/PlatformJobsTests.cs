@@ -37,35 +37,10 @@ namespace Frontpage.Tests
             return data["config"]["appConfigs"][section].AsObject();
         }
 
-        /// <summary>The device's push utility hands each payload over once, under its key.</summary>
-        private static void Push(string key, string payload)
-        {
-            StandIn.Platform = RuntimePlatform.Android;
-            Queue<string> pending = new Queue<string>(new[] { payload });
-            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
-                new Func<object[], object>(args => (string)args[0] == key && pending.Count > 0 ? pending.Dequeue() : null));
-        }
-
         /// <summary>The active screen whose type has the name (a view, modal or error).</summary>
         private static AbstractUI ShownNamed(string typeName)
         {
             return UnityEngine.Object.FindObjectsOfType<AbstractUI>().LastOrDefault(ui => ui.GetType().Name == typeName && ui.gameObject.activeInHierarchy && !ui.IsDisposed);
-        }
-
-        /// <summary>A first run as guest, through the intro and the category pick when it stays up.</summary>
-        private static void BootAsGuest()
-        {
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnContinueAsGuest");
-            WaitFor<ViewIntro>();
-            Tap("m_btnSkip");
-            ViewCategorySelect pick = WaitFor<ViewCategorySelect>(5000);
-            float settled = Time.time + 2f;
-            if (pick != null && Pump(() => pick.IsDisposed || (Time.time >= settled && Host.List().Contains("m_btnSkip"))) && !pick.IsDisposed)
-            {
-                Host.Tap("m_btnSkip");
-            }
         }
 
         private static void PauseAndResume(int framesAway)

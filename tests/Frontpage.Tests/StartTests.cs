@@ -33,7 +33,7 @@ namespace Frontpage.Tests
         [Fact]
         public void UnreachableConfigShowsTheFatalRestartDialog()
         {
-            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "app.example=http://127.0.0.1:" + FreePort());
+            Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "app.example=http://127.0.0.1:" + Backend.Server.FreePort());
             Boot();
 
             GenericError error = WaitFor<GenericError>(30000);
