@@ -76,7 +76,8 @@ namespace Backend
             {
                 m_Stopped = true;
                 m_Listener.Close();
-                m_Thread.Join();
+                // Waits for an answer in progress; a GetContext that began as the listener closed never returns.
+                m_Thread.Join(TimeSpan.FromSeconds(2));
             }
         }
 

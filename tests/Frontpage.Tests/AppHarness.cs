@@ -127,18 +127,37 @@ namespace Frontpage.Tests
 
         /// <summary>
         /// Taps as the player does (a name, a label's text such as a tile's title, or PARENT/NAME),
-        /// once it is there and the screen has had two seconds to slide in (buttons take taps only
-        /// after that, as on the phone).
+        /// once it is there and the screen has had two seconds, with no loader over it, to slide in
+        /// (buttons take taps only after that, as on the phone).
         /// </summary>
         protected static void Tap(string name)
         {
             float settled = Time.time + 2f;
             string last = name.Substring(name.LastIndexOf('/') + 1);
-            Pump(() => Time.time >= settled && (Host.List().Contains(last) || Label(last, byText: true) != null), 10000);
+            Pump(() =>
+            {
+                if (LoaderCovers())
+                {
+                    settled = Time.time + 2f;
+                }
+                return Time.time >= settled && (Host.List().Contains(last) || Label(last, byText: true) != null);
+            }, 10000);
             if (!Host.Tap(name))
             {
                 throw new InvalidOperationException("nothing to tap named " + name + "; active: " + string.Join(", ", Host.List()));
             }
+        }
+
+        // As on the phone, a showing loader covers all but the layers in front of it (lower z).
+        private static bool LoaderCovers()
+        {
+            if (AppContent.Instance == null || AppContent.Instance.GlobalLoader == null || !AppContent.Instance.GlobalLoader.IsShowing)
+            {
+                return false;
+            }
+            UILayer[] layers = UnityEngine.Object.FindObjectsOfType<UILayer>();
+            float loader = layers.First(l => l.name.EndsWith(" LOADER")).transform.localPosition.z;
+            return !layers.Any(l => l.transform.localPosition.z < loader && l.ActiveUI != null && l.ActiveUI.gameObject.activeInHierarchy);
         }
 
         /// <summary>Two simulated seconds, for a panel to slide in and take input.</summary>

@@ -273,6 +273,34 @@ namespace Frontpage.Tests
             Assert.True(forced.Populated);
         }
 
+        // The queue runs its services one at a time; one disposed before it finished (a screen left mid-call),
+        // active or waiting, holds it no longer.
+        [Fact]
+        public void RESTManagerQueueGoesOnPastServicesDisposedActiveOrWaiting()
+        {
+            ConcurrentQueue<string> paths = new ConcurrentQueue<string>();
+            using (LoopbackServer server = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
+            {
+                paths.Enqueue(request.Url.AbsolutePath);
+                return LoopbackServer.Text(200, "ok");
+            }))
+            {
+                RESTManager manager = new RESTManager();
+                TestService active = new TestService(server.BaseURL + "/active");
+                TestService waiting = new TestService(server.BaseURL + "/waiting");
+                TestService next = new TestService(server.BaseURL + "/next");
+                bool done = false;
+                next.AddSuccessCallback((s, e) => done = true);
+                manager.CallService(active);
+                manager.CallService(waiting);
+                active.Dispose();
+                waiting.Dispose();
+                manager.CallService(next);
+                Assert.True(Pump(() => done));
+                Assert.DoesNotContain("/waiting", paths);
+            }
+        }
+
         [Fact]
         public void VOSavedThroughLocalStorageLoadsBack()
         {

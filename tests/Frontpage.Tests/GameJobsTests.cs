@@ -57,9 +57,7 @@ namespace Frontpage.Tests
 
             JsonArray headlines = Read("/content/customize-categories")["categories"].AsArray();
             Assert.Single(headlines, h => (bool)h["isSelected"]);
-            string settings = (string)Read("/auth/profile")["userSettings"];
-            Console.WriteLine("J10B " + settings);
-            Assert.Contains("\"IsTutorialComplete\":true", settings.Replace(" ", ""));
+            Assert.True(Pump(() => ((string)Read("/auth/profile")["userSettings"]).Replace(" ", "").Contains("\"IsTutorialComplete\":true")));
 
             StandIn.Reset();
             Boot();

@@ -29,14 +29,18 @@ namespace Frontpage.Tests
             base.Dispose();
         }
 
-        // Puts a proxy between the app and the stand-in server that records each call and answers
-        // those whose path contains `failing` with a server error.
-        private void ProxyFailing(string failing)
+        // Puts a proxy between the app and the stand-in server that records each call, answers
+        // those whose path contains `failing` with a server error and those with `held` five seconds late.
+        private void ProxyFailing(string failing, string held = null)
         {
             HttpClient client = new HttpClient();
             m_Proxy = new LoopbackServer(Backend.Server.FreePort(), (request, body) =>
             {
                 m_Calls.Enqueue(request.Url.PathAndQuery);
+                if (held != null && request.Url.AbsolutePath.Contains(held))
+                {
+                    System.Threading.Thread.Sleep(5000);
+                }
                 if (failing != null && request.Url.AbsolutePath.Contains(failing))
                 {
                     return LoopbackServer.Text(200, "{\"errorCode\":1,\"errorCount\":0,\"errors\":[],\"expires\":0}");
@@ -123,6 +127,8 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewHome>());
 
             int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
+            // Pull to refresh works once Home has played in.
+            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing && !AppContent.Instance.GlobalBlocker.IsShowing));
             Pump(() => false, 8000);
             trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
             Host.Drag("WeatherCell", 0, -300);
@@ -139,6 +145,25 @@ namespace Frontpage.Tests
             FinishTutorial();
             Tap("m_btnWeather");
             Assert.NotNull(WaitFor<ViewWeather>());
+        }
+
+        // Job 10: a Home left while its refresh's trending call is still out gives that call up, so the app's
+        // calls, which go one at a time, go on and the next Home loads.
+        [Fact]
+        public void HomeLeftWhileItsTrendingRefreshIsOutLetsTheNextHomeLoad()
+        {
+            ProxyFailing(null, "/content/trending-carousel");
+            BootToHomeAsGuest();
+            FinishTutorial();
+            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing && !AppContent.Instance.GlobalBlocker.IsShowing));
+            Pump(() => false, 8000);
+            int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
+            Host.Drag("WeatherCell", 0, -300);
+            Assert.True(Pump(() => m_Calls.Count(c => c.Contains("/content/trending-carousel")) > trending));
+            Tap("m_btnWeather");
+            Assert.NotNull(WaitFor<ViewWeather>());
+            Tap("m_btnHome");
+            Assert.True(Pump(() => m_Calls.Count(c => c.Contains("/content/get-home-feature-tiles")) == 2, 20000));
         }
 
         // Job 11: a long press enters edit mode, the ✕ asks and removes a tile, Done saves the order
@@ -347,7 +372,8 @@ namespace Frontpage.Tests
             Host.Back();
             Assert.NotNull(WaitFor<GenericError>());
             Tap("ActionButtonTwo");
-            Assert.True(Pump(() => Shown<GenericError>() == null));
+            // Back on Home also reloads Home; while it loads, back is ignored.
+            Assert.True(Pump(() => Shown<GenericError>() == null && !AppContent.Instance.GlobalLoader.IsShowing && !AppContent.Instance.GlobalBlocker.IsShowing));
             Assert.False(StandIn.QuitRequested);
             Host.Back();
             Assert.NotNull(WaitFor<GenericError>());

@@ -106,15 +106,22 @@ namespace Frontpage.Tests
                 try { context = m_Listener.GetContext(); }
                 catch (Exception) { return; }
                 Interlocked.Increment(ref m_Hits);
-                string body;
-                using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                try
                 {
-                    body = reader.ReadToEnd();
+                    string body;
+                    using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                    {
+                        body = reader.ReadToEnd();
+                    }
+                    (int status, byte[] bytes) = m_Handler(context.Request, body);
+                    context.Response.StatusCode = status;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
                 }
-                (int status, byte[] bytes) = m_Handler(context.Request, body);
-                context.Response.StatusCode = status;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                catch (Exception)
+                {
+                    context.Response.Abort(); // the handler failed, or the listener closed as it answered
+                }
             }
         }
 

@@ -43,14 +43,13 @@ namespace Altetia.NetworkREST
 
         private void CheckPendingQueue()
         {
-            // The null check covers calls after disposal, when the queue has been released.
-            if (m_PendingServices == null || m_ActiveQueuedService != null || m_PendingServices.Count <= 0)
+            // The null check covers calls after disposal, when the queue has been released. A
+            // service disposed before it finished never reports back, so it holds the queue no longer.
+            while (m_PendingServices != null && (m_ActiveQueuedService == null || m_ActiveQueuedService.IsDisposed) && m_PendingServices.Count > 0)
             {
-                return;
+                m_ActiveQueuedService = m_PendingServices.Dequeue();
+                m_ActiveQueuedService.Call();
             }
-
-            m_ActiveQueuedService = m_PendingServices.Dequeue();
-            m_ActiveQueuedService.Call();
         }
 
         private void HandleServiceOnSuccess(object _sender, RESTServiceEventArgs _args)

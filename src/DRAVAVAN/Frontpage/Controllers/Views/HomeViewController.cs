@@ -975,6 +975,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
             }
 
             RemoveGetCurrentWeatherServiceListeners();
+            RemoveGetTrendingNowTileServiceListeners();
             RemoveSetCategoryTilesServiceListeners();
             RemoveGetFeatureTileServiceListeners();
             RemoveDRAVAVANRewardsListeners();
@@ -985,6 +986,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
             DisposePopularSearchServerListeners();
             
             CleanupGetCurrentWeatherService();
+            CleanupGetTrendingNowTilesService();
             CleanupSetCategoryTilesService();
             CleanupGetFeatureTilesService();
             CleanupDRAVAVANRewardsService();
