@@ -129,13 +129,17 @@ namespace DRAVAVAN.Frontpage.UI
 
         /// <summary>
         /// Buttons are wired only once the slide-in finishes, so taps during the animation do
-        /// nothing; this can run twice when the image load replays the animation.
+        /// nothing; this can run twice when the image load replays the animation, so each
+        /// handler is taken off before it is added and a tap acts once.
         /// </summary>
         protected override void AnimateUIInComplete()
         {
             // hide the current view
             AppContent.UIFactory.HideCurrentView();
 
+            m_btnBack.OnClick -= HandleBackBtnOnClick;
+            m_btnTokenHistory.OnClick -= HandleTokenHistoryOnClick;
+            m_btnRedeemToken.OnClick -= HandleRedeemTokenOnClick;
             m_btnBack.OnClick += HandleBackBtnOnClick;
             m_btnTokenHistory.OnClick += HandleTokenHistoryOnClick;
             m_btnRedeemToken.OnClick += HandleRedeemTokenOnClick;
