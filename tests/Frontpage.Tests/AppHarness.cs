@@ -259,7 +259,7 @@ namespace Frontpage.Tests
         {
             Assert.True(WaitFor<TutorialContent>() != null, "no tutorial; complete " + AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete
                 + "; shown " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AbstractUI>().Where(ui => ui.gameObject.activeInHierarchy).Select(ui => ui.name)));
-            for (int step = 0; step < 10 && Pump(() => Shown<TutorialContent>() == null || TutorialButtonReady(), 20000) && Shown<TutorialContent>() != null; step++)
+            for (int step = 0; step < 10 && Pump(() => Shown<TutorialContent>() == null || ButtonReady("TutorialBtn"), 20000) && Shown<TutorialContent>() != null; step++)
             {
                 Tap("TutorialBtn");
             }
@@ -267,9 +267,15 @@ namespace Frontpage.Tests
             Assert.True(AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete);
         }
 
-        private static bool TutorialButtonReady()
+        /// <summary>The named button is shown and takes taps (the tutorial wires its button after each step's animation).</summary>
+        protected static bool ButtonReady(string name)
         {
-            return UnityEngine.Object.FindObjectsOfType<FPButton>().Any(b => b.name == "TutorialBtn" && b.gameObject.activeInHierarchy && b.IsInteractible);
+            return UnityEngine.Object.FindObjectsOfType<FPButton>().Any(b => b.name == name && b.gameObject.activeInHierarchy && b.IsInteractible);
+        }
+
+        protected static bool IsActive(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameObject>().Any(go => go.name == name && go.activeInHierarchy);
         }
 
         /// <summary>An account made on the stand-in server as its sign-up page makes one (not through the app); the server's reply (uid, gmt).</summary>

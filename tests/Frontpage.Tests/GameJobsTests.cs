@@ -32,7 +32,7 @@ namespace Frontpage.Tests
         // Taps a button once it takes taps again (the tutorial wires its button after each step's animation).
         private static void TapWhenReady(string name)
         {
-            Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<FPButton>().Any(b => b.name == name && b.gameObject.activeInHierarchy && b.IsInteractible)));
+            Assert.True(Pump(() => ButtonReady(name)));
             Tap(name);
         }
 
@@ -82,11 +82,6 @@ namespace Frontpage.Tests
             Tap("m_CellBtn");   // the last row: check the lottery
             Assert.NotNull(WaitFor<ViewLotteryResults>());
             Assert.True(Pump(() => (bool)Read("/bonus/daily-checklist")["dailyChecklist"]["items"][4]["redeemed"]));
-        }
-
-        private static bool IsActive(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<GameObject>().Any(go => go.name == name && go.activeInHierarchy);
         }
 
         // The level-up prompt animated in (its backdrop faded up), not just loaded.

@@ -78,6 +78,12 @@ namespace Frontpage.Tests
                 "tut " + AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete + " content " + (Shown<DRAVAVAN.Frontpage.Controllers.Tutorials.TutorialContent>() != null) + " loader " + AppContent.Instance.GlobalLoader.IsShowing);
         }
 
+        // Home has played in: its HUDs are in, and no loader or blocker is over it.
+        private static bool HomeSettled()
+        {
+            return HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing && !AppContent.Instance.GlobalBlocker.IsShowing;
+        }
+
         private static bool HudsIn()
         {
             return Shown<HUDTop>() != null && Shown<HUDBottom>() != null && Host.List().Contains("m_btnMenu");
@@ -128,7 +134,7 @@ namespace Frontpage.Tests
 
             int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
             // Pull to refresh works once Home has played in.
-            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing && !AppContent.Instance.GlobalBlocker.IsShowing));
+            Assert.True(Pump(HomeSettled));
             Pump(() => false, 8000);
             trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
             Host.Drag("WeatherCell", 0, -300);
@@ -155,7 +161,7 @@ namespace Frontpage.Tests
             ProxyFailing(null, "/content/trending-carousel");
             BootToHomeAsGuest();
             FinishTutorial();
-            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing && !AppContent.Instance.GlobalBlocker.IsShowing));
+            Assert.True(Pump(HomeSettled));
             Pump(() => false, 8000);
             int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
             Host.Drag("WeatherCell", 0, -300);

@@ -15,11 +15,6 @@ namespace Frontpage.Tests
 {
     public class RewardJobsTests : AppTest
     {
-        private static bool Active(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<GameObject>().Any(go => go.name == name && go.activeInHierarchy);
-        }
-
         /// <summary>Taps the reward panel's Claim and answers the registration nag a member gets with "remind me later".</summary>
         private static void ClaimAsMember()
         {
@@ -45,7 +40,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => user.Credits == before + 50));
             Assert.Contains("7:weather-" + DateTime.UtcNow.ToString("yyyyMMdd", CultureInfo.InvariantCulture), user.ClaimedZones);
             Assert.True(Pump(() => AppContent.Instance.UserData.CreditTotal == user.Credits));
-            Assert.True(Pump(() => Active("m_ClaimedContainer") && !Active("m_UnclaimedContainer")));
+            Assert.True(Pump(() => IsActive("m_ClaimedContainer") && !IsActive("m_UnclaimedContainer")));
             Assert.True(Pump(() => Logged("/bonus/daily-checklist") > checklists));
         }
 
@@ -78,7 +73,7 @@ namespace Frontpage.Tests
             int ads = Logged("VIDEOAD_CATCHALL");
             ClaimAsMember();
             Assert.True(Pump(() => user.Credits == before + 60));
-            Assert.True(Pump(() => Active("m_ClaimedContainer") && !Active("m_UnclaimedContainer")));
+            Assert.True(Pump(() => IsActive("m_ClaimedContainer") && !IsActive("m_UnclaimedContainer")));
             // The article's claim went through the ad step (job 34); the Fyber stand-in had none to show.
             Assert.True(Logged("VIDEOAD_CATCHALL") > ads);
             Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
