@@ -1,9 +1,11 @@
 // The host's part of the app, what the Unity scene and the phone did, for the player and the tests:
 // Boot builds the boot scene (the objects FrontpageApplication finds by tag, then the application
-// itself); Tap, Hold, Type, Drag, DragTo, Back and List are the typed-line stand-in for the touchscreen and the back key.
+// itself); Command reads the typed lines that stand in for the touchscreen, the back key and what the phone itself
+// delivers (pause and resume, launch links, pushes, the connection, a web page's messages).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Altetia.UI;
 using DRAVAVAN.Frontpage.Core;
 using UnityEngine;
@@ -14,6 +16,10 @@ namespace Frontpage.Player
 {
     public static class Host
     {
+        // The objects the last list printed, by their numbers.
+        private static List<GameObject> s_Listed = new List<GameObject>();
+        private static bool s_Paused;
+
         public static FrontpageApplication Boot()
         {
             StandIn.LevelLoaded -= HandleLevelLoaded;
@@ -76,53 +82,150 @@ namespace Frontpage.Player
             }
         }
 
-        // One typed line: tap NAME, type NAME TEXT, back, list. False for quit.
+        // One typed line (see README): the touchscreen and keys, and what the device itself delivers. False for quit.
         public static bool Command(string line)
         {
-            string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             string verb = parts.Length > 0 ? parts[0] : "";
+            string rest = parts.Length == 2 ? parts[1].Trim() : "";
+            string[] words = rest.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            int number;
             if (verb == "quit")
             {
                 return false;
             }
-            if (verb == "tap" && parts.Length == 2)
+            if (verb == "tap" && int.TryParse(rest, out number))
             {
-                Tap(parts[1]);
+                if (number < 1 || number > s_Listed.Count || !s_Listed[number - 1].activeInHierarchy)
+                {
+                    Console.WriteLine("tap: no " + number + " in the last list that is still active");
+                }
+                else
+                {
+                    Tap(s_Listed[number - 1]);
+                }
             }
-            else if (verb == "type" && parts.Length >= 2)
+            else if (verb == "tap" && rest != "")
             {
-                Type(parts[1], parts.Length == 3 ? parts[2] : "");
+                Tap(rest);
             }
-            else if (verb == "drag" && parts.Length == 3)
+            else if (verb == "type" && words.Length >= 1)
             {
-                string[] by = parts[2].Split(' ');
+                Type(words[0], words.Length == 2 ? words[1] : "");
+            }
+            else if (verb == "drag" && words.Length == 2)
+            {
+                string[] by = words[1].Split(' ');
                 float dx, dy;
                 if (by.Length == 2 && float.TryParse(by[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) && float.TryParse(by[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
                 {
-                    Drag(parts[1], dx, dy);
+                    Drag(words[0], dx, dy);
                 }
                 else if (by.Length == 2 && by[0] == "to")
                 {
-                    DragTo(parts[1], by[1]);
+                    DragTo(words[0], by[1]);
                 }
             }
-            else if (verb == "hold" && parts.Length == 2)
+            else if (verb == "hold" && rest != "")
             {
-                Hold(parts[1], 2f);
+                Hold(rest, 2f);
             }
-            else if (verb == "back" && parts.Length == 1)
+            else if (verb == "back" && rest == "")
             {
                 Back();
             }
-            else if (verb == "list" && parts.Length == 1)
+            else if (verb == "list" && rest == "")
             {
-                Console.WriteLine(string.Join(Environment.NewLine, List()));
+                s_Listed = Clickables();
+                for (int i = 0; i < s_Listed.Count; i++)
+                {
+                    Transform parent = s_Listed[i].transform.parent;
+                    string text = Texts(s_Listed[i]).FirstOrDefault();
+                    Console.WriteLine((i + 1) + " " + (parent != null ? parent.name + "/" : "") + s_Listed[i].name + (text != null ? " \"" + text + "\"" : ""));
+                }
+            }
+            else if (verb == "show" && rest == "")
+            {
+                foreach (GameObject root in Roots())
+                {
+                    foreach (string text in Texts(root))
+                    {
+                        Console.WriteLine(text);
+                    }
+                }
+            }
+            else if (verb == "pause" && rest == "")
+            {
+                Pause();
+            }
+            else if (verb == "resume" && rest == "")
+            {
+                Resume();
+            }
+            else if (verb == "link" && rest != "")
+            {
+                StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "getLaunchURL", rest);
+                Pause();
+                Resume();
+            }
+            else if (verb == "push" && words.Length == 2)
+            {
+                Push(words[0], words[1]);
+                Pause();
+                Resume();
+            }
+            else if ((verb == "offline" || verb == "online") && rest == "")
+            {
+                StandIn.InternetReachability = verb == "offline" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
+            else if (verb == "page" && rest != "")
+            {
+                UniWebView view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault();
+                if (view == null)
+                {
+                    Console.WriteLine("page: no web view is open");
+                }
+                else
+                {
+                    view.ReceivedMessage(rest.Contains("://") ? rest : "uniwebview://" + rest);
+                }
             }
             else if (verb != "")
             {
-                Console.WriteLine("commands: tap NAME | hold NAME | type NAME TEXT | drag NAME DX DY | drag NAME to TARGET | back | list | quit");
+                Console.WriteLine("commands: tap NAME|N | hold NAME | type NAME TEXT | drag NAME DX DY | drag NAME to TARGET | back | list | show"
+                    + " | pause | resume | link URL | push KEY PAYLOAD | offline | online | page MESSAGE | quit");
             }
             return true;
+        }
+
+        // The app sent to the background, as Unity sends it: focus lost, then paused.
+        public static void Pause()
+        {
+            if (!s_Paused)
+            {
+                s_Paused = true;
+                StandIn.SendApplicationFocus(false);
+                StandIn.SendApplicationPause(true);
+            }
+        }
+
+        // The app brought back to the front: unpaused, then focus gained.
+        public static void Resume()
+        {
+            if (s_Paused)
+            {
+                s_Paused = false;
+                StandIn.SendApplicationPause(false);
+                StandIn.SendApplicationFocus(true);
+            }
+        }
+
+        // The device's push utility hands the payload over once, under its key ("promo" or "broadcast").
+        public static void Push(string key, string payload)
+        {
+            Queue<string> pending = new Queue<string>(new[] { payload });
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
+                new Func<object[], object>(args => (string)args[0] == key && pending.Count > 0 ? pending.Dequeue() : null));
         }
 
         // A pointer press and release on the object, as the input module sends them: down to the
@@ -137,6 +240,12 @@ namespace Frontpage.Player
                 Console.WriteLine("tap: no active object " + name + " takes clicks");
                 return false;
             }
+            Tap(target);
+            return true;
+        }
+
+        private static void Tap(GameObject target)
+        {
             EventSystem eventSystem = EventSystem.current;
             PointerEventData data = new PointerEventData(eventSystem);
             data.button = PointerEventData.InputButton.Left;
@@ -161,7 +270,6 @@ namespace Frontpage.Player
             {
                 ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerClickHandler);
             }
-            return true;
         }
 
         // Focuses the input field, puts the text in and ends the edit, so onEndEdit fires. On a
@@ -313,19 +421,55 @@ namespace Frontpage.Player
         // Names of the active objects that take clicks.
         public static List<string> List()
         {
-            List<string> names = new List<string>();
-            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
-            {
-                if ((ExecuteEvents.CanHandleEvent<IPointerClickHandler>(go) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(go)) && !names.Contains(go.name))
-                {
-                    names.Add(go.name);
-                }
-            }
-            return names;
+            return Clickables().Select(go => go.name).Distinct().ToList();
         }
 
-        // The newest active object of that name (a prefab's "(Clone)" aside), or label of that text, that passes the test;
-        // "PARENT/NAME" names one that has an object named PARENT above it.
+        // The active objects that take clicks, in screen order.
+        private static List<GameObject> Clickables()
+        {
+            return Roots().SelectMany(root => Scene(root.transform))
+                .Where(go => ExecuteEvents.CanHandleEvent<IPointerClickHandler>(go) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(go)).ToList();
+        }
+
+        private static IEnumerable<GameObject> Roots()
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(go => go.transform.parent == null);
+        }
+
+        // The active objects from t down, in screen order: each object, then its children in order.
+        private static IEnumerable<GameObject> Scene(Transform t)
+        {
+            yield return t.gameObject;
+            foreach (Transform child in t)
+            {
+                if (child.gameObject.activeInHierarchy)
+                {
+                    foreach (GameObject go in Scene(child))
+                    {
+                        yield return go;
+                    }
+                }
+            }
+        }
+
+        // The texts of the active labels and input fields from go down, in screen order.
+        private static IEnumerable<string> Texts(GameObject go)
+        {
+            foreach (GameObject shown in Scene(go.transform))
+            {
+                foreach (string text in shown.GetComponents<TMPro.TextMeshProUGUI>().Select(l => l.text)
+                    .Concat(shown.GetComponents<Text>().Select(l => l.text)).Concat(shown.GetComponents<InputField>().Select(f => f.text)))
+                {
+                    if (!string.IsNullOrEmpty(text))
+                    {
+                        yield return text;
+                    }
+                }
+            }
+        }
+
+        // The newest active object of that name (a prefab's "(Clone)" aside) that passes the test, or that a label of that text
+        // names; "PARENT/NAME" names one that has an object named PARENT above it.
         private static GameObject Find(string name, Func<GameObject, bool> test)
         {
             GameObject[] all = UnityEngine.Object.FindObjectsOfType<GameObject>();
@@ -334,9 +478,39 @@ namespace Frontpage.Player
             name = name.Substring(name.LastIndexOf('/') + 1);
             for (int i = all.Length - 1; i >= 0; i--)
             {
-                if ((all[i].name.Replace("(Clone)", "").Trim() == name || Reads(all[i], name)) && (parent == null || Under(all[i].transform, parent)) && test(all[i]))
+                if (parent != null && !Under(all[i].transform, parent))
+                {
+                    continue;
+                }
+                if (all[i].name.Replace("(Clone)", "").Trim() == name && test(all[i]))
                 {
                     return all[i];
+                }
+                GameObject labelled = Reads(all[i], name) ? Labelled(all[i], test) : null;
+                if (labelled != null)
+                {
+                    return labelled;
+                }
+            }
+            return null;
+        }
+
+        // What a label names: the label itself where a handler above it takes the event, else the one object of its row that
+        // passes the test (the row is the nearest object above the label that holds any; a toggle beside the row's button
+        // shows the row's state, and the button takes the tap); null where the row holds several.
+        private static GameObject Labelled(GameObject label, Func<GameObject, bool> test)
+        {
+            if (test(label))
+            {
+                return label;
+            }
+            for (Transform row = label.transform.parent; row != null; row = row.parent)
+            {
+                GameObject[] found = Scene(row).Where(test).ToArray();
+                GameObject[] buttons = found.Where(go => go.GetComponents<Toggle>().Length == 0).ToArray();
+                if (found.Length > 0)
+                {
+                    return found.Length == 1 ? found[0] : buttons.Length == 1 ? buttons[0] : null;
                 }
             }
             return null;

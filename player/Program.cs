@@ -1,5 +1,6 @@
-// The start: boots the app (Host.Boot) and runs frames through the engine stand-in at the app's frame
-// rate until it quits. Typed lines are the device (see Host.Command), read between frames.
+// The start: boots the app (Host.Boot) on the Android device that the app's users run it on, and runs
+// frames through the engine stand-in at the app's frame rate until it quits. Typed lines are the device
+// (see Host.Command), read between frames.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -24,18 +25,21 @@ namespace Frontpage.Player
             reader.IsBackground = true;
             reader.Start();
 
+            StandIn.Platform = RuntimePlatform.Android;
             Host.Boot();
             Stopwatch clock = Stopwatch.StartNew();
+            bool quit = false;
             while (!StandIn.QuitRequested)
             {
                 string line;
-                while (lines.TryDequeue(out line))
+                while (!quit && lines.TryDequeue(out line))
                 {
-                    if (!Host.Command(line))
-                    {
-                        StandIn.SendApplicationQuit();
-                        return 0;
-                    }
+                    quit = !Host.Command(line);
+                }
+                if (quit)
+                {
+                    StandIn.SendApplicationQuit();
+                    break;
                 }
                 StandIn.RunFrame();
                 int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
@@ -46,6 +50,8 @@ namespace Frontpage.Player
                 }
                 clock.Restart();
             }
+            // As Unity quits: every object is destroyed, so their OnDestroy runs.
+            StandIn.Reset();
             return 0;
         }
     }

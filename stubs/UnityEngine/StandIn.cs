@@ -20,7 +20,8 @@
 //   QuitRequested               true once Application.Quit ran.
 //   LevelLoaded                 raised with the level name after Application.LoadLevel(Async) has
 //                               cleared the scene, so the caller can build that level's objects.
-//   Reset()                     destroys every object and clears all state (for tests).
+//   Reset()                     destroys every object (their OnDestroy runs, as when Unity quits)
+//                               and clears all state (for tests, and the player's quit).
 // Settings (environment variables): UNITY_PERSISTENT_DATA_PATH (Application.persistentDataPath),
 // UNITY_RESOURCES_DIR (the folder Resources.Load reads), UNITY_HOST_MAP (used by the web stand-ins).
 using System;

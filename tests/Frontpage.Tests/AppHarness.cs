@@ -213,9 +213,7 @@ namespace Frontpage.Tests
         protected static void Push(string key, string payload)
         {
             StandIn.Platform = RuntimePlatform.Android;
-            Queue<string> pending = new Queue<string>(new[] { payload });
-            StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
-                new Func<object[], object>(args => (string)args[0] == key && pending.Count > 0 ? pending.Dequeue() : null));
+            Host.Push(key, payload);
         }
 
         /// <summary>A first run as guest, through the intro and the category pick when it stays up.</summary>
