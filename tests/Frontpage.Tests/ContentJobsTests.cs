@@ -82,16 +82,22 @@ namespace Frontpage.Tests
         }
 
         [Fact]
-        public void APopularTermAndARelatedSearchOpenTheResultsAndClosingRefreshesTokens()
+        public void APopularTermOpensTheSearchWithItsTermAndClosingRefreshesTokens()
         {
             BootToHomeAsGuestAndFinishTutorial();
             Tap("SearchTermCell/m_btn");
             Assert.NotNull(WaitFor<SearchWebViewContent>());
-            Assert.True(Pump(() => WebViewUrl().StartsWith("https://app.example/api/1.0/app/app-popular-search?q=")));
+            Assert.True(Pump(() => WebViewUrl().StartsWith("https://app.example/api/1.0/app/app-search?q=football")));
             Server.UserOf(AppContent.Instance.UserData.UID).Credits = 4321;
             Tap("CloseBtn");
             Assert.True(Pump(() => Shown<SearchWebViewContent>() == null && AppContent.Instance.UserData.CreditTotal == 4321));
+        }
 
+        // The related search opens its page in the search screen, whose own bar then searches, and again.
+        [Fact]
+        public void ARelatedSearchOpensTheResultsAndTheBarSearchesTwiceInARow()
+        {
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnTrending");
             WaitFor<ViewArticleSelect>();
             Tap("m_btn");
@@ -101,6 +107,13 @@ namespace Frontpage.Tests
             Tap("ActionButtonThree");
             Assert.NotNull(WaitFor<SearchWebViewContent>());
             Assert.True(Pump(() => WebViewUrl().StartsWith("https://app.example/api/1.0/app/app-story-search?uid=")));
+
+            foreach (string term in new[] { "kittens", "puppies" })
+            {
+                Type("SearchInputField", term);
+                Tap("SearchBtn");
+                Assert.True(Pump(() => WebViewUrl().StartsWith("https://app.example/api/1.0/app/app-search?q=" + term + "&")), term);
+            }
         }
 
         [Fact]

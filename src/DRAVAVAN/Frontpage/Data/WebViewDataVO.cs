@@ -5,8 +5,8 @@ using Altetia.Data;
 namespace DRAVAVAN.Frontpage.Data 
 {
 	/// <summary>
-	/// Target for the web view. It holds a URL, a search topic, or a URL and then a topic, and the
-	/// Is flags say which are set.
+	/// Target for the web view. It holds either a URL or a search topic, and the Is flags say which
+	/// one is active.
 	/// </summary>
 	public class WebViewDataVO : KAbstractDataVO
 	{
@@ -50,12 +50,13 @@ namespace DRAVAVAN.Frontpage.Data
 
 
 		/// <summary>
-		/// This always succeeds and leaves a URL added before in force; the web view prefers the URL.
+		/// This always succeeds and clears IsURL. The old URL string stays in the object.
 		/// </summary>
 		public static T AddSearchTopic<T>(this T vo, string _searchTopic) where T : WebViewDataVO
 		{
 			vo.SearchTopic = _searchTopic;
 			vo.IsSearchTopic = true;
+			vo.IsURL = false;
 			return vo;
 		}
 	}

@@ -112,7 +112,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Modals
             // never attached twice.
             ClearUniWebView();
 
-            if (m_DataVO.IsURL)
+            if (!string.IsNullOrEmpty(m_PendingURL))
             {
                 AppContent.Instance.UniWebViewManager.LaunchWebView(m_PendingURL, CalculateTopWebViewMargin(), 0, CalculateBottomWebViewMargin(), 0, true);
                 AppContent.Instance.UniWebViewManager.OnUniWebViewBeingShown += HandleOnUniWebViewBeingShown;
