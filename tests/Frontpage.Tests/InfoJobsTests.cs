@@ -4,6 +4,7 @@ using System.Linq;
 using Altetia.NetworkREST;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
+using DRAVAVAN.Frontpage.UI.Cells;
 using DRAVAVAN.Frontpage.UI.Cells.Weather;
 using DRAVAVAN.Frontpage.Util;
 using UnityEngine;
@@ -115,6 +116,23 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Label("m_lblVideoHeader") == "Box office recap" && Label("m_lblSubHeader") == watched));
             Tap("m_btnPrevious");
             Assert.True(Pump(() => Label("m_lblVideoHeader") == "Finale highlights" && Label("m_lblSubHeader") == watched));
+        }
+
+        // Job 21: the lobby opened again within the cache lifetime lists the cached reply's categories.
+        [Fact]
+        public void TheVideoLobbyOpenedAgainListsItsCategoriesFromTheCache()
+        {
+            BootToHomeAsGuestAndFinishTutorial();
+            Tap("m_btnVideos");
+            Assert.NotNull(WaitFor<ViewVideoCategorySelect>());
+            Assert.True(Pump(() => Active<VideoCategoryCell>() == 2));
+            Tap("m_btnBack");
+            Assert.True(Pump(() => Shown<ViewVideoCategorySelect>() == null && Shown<ViewHome>() != null));
+
+            Tap("m_btnVideos");
+            Assert.NotNull(WaitFor<ViewVideoCategorySelect>());
+            Assert.True(Pump(() => Active<VideoCategoryCell>() == 2));
+            Assert.Equal(1, Served("/content/video-categories"));
         }
 
         [Fact]

@@ -82,8 +82,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
             RemoveGetVideoCategoriesServiceListeners();
             AppContent.Instance.GlobalLoader.Hide();
 
-            		// The list is kept so cleanup can clear it; the view only receives an
-            		// enumerator over it.
+            		// The list is the cached reply's own, so cleanup only lets go of it; the view
+            		// only receives an enumerator over it.
             		m_VideoCategoryItemDataVOs = m_GetVideoCategoriesService.CategoriesDataVO.Items;
             m_ViewVideoCategorySelect.CreateVideoCategoryCells(m_VideoCategoryItemDataVOs.GetEnumerator());
 
@@ -168,11 +168,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
             m_ViewVideoCategorySelect = null;
             CategoryDataVO = null;
 
-            if (m_VideoCategoryItemDataVOs != null)
-            {
-                m_VideoCategoryItemDataVOs.Clear();
-                m_VideoCategoryItemDataVOs = null;
-            }
+            m_VideoCategoryItemDataVOs = null;
 
             base.CleanupController();
         }
