@@ -127,6 +127,28 @@ namespace Frontpage.Tests
             Type("PasswordInput", "secret1");
             Assert.NotNull(WaitFor<ViewHome>());
         }
+
+        // The forgot-password page signs the account in: its completion refreshes the profile behind
+        // the restart dialog with no exception, and Restart lands signed in.
+        [Fact]
+        public void ForgotPasswordPagesCompletionGivesTheRestartAndRestartLandsSignedIn()
+        {
+            string uid = (string)CreateAccount("Ann", "ann@example.com", "secret1")["uid"];
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnConnectToDRAVAVANAccount");
+            Tap("SignInBtn");
+            Tap("ForgotPasswordBtn");
+            Assert.NotNull(WaitFor<RegisterWebViewPrompt>());
+            PageSends("forgotPasswordComplete?uid=" + uid);
+            Assert.NotNull(WaitForError("CP_REFRESH_USER_RESTART_HEADER"));
+            Assert.True(Pump(() => Shown<RegisterWebViewPrompt>() == null && Shown<LoginUserPrompt>() == null));
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => Shown<ViewHome>() == null, 20000));
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.Equal("ann@example.com", AppContent.Instance.UserData.Email);
+            Assert.Equal(0, Logged("Exception"));
+        }
         #endregion
 
         #region Job 5: create an account

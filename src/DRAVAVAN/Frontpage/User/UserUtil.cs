@@ -447,6 +447,11 @@ namespace DRAVAVAN.Frontpage.User
 
 		private void EndUserFlow()
 		{
+			if(AppContent.Instance.RemoteUserDataVO == null)
+			{
+				AppContent.Instance.RemoteUserDataVO = new RemoteUserDataVO();
+			}
+
 			m_CurrentUserDataVO.LocalStorage.Save();
 
 			EventUtil.NotifyEvent(OnUserLoginSuccess, this);
@@ -766,11 +771,6 @@ namespace DRAVAVAN.Frontpage.User
 			UpdateLeanplum();
 			UpdateUserLeveling();
 			EPSUtil.UpdateEPS();
-			
-			if(AppContent.Instance.RemoteUserDataVO == null)
-			{
-				AppContent.Instance.RemoteUserDataVO = new RemoteUserDataVO();
-			}
 
 			svc.Dispose();
 			EndUserFlow();
