@@ -347,23 +347,21 @@ namespace Frontpage.Tests
             }
         }
 
-        // Job 32: a promo for members shows a guest the gate; signing in from it retries the promo
-        // after the restart, and its reward is credited to the member.
+        // Job 32: a promo for members shows a guest the gate; registering from it (the register page's
+        // completion) retries the promo after the restart, and its reward is credited to the member.
         [Fact]
-        public void GatedPromoIsRetriedAfterSigningInFromTheGate()
+        public void GatedPromoIsRetriedAfterRegisteringFromTheGate()
         {
             // A key of its own: the app keeps the keys it has checked for as long as it runs.
             StartServerWithData(data => data["promos"].AsArray().Add(JsonNode.Parse(data["promos"].AsArray()
                 .First(p => (string)p["key"] == "MEMBERS1000").ToJsonString().Replace("MEMBERS1000", "MEMBERS-RETRY"))));
-            CreateAccount("Cal", "cal@example.com", "secret3");
+            string uid = (string)CreateAccount("Cal", "cal@example.com", "secret3")["uid"];
             LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=MEMBERS-RETRY");
             BootToHomeAsGuest();
             Assert.NotNull(WaitForError("CP_GATE_PROMO_HDR"));
-            Tap("ActionButtonOne");
-            Assert.NotNull(WaitFor<DRAVAVAN.Frontpage.UI.UserPrompt.DRAVAVANUpgradeSignInPanel>());
-            Settle();
-            Type("EmailInput", "cal@example.com");
-            Type("PasswordInput", "secret3");
+            Tap("ActionButtonTwo");
+            Assert.NotNull(WaitFor<RegisterWebViewPrompt>());
+            PageSends("regComplete?uid=" + uid);
             Assert.NotNull(WaitForError("CP_REFRESH_USER_RESTART_HEADER"));
             Tap("ActionButtonOne");
 

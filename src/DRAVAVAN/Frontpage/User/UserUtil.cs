@@ -274,6 +274,7 @@ namespace DRAVAVAN.Frontpage.User
 
 		private void HandleUserSignIn()
 		{
+			m_UserWebViewAction = null;
 			if(AppContent.Instance.AppData.Config.InAppUserUpgrade)
 			{
 				HandleShowSignInView();
@@ -299,8 +300,6 @@ namespace DRAVAVAN.Frontpage.User
 		{
 			_args.Loader.OnComplete -= HandleSignInPanelCreated;
 			_args.Loader.UIInstance.Activate();
-			// As the sign-in web view does, the panel's close ends the gate with its callback (a gated promo's retry).
-			_args.Loader.UIInstance.OnPlayOutComplete += delegate { CompleteUserWebView(); };
 		}
 
 		private void HandleShowFullRegisterWebView()
