@@ -180,15 +180,7 @@ namespace Frontpage.Player
             }
             else if (verb == "page" && rest != "")
             {
-                UniWebView view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault();
-                if (view == null)
-                {
-                    Console.WriteLine("page: no web view is open");
-                }
-                else
-                {
-                    view.ReceivedMessage(rest.Contains("://") ? rest : "uniwebview://" + rest);
-                }
+                Page(rest);
             }
             else if (verb != "")
             {
@@ -226,6 +218,19 @@ namespace Frontpage.Player
             Queue<string> pending = new Queue<string>(new[] { payload });
             StandIn.SetAndroidValue("com.custompch.DRAVAVANPushUtils", "GetLeanplumPushPayload",
                 new Func<object[], object>(args => (string)args[0] == key && pending.Count > 0 ? pending.Dequeue() : null));
+        }
+
+        // The open web view's page sends the app its message (a uniwebview:// link; the scheme may be left out).
+        public static bool Page(string message)
+        {
+            UniWebView view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault();
+            if (view == null)
+            {
+                Console.WriteLine("page: no web view is open");
+                return false;
+            }
+            view.ReceivedMessage(message.Contains("://") ? message : "uniwebview://" + message);
+            return true;
         }
 
         // A pointer press and release on the object, as the input module sends them: down to the

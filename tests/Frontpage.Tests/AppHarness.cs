@@ -212,9 +212,8 @@ namespace Frontpage.Tests
         /// <summary>The open web view's page messages the app (a uniwebview:// link, such as "regComplete?uid=…"), once the view is up.</summary>
         protected static void PageSends(string message)
         {
-            UniWebView view = null;
-            Assert.True(Pump(() => (view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault()) != null));
-            view.ReceivedMessage("uniwebview://" + message);
+            Assert.True(Pump(() => UnityEngine.Object.FindObjectsOfType<UniWebView>().Any()));
+            Host.Page(message);
         }
 
         /// <summary>The device's push utility hands each payload over once, under its key.</summary>
