@@ -1,5 +1,6 @@
 // Stand-in for LibMcr.TwofishManaged (a Twofish SymmetricAlgorithm; the CBC mode the app uses).
-// The cipher work is done by BouncyCastle's TwofishEngine.
+// The cipher work is done by BouncyCastle's TwofishEngine; its direction flag is the SDK's own
+// src/LibMcr/TwofishManagedTransformMode.cs, built here with it.
 using System;
 using System.Security.Cryptography;
 using Org.BouncyCastle.Crypto.Engines;
@@ -38,12 +39,6 @@ namespace LibMcr
         {
             IVValue = RandomNumberGenerator.GetBytes(BlockSizeValue / 8);
         }
-    }
-
-    internal enum TwofishManagedTransformMode
-    {
-        Encrypt,
-        Decrypt
     }
 
     /// <summary>

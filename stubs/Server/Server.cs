@@ -1,5 +1,5 @@
 // The plain stand-in for the app's backend. A small HTTP server on 127.0.0.1 that answers every
-// call the client makes (shared/survey/backend-api.md) from the content in data.json and the
+// call the client's services make (Api.cs) from the content in data.json and the
 // users it keeps in memory. One port serves all of the client's hosts (the app host with
 // /api/1.0, /api/1.1 and /api/1.2, the promo host and the mid-tier host /v5), told apart by path;
 // the engine stand-in's UNITY_HOST_MAP setting points those host names here.

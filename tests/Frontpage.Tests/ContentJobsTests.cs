@@ -1,4 +1,4 @@
-// Articles and search (jobs 13, 14, 16 and 17 of issue 9): the article list, reading an article,
+// Articles and search (jobs 13, 14, 16 and 17): the article list, reading an article,
 // guided and popular search and the search modal, and the failures their code handles.
 using System.Linq;
 using System.Text.Json.Nodes;

@@ -1,6 +1,5 @@
-// Jobs 28-31 of issue 10: the daily checklist, the bonus game path, the token HUD with level-up, and the tutorial.
+// Jobs 28-31: the daily checklist, the bonus game path, the token HUD with level-up, and the tutorial.
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
@@ -29,31 +28,14 @@ namespace Frontpage.Tests
             }
         }
 
-        // Taps a button once it takes taps again (the tutorial wires its button after each step's animation).
-        private static void TapWhenReady(string name)
-        {
-            Assert.True(Pump(() => ButtonReady(name)));
-            Tap(name);
-        }
-
-        private static void DoTutorial()
-        {
-            Assert.NotNull(WaitFor<TutorialContent>());
-            Tap("SelectedBtn");
-            for (int step = 0; step < 5; step++)
-            {
-                TapWhenReady("TutorialBtn");
-                Pump(() => false, 500);
-            }
-            Assert.True(Pump(() => Shown<TutorialContent>() == null));
-        }
-
         // Job 31: first Home visit shows the tutorial; each step is saved and it is not shown on the next start.
         [Fact]
         public void TutorialStepsAreSavedAndItIsNotShownAgain()
         {
             BootToHomeAsGuest();
-            DoTutorial();
+            Assert.NotNull(WaitFor<TutorialContent>());
+            Tap("SelectedBtn");
+            FinishTutorial();
 
             JsonArray headlines = Read("/content/customize-categories")["categories"].AsArray();
             Assert.Single(headlines, h => (bool)h["isSelected"]);
@@ -70,8 +52,7 @@ namespace Frontpage.Tests
         [Fact]
         public void ChecklistRowOpensItsScreenAndTheMissionTicks()
         {
-            BootToHomeAsGuest();
-            DoTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
 
             Tap("m_btnDailyChecklistLauncher");
             Assert.NotNull(WaitFor<DailyChecklistMenuRight>());
@@ -264,28 +245,23 @@ namespace Frontpage.Tests
         [Fact]
         public void PrizeDrawsEndWhenThePoolHoldsOnlyThePrizeValue()
         {
-            string data = Path.Combine(Path.GetTempPath(), "j10b-" + Guid.NewGuid().ToString("N") + ".json");
-            JsonNode json = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
-            JsonObject config = json["config"]["appConfigs"]["Config"].AsObject();
-            config["FakeScratchCardPrizes"] = "10";
-            config["FakePrizeWheelPrizes"] = "10";
-            config["FakePressYourLuckPrizes"] = "10";
-            File.WriteAllText(data, json.ToJsonString());
-            using (Backend.Server own = Backend.Server.Start(0, data))
+            StartServerWithData(data =>
             {
-                Environment.SetEnvironmentVariable("UNITY_HOST_MAP", own.HostMap);
-                BootToHomeAsGuest();
-                GameResultDataVO result = new GameResultDataVO();
-                result.BonusGamePrizeDataVO = new BonusGamePrizeDataVO { PrizeValue = 10, PrizeType = new BonusGamePrizeDataVO.PrizeTypeDataVO { Name = BonusGamePrizeDataVO.PRIZE_TYPE_TOKEN } };
-                System.Threading.Tasks.Task draw = System.Threading.Tasks.Task.Run(() =>
-                {
-                    new ScratchCardGameController(result, 1, 3, () => { }, () => { });
-                    new PrizeWheelGameController(result, 2, 3, () => { }, () => { });
-                    new PressYourLuckGameController(result, 3, 3, () => { }, () => { });
-                });
-                Assert.True(draw.Wait(5000));
-            }
-            File.Delete(data);
+                JsonObject config = data["config"]["appConfigs"]["Config"].AsObject();
+                config["FakeScratchCardPrizes"] = "10";
+                config["FakePrizeWheelPrizes"] = "10";
+                config["FakePressYourLuckPrizes"] = "10";
+            });
+            BootToHomeAsGuest();
+            GameResultDataVO result = new GameResultDataVO();
+            result.BonusGamePrizeDataVO = new BonusGamePrizeDataVO { PrizeValue = 10, PrizeType = new BonusGamePrizeDataVO.PrizeTypeDataVO { Name = BonusGamePrizeDataVO.PRIZE_TYPE_TOKEN } };
+            System.Threading.Tasks.Task draw = System.Threading.Tasks.Task.Run(() =>
+            {
+                new ScratchCardGameController(result, 1, 3, () => { }, () => { });
+                new PrizeWheelGameController(result, 2, 3, () => { }, () => { });
+                new PressYourLuckGameController(result, 3, 3, () => { }, () => { });
+            });
+            Assert.True(draw.Wait(5000));
         }
     }
 }

@@ -66,18 +66,6 @@ namespace Frontpage.Tests
             return m_Calls.FirstOrDefault(c => c.Contains(path));
         }
 
-        // Steps through the how-to tutorial over Home, which otherwise holds prompts and tile taps.
-        private static void FinishTutorial()
-        {
-            for (int i = 0; i < 10 && !AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete; i++)
-            {
-                Tap("TutorialBtn");
-                Pump(() => false, 300);
-            }
-            Assert.True(Pump(() => Shown<DRAVAVAN.Frontpage.Controllers.Tutorials.TutorialContent>() == null && !AppContent.Instance.GlobalLoader.IsShowing),
-                "tut " + AppContent.Instance.RemoteUserDataVO.TutorialDataVO.IsTutorialComplete + " content " + (Shown<DRAVAVAN.Frontpage.Controllers.Tutorials.TutorialContent>() != null) + " loader " + AppContent.Instance.GlobalLoader.IsShowing);
-        }
-
         // Home has played in: its HUDs are in, and no loader or blocker is over it.
         private static bool HomeSettled()
         {
@@ -87,28 +75,6 @@ namespace Frontpage.Tests
         private static bool HudsIn()
         {
             return Shown<HUDTop>() != null && Shown<HUDBottom>() != null && Host.List().Contains("m_btnMenu");
-        }
-
-        // Job 9: the three slides, then category select in its startup mode, whose Skip leads Home,
-        // where the loader goes away and the back key works.
-        [Fact]
-        public void FirstRunIntroLeadsThroughStartupCategorySelectToHome()
-        {
-            Boot();
-            WaitFor<LoginUserPrompt>();
-            Tap("m_btnContinueAsGuest");
-            Assert.NotNull(WaitFor<ViewIntro>());
-            Tap("m_btnNext");
-            Tap("m_btnNext");
-            Assert.NotNull(Shown<ViewIntro>());
-            Tap("m_btnNext");
-
-            Assert.NotNull(WaitFor<ViewCategorySelect>());
-            Assert.Null(Shown<ViewIntro>());
-            Tap("m_btnSkip");
-            Assert.NotNull(WaitFor<ViewHome>());
-            Assert.True(Pump(() => HudsIn() && !AppContent.Instance.GlobalLoader.IsShowing));
-            Assert.False(AppContent.Instance.UserData.IsFirstTimeUser);
         }
 
         // Job 10: the panels come from the server, the HUDs slide in and their buttons reach their
@@ -159,8 +125,7 @@ namespace Frontpage.Tests
         public void HomeLeftWhileItsTrendingRefreshIsOutLetsTheNextHomeLoad()
         {
             ProxyFailing(null, "/content/trending-carousel");
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Assert.True(Pump(HomeSettled));
             Pump(() => false, 8000);
             int trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
@@ -178,8 +143,7 @@ namespace Frontpage.Tests
         public void LongPressEditsTheTilesAndDoneSavesThem()
         {
             ProxyFailing(null);
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             int tiles = UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length;
 
             Assert.True(Host.Hold("CatagoryTileHomeCell", 1.5f));
@@ -203,8 +167,7 @@ namespace Frontpage.Tests
         public void TilesNeverGoBelowTwoAndAFailedSaveIsFatal()
         {
             ProxyFailing("/app/save-tile-positions");
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Host.Hold("CatagoryTileHomeCell", 1.5f);
             while (UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length > 2)
             {
@@ -216,8 +179,9 @@ namespace Frontpage.Tests
             Tap("m_btnClose");
             Assert.True(Pump(() => Called("/app/save-tile-positions") != null && Shown<GenericError>() != null));
             Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<CatagoryTileHomeCell>().Length);
+            GenericError fatal = Shown<GenericError>();
             Tap("ActionButtonOne");
-            Assert.True(Pump(() => AppContent.Instance == null || AppContent.Instance.IsRestarting || Shown<GenericError>() != null));
+            Assert.True(Pump(() => fatal.IsDisposed && Shown<ViewPreloader>() != null));
         }
 
         // Job 12: side menu → Customize → pick → Done saves on the server and leads Home with the HUDs.
@@ -225,8 +189,7 @@ namespace Frontpage.Tests
         public void CustomizeMyFeedSavesTheChoiceAndLeadsHome()
         {
             ProxyFailing(null);
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnMenu");
             Tap("m_customizeFrontpageNavigationCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewCategorySelect>());
@@ -246,8 +209,7 @@ namespace Frontpage.Tests
         [Fact]
         public void SideMenuEntriesReachTheirTargets()
         {
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnMenu");
             Tap("m_settingsCell/m_btnCell");
             Assert.NotNull(WaitFor<ViewSettings>());
@@ -312,8 +274,7 @@ namespace Frontpage.Tests
         [Fact]
         public void GuestIsGatedFromTheProfileAndAGoldMemberRedeems()
         {
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnMenu");
             Tap("m_myAccountCell/m_btnCell");
             Assert.NotNull(WaitForError("CP_GUEST_GATE_BODY"));
@@ -343,8 +304,7 @@ namespace Frontpage.Tests
         [Fact]
         public void SettingsTogglesAreKeptAndMuteFollowsSound()
         {
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnMenu");
             Tap("m_settingsCell/m_btnCell");
             WaitFor<ViewSettings>();
@@ -365,8 +325,7 @@ namespace Frontpage.Tests
         [Fact]
         public void BackWalksHistoryAndOnHomeAsksToQuit()
         {
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnWeather");
             WaitFor<ViewWeather>();
             Pump(() => false, 2000);

@@ -130,7 +130,8 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Served("/content/story?") == 1 && Served("&id=1003&") == 1));
         }
 
-        // Job 33: a story that can't be found falls back to Home; a payload without a category is refused.
+        // Job 33: a story that can't be found falls back to Home; a payload without a category is refused, where a whole
+        // one arriving while the app is away opens its story.
         [Fact]
         public void BroadcastForAMissingStoryFallsBackToHome()
         {
@@ -144,6 +145,11 @@ namespace Frontpage.Tests
             Pump(() => false, 1000);
             Assert.False(AppContent.Instance.IsRestarting);
             Assert.Null(Shown<ViewArticle>());
+
+            // A whole payload opens its story the same way, so the one above was read and refused.
+            Push("broadcast", "1004,1");
+            PauseAndResume(30);
+            Assert.NotNull(WaitFor<ViewArticle>());
         }
 
         // Job 34: opening an article plays an ad first (the config's chance set to always); the

@@ -1,4 +1,4 @@
-// Jobs 15 and 25-27 of issue 10: claiming a content reward, the token balance, the prize list and the daily login bonus.
+// Jobs 15 and 25-27: claiming a content reward, the token balance, the prize list and the daily login bonus.
 using System;
 using System.Globalization;
 using System.Linq;

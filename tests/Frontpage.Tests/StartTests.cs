@@ -1,4 +1,5 @@
-// The start (job 1): from the boot scene through the preloader to Home, and the failure it handles.
+// The start (job 1): from the boot scene through the preloader, the intro and category select (job 9) to Home, and the
+// failure it handles.
 using System;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
@@ -11,10 +12,25 @@ namespace Frontpage.Tests
 {
     public class StartTests : AppTest
     {
+        // The intro's three slides, then category select in its startup mode, whose Skip leads Home, where the loader goes
+        // away; the next start goes straight there.
         [Fact]
-        public void FirstRunReachesHomeAsGuestAndSecondStartGoesStraightThere()
+        public void FirstRunLeadsThroughTheIntroAndCategorySelectToHomeAndSecondStartGoesStraightThere()
         {
-            BootToHomeAsGuest();
+            Boot();
+            WaitFor<LoginUserPrompt>();
+            Tap("m_btnContinueAsGuest");
+            Assert.NotNull(WaitFor<ViewIntro>());
+            Tap("m_btnNext");
+            Tap("m_btnNext");
+            Assert.NotNull(Shown<ViewIntro>());
+            Tap("m_btnNext");
+            Assert.NotNull(WaitFor<ViewCategorySelect>());
+            Assert.Null(Shown<ViewIntro>());
+            Tap("m_btnSkip");
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => !AppContent.Instance.GlobalLoader.IsShowing));
+            Assert.False(AppContent.Instance.UserData.IsFirstTimeUser);
 
             Assert.NotNull(Shown<HUDTop>());
             Assert.NotNull(Shown<HUDReward>());
@@ -36,9 +52,13 @@ namespace Frontpage.Tests
             Environment.SetEnvironmentVariable("UNITY_HOST_MAP", "app.example=http://127.0.0.1:" + Backend.Server.FreePort());
             Boot();
 
-            GenericError error = WaitFor<GenericError>(30000);
+            GenericError error = WaitForError("CP_FATAL_ERROR", 30000);
             Assert.NotNull(error);
+            Assert.Equal("CP_UNABLE_TO_SYNC_WITH_SERVER", error.MessageLabel.text);
             Assert.Null(Shown<LoginUserPrompt>());
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => error.IsDisposed && Shown<ViewPreloader>() != null));
+            Assert.NotSame(error, WaitForError("CP_FATAL_ERROR", 30000));
         }
     }
 }
