@@ -117,8 +117,8 @@ namespace Backend
                 case "/content/customize-categories": return Headlines(r);
                 case "/content/get-home-feature-tiles": return FeatureTiles();
                 case "/content/stories": return Stories(r, StoriesOfCategory(r, Int(r.Get("categoryId"))));
-                case "/content/trending-now": return Stories(r, AllStories().Where(s => (bool)s["trending"]));
-                case "/content/trending-carousel": return Stories(r, AllStories().Where(s => (bool)s["displayInCarousel"]));
+                case "/content/trending-now": return Stories(r, MyFeed(r).Where(s => (bool)s["trending"]));
+                case "/content/trending-carousel": return Stories(r, MyFeed(r).Where(s => (bool)s["displayInCarousel"]));
                 case "/content/story": return Story(r);
                 case "/content/horoscope": return Horoscope(r);
                 case "/content/state-lotteries": return Lotteries(r);
@@ -896,6 +896,13 @@ namespace Backend
             return m_Data["stories"].AsArray().Select(s => s.AsObject());
         }
 
+        /// <summary>The stories of the headline categories the caller saved (their My Feed); all of them until they save some.</summary>
+        private IEnumerable<JsonObject> MyFeed(Request r)
+        {
+            User u = Caller(r);
+            return u == null || u.Headlines == null ? AllStories() : AllStories().Where(s => u.Headlines.Contains((int)s["categoryId"]));
+        }
+
         /// <summary>
         /// Stories of a tile (its category and subcategories) or of one subcategory; 0 is the
         /// user's own feed, the stories of the tiles they have on.
@@ -969,7 +976,7 @@ namespace Backend
             };
         }
 
-        /// <summary>A whole story (ContentRootNodeDataVO); reading it counts for the checklist.</summary>
+        /// <summary>A whole story (ContentRootNodeDataVO) with a slot for an in-line ad; reading it counts for the checklist.</summary>
         private Reply Story(Request r)
         {
             User u = Caller(r);
@@ -1010,6 +1017,7 @@ namespace Backend
                     new JsonObject { ["type"] = "header", ["text"] = (string)s["title"], ["timestamp"] = StoryTime(s) },
                     Gallery(s),
                     new JsonObject { ["type"] = "article", ["text"] = string.Join("\n", s["text"].AsArray().Select(p => (string)p)) },
+                    new JsonObject { ["type"] = "advertisement" },
                     reward,
                     search)
             };
@@ -1313,7 +1321,8 @@ namespace Backend
 
         /// <summary>
         /// The user's current bonus game. Past the last game of a path the answer is 204 (path
-        /// complete) and the user moves to the next path; past the last path it is 206. An ad step
+        /// complete) and the user moves to the next path; past the last game of the last path, and
+        /// from then on, it is 206 (all paths complete). An ad step
         /// has no redeem call (the app loads the next step once the ad ends), so serving it moves on.
         /// </summary>
         private Reply LoadPath(Request r, User u)
@@ -1328,7 +1337,7 @@ namespace Backend
                 u.PathIndex++;
                 u.GameIndex = 0;
                 u.ChecklistDone.Clear();
-                return Fail(ERROR_PATH_COMPLETE, "Bonus path complete");
+                return u.PathIndex >= Paths.Count ? Fail(ERROR_ALL_PATHS_COMPLETE, "All bonus paths complete") : Fail(ERROR_PATH_COMPLETE, "Bonus path complete");
             }
 
             JsonNode game = games[u.GameIndex];

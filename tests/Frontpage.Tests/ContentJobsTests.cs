@@ -22,16 +22,17 @@ namespace Frontpage.Tests
             return view != null && view.url != null ? view.url : "";
         }
 
+        // The tutorial's category step saves News, so My Feed lists News's two trending stories.
         [Fact]
         public void MyFeedListsTrendingStoriesAndTheArticleShowsGalleryKeepsTheTextSizeAndNextWrapsToTheFirst()
         {
             BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnTrending");
             Assert.NotNull(WaitFor<ViewArticleSelect>());
-            Assert.True(Pump(() => Active<ArticlePreviewCell>() == 5));
+            Assert.True(Pump(() => Active<ArticlePreviewCell>() == 2));
             Tap("m_btn");
             Assert.NotNull(WaitFor<ViewArticle>());
-            Assert.True(Pump(() => Label("m_lblHeadline") == "Cooking show finale draws record audience" && Active<TextMeshProUGUI>() > 0));
+            Assert.True(Pump(() => Label("m_lblHeadline") == "Storm season forecast calls for a quieter year" && Active<TextMeshProUGUI>() > 0));
 
             Tap("m_btnTile");
             Assert.NotNull(WaitFor<ModalArticleGallery>());
@@ -41,7 +42,7 @@ namespace Frontpage.Tests
             Tap("m_btnResizeText");
             Type("m_uiSlider", "0.8");
             Tap("m_btnNextContent");
-            Assert.True(Pump(() => Label("m_lblHeadline") == "Late field goal seals season opener"));
+            Assert.True(Pump(() => Label("m_lblHeadline") == "City council approves new riverside park"));
             string uid = AppContent.Instance.UserData.UID;
             Assert.Contains("\"PreferredReadingSize\":0.8", Server.UserOf(uid).UserSettings);
 
@@ -58,7 +59,7 @@ namespace Frontpage.Tests
             BootToHomeAsGuestAndFinishTutorial();
             Tap("m_btnTrending");
             Assert.NotNull(WaitFor<ViewArticleSelect>());
-            Assert.True(Pump(() => Active<ArticlePreviewCell>() == 5 && Served("/content/trending-now") == 1));
+            Assert.True(Pump(() => Active<ArticlePreviewCell>() == 2 && Served("/content/trending-now") == 1));
             Settle();
             Assert.True(Host.Drag("ArticlePreviewCellSmall/m_btn", 0, -300));
             Assert.True(Pump(() => Served("/content/trending-now") == 2));

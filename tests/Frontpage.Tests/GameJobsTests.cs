@@ -217,10 +217,9 @@ namespace Frontpage.Tests
             Assert.Equal(2, Served("/bonus/redeem-scratch-card"));
         }
 
-        // Job 29: press your luck on the last path, then path complete (the checklist is gone past the last path) and,
-        // asked again, the all-paths-complete prompt.
+        // Job 29: press your luck ends the last path on the all-paths-complete prompt (the checklist is gone past the last path).
         [Fact]
-        public void PressYourLuckEndsTheLastPathThenAllPathsAreComplete()
+        public void PressYourLuckEndsTheLastPathOnTheAllPathsCompletePrompt()
         {
             Backend.User user = MemberWithMissionsDone(1);
             CollectDailyBonus();
@@ -230,14 +229,9 @@ namespace Frontpage.Tests
             Tap("m_btnPress");
             ConfirmWin("500");
             Assert.NotNull(WaitFor<BonusGamePathPrompt>());
+            Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_BONUS_GAME_PROMPT_COMPLETE_HDR"), Label("m_lblHeader"));
             Assert.Equal(2, user.PathIndex);
             Assert.True(Pump(() => AppContent.Instance.UserData.DailyChecklist == null));
-            Tap("m_btnConfirm");
-            Assert.True(Pump(() => Shown<BonusGamePathPrompt>() == null));
-
-            AppContent.GamePathUtil().GetNextItemInPath();
-            Assert.NotNull(WaitFor<BonusGamePathPrompt>());
-            Assert.Equal("CP_BONUS_GAME_PROMPT_COMPLETE_HDR", Label("m_lblHeader"));
         }
 
         // Job 30: a credit change rolls the HUD total up; crossing a level brings the level-up prompt, once the

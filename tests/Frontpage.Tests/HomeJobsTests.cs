@@ -241,6 +241,27 @@ namespace Frontpage.Tests
             Assert.Contains("categoryIds=", Called("/app/save-headline-categories"));
         }
 
+        // Job 12: My Feed follows the category chosen (News by the tutorial, then Sports): Home's carousel and the My Feed
+        // list hold its stories.
+        [Fact]
+        public void MyFeedFollowsTheChosenCategory()
+        {
+            BootToHomeAsGuest();
+            FinishTutorial();
+            Assert.True(Pump(() => Labels("m_lblTileHeader").SequenceEqual(new[] { "City council approves new riverside park", "Leaders meet to discuss shared rail link" })));
+
+            Tap("m_btnMenu");
+            Tap("m_customizeFrontpageNavigationCell/m_btnCell");
+            Assert.NotNull(WaitFor<ViewCategorySelect>());
+            Tap("CategorySelectCell/m_btnCell");
+            Tap("m_btnDone");
+            Assert.NotNull(WaitFor<ViewHome>());
+            Assert.True(Pump(() => Labels("m_lblTileHeader").SequenceEqual(new[] { "Late field goal seals season opener" })));
+            Tap("m_btnTrending");
+            Assert.NotNull(WaitFor<ViewArticleSelect>());
+            Assert.True(Pump(() => Labels("m_lblArticleHeader").SequenceEqual(new[] { "Late field goal seals season opener" })));
+        }
+
         // Jobs 22 and 37: side-menu entries reach their screens; an info page opens in the in-app
         // browser on the phone and the app carries on when it resumes.
         [Fact]
