@@ -135,7 +135,7 @@ namespace Frontpage.Tests
             Tap("m_btnTrending");
             GenericError error = WaitFor<GenericError>();
             Assert.NotNull(error);
-            Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_STORIES_NOT_AVAILABLE"), error.MessageLabel.text);
+            Assert.Equal("CP_STORIES_NOT_AVAILABLE", error.MessageLabel.text);
             Tap("ActionButtonOne");
             Assert.NotNull(WaitFor<ViewHome>());
             Assert.True(Pump(() => Shown<GenericError>() == null));

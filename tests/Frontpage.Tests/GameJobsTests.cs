@@ -211,7 +211,7 @@ namespace Frontpage.Tests
             Tap("m_btnContinue");
 
             Assert.NotNull(WaitFor<BonusGamePathPrompt>());
-            Assert.Equal("CP_BONUS_GAME_PROMPT_NEXT_PATH_HDR", Label("m_lblHeader"));
+            Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_BONUS_GAME_PROMPT_NEXT_PATH_HDR"), Label("m_lblHeader"));
             Assert.Equal(1, user.PathIndex);
             Assert.Equal(1, Served("/bonus/redeem-spin-wheel"));
             Assert.Equal(2, Served("/bonus/redeem-scratch-card"));
