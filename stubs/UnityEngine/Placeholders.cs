@@ -5,8 +5,11 @@
 // type: a component goes on a new child object named after the field (filled the same way, down
 // to a depth limit against cycles), a GameObject is a new child named after the field, other
 // engine objects (Sprite, Texture2D, Font, ...) a new instance; [Serializable] plain classes a new
-// instance, arrays and lists empty (but see s_Layout), strings "". Then the component gets its
-// Awake. A blank prefab asked for a base type carries the subclass its name starts with (see ByName).
+// instance, arrays and lists empty (but see s_Layout), strings "". A RectTransform field named for
+// the object's own rect (RectTransform, m_rectTransform, m_uiRectTransform) is the object's own. A
+// blank panel (a component whose class is, or derives from, one named Panel) takes its parent's
+// width, or the screen's for a prefab, which has none yet. Then the component gets its Awake. A
+// blank prefab asked for a base type carries the subclass its name starts with (see ByName).
 using System;
 using System.Collections;
 using System.Reflection;
@@ -29,6 +32,7 @@ namespace UnityEngine
         // For a transform the count is its children: the prize wheel's lights (GamePrizeWheel.InitData
         // takes each child of m_LightsOn as a light, lit in an odd and even pattern, so at least two).
         // Press your luck has a cell position per prize: the real one and PressYourLuckGameController's 15 decoys.
+        // ViewIntro's header and sub-header lists hold a label per slide (InitData titles each slide from them).
         private static readonly System.Collections.Generic.Dictionary<string, int> s_Layout = new System.Collections.Generic.Dictionary<string, int>
         {
             { "ViewIntro.m_uiMainScrollRect", 0 }, { "ViewIntro.m_contentPanelRectTransform", 3 },
@@ -36,6 +40,7 @@ namespace UnityEngine
             { "DailyChecklistMenuRight.m_lstChecklistCells", 5 }, { "HUDTop.m_goCheckMarks", 5 }, { "HUDTop.m_goNumberLbls", 5 }, { "HUDTop.m_uiCircles", 5 },
             { "ModalTokenInfo.m_goLevelBadges", 8 }, { "ViewUserProfile.m_goLevelBadges", 8 }, { "PullToRefreshBehaviour.scrollRect", 2 },
             { "GamePrizeWheel.m_LightsOn", 2 }, { "GamePressYourLuck.m_CellPositions", 16 }, { "LoaderSpinner.spinnerColors", 2 }, { "ViewPreloader.m_spinnerColors", 2 },
+            { "ViewIntro.m_lblHeader", 3 }, { "ViewIntro.m_lblSubHeader", 3 },
         };
 
         internal static GameObject NewBlank(string name, bool isAsset)
@@ -56,6 +61,16 @@ namespace UnityEngine
             if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
             {
                 return null;
+            }
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (t.Name == "Panel")
+                {
+                    RectTransform rt = (RectTransform)go.m_Transform;
+                    RectTransform parent = rt.parent as RectTransform;
+                    rt.sizeDelta = new Vector2(ReferenceEquals(parent, null) ? Screen.width : parent.rect.width, rt.sizeDelta.y);
+                    break;
+                }
             }
             return go.AddComponentInternal(type, depth);
         }
@@ -159,6 +174,10 @@ namespace UnityEngine
             if (type == typeof(GameObject))
             {
                 return NewChild(owner, name);
+            }
+            if (type == typeof(RectTransform) && System.Text.RegularExpressions.Regex.IsMatch(name, "^(m_)?(ui)?RectTransform$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+            {
+                return owner.m_Transform;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {

@@ -4,6 +4,7 @@ using System.Linq;
 using Altetia.NetworkREST;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
+using DRAVAVAN.Frontpage.UI.Cells.LotteryResults;
 using DRAVAVAN.Frontpage.UI.Cells.Weather;
 using DRAVAVAN.Frontpage.Util;
 using UnityEngine;
@@ -153,7 +154,8 @@ namespace Frontpage.Tests
             Tap("m_btnDropdown");
             WaitFor<ModalListSelect>();
             Tap("m_btnCell");
-            Assert.True(Pump(() => Labels("m_lblLottoName").Contains("Lotto Texas")));
+            // The new state's rows take the place of the old ones.
+            Assert.True(Pump(() => Labels("m_lblLottoName").Contains("Lotto Texas") && Active<LotteryResultsLottoNameCell>() == 1 && Active<LotteryResultsCell>() == 1));
             Assert.Equal("Texas", Label("m_lblCurrentSelection"));
 
             Tap("m_btnBack");
