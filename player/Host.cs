@@ -429,8 +429,8 @@ namespace Frontpage.Player
             return Clickables().Select(go => go.name).Distinct().ToList();
         }
 
-        // The active objects that take clicks, in screen order.
-        private static List<GameObject> Clickables()
+        // The active objects that take clicks, in screen order (what list numbers).
+        public static List<GameObject> Clickables()
         {
             return Roots().SelectMany(root => Scene(root.transform))
                 .Where(go => ExecuteEvents.CanHandleEvent<IPointerClickHandler>(go) || ExecuteEvents.CanHandleEvent<IPointerDownHandler>(go)).ToList();

@@ -1,6 +1,8 @@
 // Stand-in for the Leanplum Unity SDK 1.x (LeanplumSDK): setup, Start, Track and user attributes.
 // No Leanplum server is contacted: Start succeeds a frame later (Started(true), then
-// VariablesChanged), and every variable keeps its default value.
+// VariablesChanged), and every variable keeps its default value but those that the setting
+// LEANPLUM_VARIABLES ("name=value;name=value") gives as the server's.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -59,6 +61,11 @@ namespace LeanplumSDK
         private static IEnumerator ReportStart()
         {
             yield return null;
+            foreach (string pair in (Environment.GetEnvironmentVariable("LEANPLUM_VARIABLES") ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] nameValue = pair.Split(new[] { '=' }, 2);
+                Var.SetServerValue(nameValue[0].Trim(), nameValue.Length == 2 ? nameValue[1].Trim() : null);
+            }
             if (Started != null)
             {
                 Started(true);

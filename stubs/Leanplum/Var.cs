@@ -1,6 +1,7 @@
 // Stand-in for LeanplumSDK.Var / Var<T>: remote variables. No server values arrive, so each
-// variable holds the default it was defined with, unless a test's own call to
-// Var.SetServerValue(name, value) stands for the value Leanplum's server sent (null: none).
+// variable holds the default it was defined with, unless Var.SetServerValue(name, value) (a test's
+// own call, or the LEANPLUM_VARIABLES setting at Start) stands for the value Leanplum's server sent
+// (null: none).
 using System;
 using System.Collections.Generic;
 

@@ -209,8 +209,7 @@ namespace Frontpage.Tests
         [Fact]
         public void MyFeedFollowsTheChosenCategory()
         {
-            BootToHomeAsGuest();
-            FinishTutorial();
+            BootToHomeAsGuestAndFinishTutorial();
             Assert.True(Pump(() => Labels("m_lblTileHeader").SequenceEqual(new[] { "City council approves new riverside park", "Leaders meet to discuss shared rail link" })));
 
             Tap("m_btnMenu");

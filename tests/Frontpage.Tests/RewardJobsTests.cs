@@ -8,6 +8,7 @@ using DRAVAVAN.Frontpage.Data.Constants;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
+using Frontpage.Player;
 using UnityEngine;
 using Xunit;
 
@@ -116,10 +117,13 @@ namespace Frontpage.Tests
             FinishTutorial();
             StandIn.Platform = RuntimePlatform.Android;
 
-            // The user tells the banner by its look: it is the feature cell in rewards mode.
-            UnityEngine.Object.FindObjectsOfType<FeaturesCell>()
-                .Single(c => c.transform.Cast<Transform>().Any(t => t.name == "m_goDRAVAVANRewards" && t.gameObject.activeSelf)).name = "RewardsBanner";
-            Tap("RewardsBanner/m_btnCell");
+            // The user tells the banner by its look (the feature cell in rewards mode; it has no label) and taps its number in the
+            // list, as in the player.
+            GameObject banner = UnityEngine.Object.FindObjectsOfType<FeaturesCell>()
+                .Single(c => c.transform.Cast<Transform>().Any(t => t.name == "m_goDRAVAVANRewards" && t.gameObject.activeSelf)).transform.Cast<Transform>().Single(t => t.name == "m_btnCell").gameObject;
+            Settle();
+            Host.Command("list");
+            Host.Command("tap " + (Host.Clickables().IndexOf(banner) + 1));
             Assert.NotNull(WaitForError("CP_SHOULD_REGISTER_BODY"));
             Tap("ActionButtonTwo");
             Assert.NotNull(WaitForError("CP_USER_MUST_BE_FULL_REGISTERED"));

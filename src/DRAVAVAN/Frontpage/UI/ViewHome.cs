@@ -191,6 +191,7 @@ namespace DRAVAVAN.Frontpage.UI
 		public void AddSearchTerms (string[] terms)
 		{
 			m_searchPanel.gameObject.SetActive (true);
+			m_searchPanel.ClearSearchTerms ();
 			for (int i = 0; i < terms.Length; i++) {
 				m_searchPanel.AddSearchTerm (terms [i], m_scrollRect, pullToRefreshBehaviour);
 			}

@@ -89,6 +89,23 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 			
 			return cell;
 		}
+
+		/// <summary>
+		/// Takes an earlier load's chips out of the rows and gives the rows their full width again, so
+		/// a reload shows its terms once.
+		/// </summary>
+		public void ClearSearchTerms()
+		{
+			foreach (Transform line in new[] { m_firstLine, m_secondLine })
+			{
+				foreach (Transform chip in line)
+				{
+					Destroy(chip.gameObject);
+				}
+			}
+			m_firstLineWidth = ((RectTransform)transform).sizeDelta.x - 30f;
+			m_secondLineWidth = ((RectTransform)transform).sizeDelta.x - 30f;
+		}
 		#endregion
 		#region Disposal
 		protected override void DisposeSelf()
