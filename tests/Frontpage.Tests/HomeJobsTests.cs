@@ -78,7 +78,7 @@ namespace Frontpage.Tests
         }
 
         // Job 10: the panels come from the server, the HUDs slide in and their buttons reach their
-        // screens; pull to refresh reloads.
+        // screens; pull to refresh reloads, with the popular-search chips shown once.
         [Fact]
         public void HomeFillsItsPanelsAndItsButtonsReachTheirScreens()
         {
@@ -105,6 +105,8 @@ namespace Frontpage.Tests
             trending = m_Calls.Count(c => c.Contains("/content/trending-carousel"));
             Host.Drag("WeatherCell", 0, -300);
             Assert.True(Pump(() => m_Calls.Count(c => c.Contains("/content/trending-carousel")) > trending));
+            Pump(() => false, 3000);
+            Assert.Equal(5, Active<SearchTermCell>());
         }
 
         // Job 10: a failed feature-tile call still lets Home animate in with working HUD buttons.
