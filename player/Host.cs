@@ -191,7 +191,7 @@ namespace Frontpage.Player
         }
 
         // The app sent to the background, as Unity sends it: focus lost, then paused.
-        public static void Pause()
+        private static void Pause()
         {
             if (!s_Paused)
             {
@@ -202,7 +202,7 @@ namespace Frontpage.Player
         }
 
         // The app brought back to the front: unpaused, then focus gained.
-        public static void Resume()
+        private static void Resume()
         {
             if (s_Paused)
             {
@@ -221,16 +221,15 @@ namespace Frontpage.Player
         }
 
         // The open web view's page sends the app its message (a uniwebview:// link; the scheme may be left out).
-        public static bool Page(string message)
+        public static void Page(string message)
         {
             UniWebView view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault();
             if (view == null)
             {
                 Console.WriteLine("page: no web view is open");
-                return false;
+                return;
             }
             view.ReceivedMessage(message.Contains("://") ? message : "uniwebview://" + message);
-            return true;
         }
 
         // A pointer press and release on the object, as the input module sends them: down to the
