@@ -113,17 +113,19 @@ namespace Frontpage.Player
             {
                 Type(words[0], words.Length == 2 ? words[1] : "");
             }
-            else if (verb == "drag" && words.Length == 2)
+            else if (verb == "drag" && rest != "")
             {
-                string[] by = words[1].Split(' ');
+                // The name, as in tap, is what comes before the last two words or before " to ".
+                string[] by = rest.Split(' ');
+                int to = rest.IndexOf(" to ", StringComparison.Ordinal);
                 float dx, dy;
-                if (by.Length == 2 && float.TryParse(by[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) && float.TryParse(by[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+                if (by.Length > 2 && float.TryParse(by[by.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) && float.TryParse(by[by.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
                 {
-                    Drag(words[0], dx, dy);
+                    Drag(string.Join(" ", by, 0, by.Length - 2), dx, dy);
                 }
-                else if (by.Length == 2 && by[0] == "to")
+                else if (to > 0)
                 {
-                    DragTo(words[0], by[1]);
+                    DragTo(rest.Substring(0, to), rest.Substring(to + 4));
                 }
             }
             else if (verb == "hold" && rest != "")
@@ -141,7 +143,9 @@ namespace Frontpage.Player
                 {
                     Transform parent = s_Listed[i].transform.parent;
                     string text = Texts(s_Listed[i]).FirstOrDefault();
-                    Console.WriteLine((i + 1) + " " + (parent != null ? parent.name + "/" : "") + s_Listed[i].name + (text != null ? " \"" + text + "\"" : ""));
+                    Toggle[] toggle = s_Listed[i].GetComponents<Toggle>();
+                    Console.WriteLine((i + 1) + " " + (parent != null ? parent.name + "/" : "") + s_Listed[i].name + (text != null ? " \"" + text + "\"" : "")
+                        + (toggle.Length > 0 ? (toggle[0].isOn ? " on" : " off") : ""));
                 }
             }
             else if (verb == "show" && rest == "")
@@ -209,6 +213,49 @@ namespace Frontpage.Player
                 s_Paused = false;
                 StandIn.SendApplicationPause(false);
                 StandIn.SendApplicationFocus(true);
+            }
+        }
+
+        // The phone's own answers: an advertising ID (limited ad tracking stays off), and an Outbrain bridge with nothing to
+        // show, as an ad service that never fills: each fetch is answered a frame later with a failure, sent to the object it names.
+        public static void Phone()
+        {
+            StandIn.Platform = RuntimePlatform.Android;
+            StandIn.SetAndroidValue("com.custompch.DRAVAVANFrontpageMainActivity", "GetGoogleAID", Guid.NewGuid().ToString());
+            foreach (string fetch in new[] { "fetchRecommendations", "fetchMultipleRecommendations" })
+            {
+                string method = fetch;
+                StandIn.SetAndroidValue("com.custompch.OutbrainManager", method, new Func<object[], object>(args =>
+                {
+                    Debug.Log("[OutbrainManager] " + method + ": no recommendations");
+                    string listener = (string)args[args.Length - 1];
+                    new GameObject("OutbrainAnswer").AddComponent<Later>().Set(() =>
+                    {
+                        GameObject go = UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(o => o.name == listener);
+                        if (go != null)
+                        {
+                            go.GetComponent<Outbrain.OutbrainSDKEventListener>().onOutbrainRecommendationsFailure("no recommendations");
+                        }
+                    });
+                    return null;
+                }));
+            }
+        }
+
+        // Runs its action on its first frame, then goes.
+        private class Later : MonoBehaviour
+        {
+            private Action m_Action;
+
+            public void Set(Action action)
+            {
+                m_Action = action;
+            }
+
+            private void Update()
+            {
+                Destroy(gameObject);
+                m_Action();
             }
         }
 
@@ -417,8 +464,15 @@ namespace Frontpage.Player
             }
         }
 
+        // The back key: an open web view takes it (and asks the app whether to close), else the app gets Escape.
         public static void Back()
         {
+            UniWebView view = UnityEngine.Object.FindObjectsOfType<UniWebView>().LastOrDefault();
+            if (view != null)
+            {
+                view.WebViewShouldClose();
+                return;
+            }
             StandIn.PressKey(KeyCode.Escape);
         }
 
@@ -456,13 +510,14 @@ namespace Frontpage.Player
             }
         }
 
-        // The texts of the active labels and input fields from go down, in screen order.
+        // The texts of the active labels and input fields, and the values of sliders, from go down, in screen order.
         private static IEnumerable<string> Texts(GameObject go)
         {
             foreach (GameObject shown in Scene(go.transform))
             {
                 foreach (string text in shown.GetComponents<TMPro.TextMeshProUGUI>().Select(l => l.text)
-                    .Concat(shown.GetComponents<Text>().Select(l => l.text)).Concat(shown.GetComponents<InputField>().Select(f => f.text)))
+                    .Concat(shown.GetComponents<Text>().Select(l => l.text)).Concat(shown.GetComponents<InputField>().Select(f => f.text))
+                    .Concat(shown.GetComponents<Slider>().Select(s => s.value.ToString(CultureInfo.InvariantCulture))))
                 {
                     if (!string.IsNullOrEmpty(text))
                     {
@@ -524,7 +579,7 @@ namespace Frontpage.Player
         private static bool Reads(GameObject go, string text)
         {
             TMPro.TextMeshProUGUI[] labels = go.GetComponents<TMPro.TextMeshProUGUI>();
-            return labels.Length > 0 && labels[0].text == text;
+            return labels.Length > 0 && labels[0].text != null && labels[0].text.Trim() == text;
         }
 
         private static bool Under(Transform t, string parent)

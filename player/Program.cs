@@ -1,4 +1,4 @@
-// The start: boots the app (Host.Boot) on the Android device that the app's users run it on, and runs
+// The start: boots the app (Host.Boot) on the Android phone that the app's users run it on (Host.Phone), and runs
 // frames through the engine stand-in at the app's frame rate until it quits. Typed lines are the device
 // (see Host.Command), read between frames.
 using System;
@@ -25,7 +25,7 @@ namespace Frontpage.Player
             reader.IsBackground = true;
             reader.Start();
 
-            StandIn.Platform = RuntimePlatform.Android;
+            Host.Phone();
             Host.Boot();
             Stopwatch clock = Stopwatch.StartNew();
             bool quit = false;

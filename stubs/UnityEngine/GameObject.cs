@@ -236,7 +236,7 @@ namespace UnityEngine
             return c;
         }
 
-        private static IEnumerable<Type> RequiredComponents(Type type)
+        internal static List<Type> RequiredComponents(Type type)
         {
             List<Type> result = new List<Type>();
             foreach (object attr in type.GetCustomAttributes(true))

@@ -6,7 +6,8 @@
 // to a depth limit against cycles), a GameObject is a new child named after the field, other
 // engine objects (Sprite, Texture2D, Font, ...) a new instance; [Serializable] plain classes a new
 // instance, arrays and lists empty (but see s_Layout), strings "". A RectTransform field named for
-// the object's own rect (RectTransform, m_rectTransform, m_uiRectTransform) is the object's own. A
+// the object's own rect (RectTransform, m_rectTransform, m_uiRectTransform) is the object's own, and so
+// is a field of a type, other than a transform, that the component requires (FPToggle's Toggle). A
 // blank panel (a component whose class is, or derives from, one named Panel) takes its parent's
 // width, or the screen's for a prefab, which has none yet. Then the component gets its Awake. A
 // blank prefab asked for a base type carries the subclass its name starts with (see ByName).
@@ -27,20 +28,24 @@ namespace UnityEngine
         // (HUDTop.PlayUnlockStepAudio counts five slots). ModalTokenInfo and ViewUserProfile have a badge per level (eight).
         // For a scroll rect the count is how many viewports tall its content is, laid from the top: the
         // pull-to-refresh's scroll rect holds a list longer than its view, scrolled to its top (the
-        // behaviour counts a pull only at normalized y 1, where it starts), so two.
+        // behaviour counts a pull only at normalized y 1, where it starts), so two; so does an article
+        // (ViewArticle measures its ad panel's place in content taller than the view).
         // The spinners cycle through their colours (LoaderSpinner's comment: an empty list would throw).
         // For a transform the count is its children: the prize wheel's lights (GamePrizeWheel.InitData
         // takes each child of m_LightsOn as a light, lit in an odd and even pattern, so at least two).
         // Press your luck has a cell position per prize: the real one and PressYourLuckGameController's 15 decoys.
         // ViewIntro's header and sub-header lists hold a label per slide (InitData titles each slide from them).
+        // The horoscope's date and summary pagers have a page each for yesterday, today and tomorrow (today at index 1).
+        // The daily bonus prompt has seven day cells (days one to six show their number, the seventh the max-days copy).
         private static readonly System.Collections.Generic.Dictionary<string, int> s_Layout = new System.Collections.Generic.Dictionary<string, int>
         {
             { "ViewIntro.m_uiMainScrollRect", 0 }, { "ViewIntro.m_contentPanelRectTransform", 3 },
             { "ViewHome.m_uiMainScrollRect", 0 },
             { "DailyChecklistMenuRight.m_lstChecklistCells", 5 }, { "HUDTop.m_goCheckMarks", 5 }, { "HUDTop.m_goNumberLbls", 5 }, { "HUDTop.m_uiCircles", 5 },
-            { "ModalTokenInfo.m_goLevelBadges", 8 }, { "ViewUserProfile.m_goLevelBadges", 8 }, { "PullToRefreshBehaviour.scrollRect", 2 },
+            { "ModalTokenInfo.m_goLevelBadges", 8 }, { "ViewUserProfile.m_goLevelBadges", 8 }, { "PullToRefreshBehaviour.scrollRect", 2 }, { "ViewArticle.m_uiMainScrollRect", 2 },
             { "GamePrizeWheel.m_LightsOn", 2 }, { "GamePressYourLuck.m_CellPositions", 16 }, { "LoaderSpinner.spinnerColors", 2 }, { "ViewPreloader.m_spinnerColors", 2 },
             { "ViewIntro.m_lblHeader", 3 }, { "ViewIntro.m_lblSubHeader", 3 },
+            { "DatePanel.m_contentPanelRectTransform", 3 }, { "AstrologySummaryPanel.m_contentPanelRectTransform", 3 }, { "PromptDailyBonus.m_lstDailyBonusCells", 7 },
         };
 
         internal static GameObject NewBlank(string name, bool isAsset)
@@ -129,7 +134,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                object value = f.FieldType.IsArray && count > 0 ? Array.CreateInstance(f.FieldType.GetElementType(), count) : Blank(f.FieldType, f.Name, owner, depth);
+                object value = f.FieldType.IsArray && count > 0 ? Array.CreateInstance(f.FieldType.GetElementType(), count)
+                    : target is Component && !typeof(Transform).IsAssignableFrom(f.FieldType) && GameObject.RequiredComponents(target.GetType()).Contains(f.FieldType)
+                    ? owner.FindComponent(f.FieldType) : Blank(f.FieldType, f.Name, owner, depth);
                 for (int i = 0; value is IList && i < count; i++)
                 {
                     if (value is Array)

@@ -4,7 +4,8 @@
 // progress). file:// URLs read local files. The setting UNITY_HOST_MAP (environment variable,
 // "host=http://127.0.0.1:5080;other=http://127.0.0.1:5081") sends a URL whose host is in the map
 // to that base URL (scheme, host and port replaced; path and query kept); other hosts are used as
-// written.
+// written. While StandIn.InternetReachability is NotReachable (a lost connection), a request to a
+// host fails at once with the network error of a dead host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,6 +129,10 @@ namespace UnityEngine
                 else if (uri.IsFile)
                 {
                     ReadFile(uri.LocalPath);
+                }
+                else if (StandIn.InternetReachability == NetworkReachability.NotReachable)
+                {
+                    NetworkError = "Cannot connect to destination host";
                 }
                 else
                 {

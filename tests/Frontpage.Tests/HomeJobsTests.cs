@@ -330,8 +330,8 @@ namespace Frontpage.Tests
             Tap("m_btnMenu");
             Tap("m_settingsCell/m_btnCell");
             WaitFor<ViewSettings>();
-            Tap("sfxToggle/Toggle");
-            Tap("headlineAlertsOptInToggle/Toggle");
+            Tap("sfxToggle");
+            Tap("headlineAlertsOptInToggle");
             Assert.True(AppContent.Instance.AudioManager.IsMasterMuted);
 
             StandIn.Reset();

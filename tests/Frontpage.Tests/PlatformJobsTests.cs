@@ -169,36 +169,45 @@ namespace Frontpage.Tests
             Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
         }
 
-        // Job 35: with Outbrain on, the fetches reach the device's Outbrain bridge; with no answer
-        // but "none", Home, the list and the article go on.
+        // Job 35: with Outbrain on, the fetches reach the phone's Outbrain bridge, which has nothing to show, and Home and
+        // the list go on: the list reveals its cells in one size, with that size's tab, when the fetches end.
         [Fact]
         public void OutbrainFetchesReachTheDeviceAndTheScreensGoOn()
         {
             StartServerWithData(data => Config(data, "Api")["IsOutbrainEnabled"] = true);
             Var.SetServerValue("EnableHeroBannerAds", true);
             Var.SetServerValue("ArticlePreviewAds", 1);
-            Var.SetServerValue("EnableArticleInLineAds", true);
-            List<string> calls = new List<string>();
-            foreach (string method in new[] { "initOutbrain", "fetchRecommendations", "fetchMultipleRecommendations" })
-            {
-                string name = method;
-                StandIn.SetAndroidValue("com.custompch.OutbrainManager", name, new Func<object[], object>(args =>
-                {
-                    calls.Add(name);
-                    if (name != "initOutbrain")
-                    {
-                        UnityEngine.Object.FindObjectsOfType<GameObject>().First(go => go.name == (string)args[args.Length - 1]).GetComponent<Outbrain.OutbrainSDKEventListener>().onOutbrainRecommendationsFailure("no recommendations");
-                    }
-                    return null;
-                }));
-            }
+            Host.Phone();
             BootToHomeAsGuest();
-            Assert.Contains("initOutbrain", calls);
-            Assert.True(Pump(() => calls.Contains("fetchRecommendations")));
+            Assert.True(Pump(() => Logged("[OutbrainManager] fetchRecommendations") > 0));
 
             Tap("m_btnTrending");
             Assert.NotNull(WaitFor<ViewArticleSelect>());
-            Assert.True(Pump(() => calls.Contains("fetchMultipleRecommendations")));
+            Assert.True(Pump(() => Logged("[OutbrainManager] fetchMultipleRecommendations") > 0 && IsActive("m_CardsActiveBG") != IsActive("m_MagazineActiveBG")));
+        }
+
+        // Job 35: with Outbrain on, an article without its in-line ad panel (in-line ads off) scrolls, and one with the
+        // panel reports the panel shown once it is scrolled to.
+        [Fact]
+        public void OutbrainArticleScrollsWithoutItsPanelAndReportsThePanelShown()
+        {
+            StartServerWithData(data => Config(data, "Api")["IsOutbrainEnabled"] = true);
+            Host.Phone();
+            int shown = 0;
+            StandIn.SetAndroidValue("com.custompch.OutbrainManager", "trackAdShown", new Func<object[], object>(args => ++shown));
+            Push("broadcast", "2002,2");
+            BootAsGuest();
+            ViewArticle first = WaitFor<ViewArticle>();
+            Assert.True(Pump(() => Host.List().Contains("m_btnNextContent")));
+            Host.Drag("m_uiMainScrollRect", 0, 600);
+            Assert.Equal(0, Logged("NullReferenceException"));
+
+            Var.SetServerValue("EnableArticleInLineAds", true);
+            Push("broadcast", "3002,3");
+            PauseAndResume(30);
+            Assert.True(Pump(() => Shown<ViewArticle>() != first && Host.List().Contains("m_btnNextContent")));
+            Host.Drag("m_uiMainScrollRect", 0, 600);
+            Assert.True(Pump(() => shown == 1));
         }
 
         // Job 36: events reach Leanplum; after the profile load the mid-tier token and the

@@ -137,8 +137,14 @@ namespace DRAVAVAN.Frontpage.UI
         /// </summary>
         private void OnScrollValueChanged(Vector2 value)
         {
+            // Without an ad panel (in-line ads off, or no ad in the story) there is nothing to track.
+            if (outbrainAdPanel == null)
+            {
+                return;
+            }
+
             // The ad position is measured lazily, on the first scroll, once the content size has
-            // settled and outbrainAdPanel exists.
+            // settled.
             if (outbrainAdLocationPercentage == -1)
             {
                 // Normalized ad offset plus a 0.2 margin. Example: ad at y = -1500 in 3000-high
@@ -165,8 +171,8 @@ namespace DRAVAVAN.Frontpage.UI
         }
 
         /// <summary>
-        /// This must run before the first scroll event while Outbrain is enabled, since
-        /// OnScrollValueChanged reads outbrainAdPanel.
+        /// Until this runs, scroll events while Outbrain is enabled track nothing, since
+        /// OnScrollValueChanged measures outbrainAdPanel.
         /// </summary>
         public void AddOutbrainAd()
         {
