@@ -2,7 +2,8 @@
 // operations (done on the frame after they start). Resources.Load reads the Resources folder
 // (UNITY_RESOURCES_DIR, else <app folder>/Resources): a file found by path (any extension) is a
 // TextAsset, or a Texture2D/Sprite for .png/.jpg; a path with no file, and every asset of an
-// AssetBundle, gives a blank placeholder of the kind asked (a GameObject for a prefab).
+// AssetBundle, gives a blank placeholder of the kind asked (a GameObject for a prefab, a silent
+// AudioClip for a sound under Audio/).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -205,6 +206,10 @@ namespace UnityEngine
         internal static Object Blank(string path, Type type)
         {
             string name = Path.GetFileNameWithoutExtension(path.Replace('\\', '/'));
+            if (path.Replace('\\', '/').StartsWith("Audio/") && type.IsAssignableFrom(typeof(AudioClip)))
+            {
+                type = typeof(AudioClip);
+            }
             if (type == typeof(Object) || type == typeof(GameObject))
             {
                 return Placeholders.NewBlank(name, true);
