@@ -205,8 +205,9 @@ namespace UnityEngine
         // when no kind is given) a blank GameObject; for a component the component on one.
         internal static Object Blank(string path, Type type)
         {
-            string name = Path.GetFileNameWithoutExtension(path.Replace('\\', '/'));
-            if (path.Replace('\\', '/').StartsWith("Audio/") && type.IsAssignableFrom(typeof(AudioClip)))
+            string file = path.Replace('\\', '/');
+            string name = Path.GetFileNameWithoutExtension(file);
+            if (file.StartsWith("Audio/") && type.IsAssignableFrom(typeof(AudioClip)))
             {
                 type = typeof(AudioClip);
             }
