@@ -507,11 +507,12 @@ namespace Altetia.AssetManagement
             foreach(KeyValuePair<string, AssetVO> pair in assets)
             {
 				assetVO = pair.Value;
-                // A missing key throws partway through, and entries removed before it stay
-                // removed.
-                if(m_GlobalAssetsLookup.Remove(assetVO.Key) == false)
+                // Only entries owned by this package are removed. Keys owned by another package,
+                // or already removed, are left as they are.
+                Asset existing;
+                if(m_GlobalAssetsLookup.TryGetValue(assetVO.Key, out existing) && existing.Package == _package)
                 {
-                    throw new Exception("Tried to remove asset with Key " + assetVO.Key + " but it didn't exist! Something is very wrong.");
+                    m_GlobalAssetsLookup.Remove(assetVO.Key);
                 }
                 // The AssetVO itself is disposed, not only its lookup entry.
                 assetVO.Dispose();
