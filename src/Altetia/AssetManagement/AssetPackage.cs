@@ -304,10 +304,10 @@ namespace Altetia.AssetManagement
 			{
 				try
 				{
-					// The hash file is written before the bundle bytes; m_CachedMD5Hash is updated
+					// The bundle bytes are written before the hash file; m_CachedMD5Hash is updated
 					// only after both writes succeed.
-					File.WriteAllText(m_CachedMD5Path, m_PendingMD5Hash);
 					File.WriteAllBytes(m_CachedAssetBundlePath, m_Loader.AssetBundleBytes);
+					File.WriteAllText(m_CachedMD5Path, m_PendingMD5Hash);
 				}
 				catch(Exception e)
 				{
@@ -352,6 +352,8 @@ namespace Altetia.AssetManagement
 				}
 				else
 				{
+					BytesLoaded = BytesTotal;
+					State = LoadableStateEnum.LOADED;
 					DecrementLiveRequests();
 				}
 			}
