@@ -91,7 +91,7 @@ namespace Altetia.Data.Constants {
 		{
 			// Strips the working directory plus its slash, so "<cwd>/Assets/App" becomes
 			// "Assets/App". Every occurrence is removed, not only a leading one.
-			return _absolutePath.Replace( Directory.GetCurrentDirectory()+"/", string.Empty );
+			return _absolutePath.Replace( Directory.GetCurrentDirectory().Replace( '\\', '/' )+"/", string.Empty );
 		}
 
 		public static string MakeRelativeToAssets( string _absolutePath )
@@ -122,7 +122,7 @@ namespace Altetia.Data.Constants {
 
 		public static string MakeAbsoluteFromRelativeToProjectRoot( string _relativeToProjectRootPath )
 		{
-			return Directory.GetCurrentDirectory()+"/"+_relativeToProjectRootPath;
+			return Directory.GetCurrentDirectory().Replace( '\\', '/' )+"/"+_relativeToProjectRootPath;
 		}
 
 		public static string GetPathToAltetiaInternalAbsolute()
