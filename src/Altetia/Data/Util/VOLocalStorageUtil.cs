@@ -40,9 +40,8 @@ namespace Altetia.Data.Util {
 				return string.IsNullOrEmpty( szPayload ) ? false : m_DataVO.ReceiveLocalDataFromLoad( szPayload );
 			}
 			catch(System.Exception exception) {
-				// The payload is logged, which shows the decrypted text if the failure happens
-				// after decryption.
-				Debug.LogError( "[LOCAL STORAGE] - Loading local storage with file path "+m_FilePath+" payload: `"+szPayload+"` errored with exception: "+exception.ToString() );
+				// Only the payload length is logged, since the payload may hold the decrypted text.
+				Debug.LogError( "[LOCAL STORAGE] - Loading local storage with file path "+m_FilePath+" payload length: "+szPayload.Length+" errored with exception: "+exception.ToString() );
 				return false;
 			}
 		}

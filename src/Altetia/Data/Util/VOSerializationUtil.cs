@@ -108,7 +108,7 @@ namespace Altetia.Data.Util
 
 			if (gDict == null)
 			{
-				Debug.LogError("JSON PARSE ERROR __data: " + _data);
+				Debug.LogError("JSON PARSE ERROR __data length: " + (_data == null ? 0 : _data.Length));
 			}
 			// Expand the data into dictionary and then delegate to the DTO deserializer.
 			this.DeserializeFromDictionary(gDict);
