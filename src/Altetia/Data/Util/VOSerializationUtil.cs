@@ -239,7 +239,6 @@ namespace Altetia.Data.Util
 		{
 			
 			if( m_SerializeHelper != null) {
-				m_SerializeHelper.Clear();
 				m_SerializeHelper = null;
 			}
 			
