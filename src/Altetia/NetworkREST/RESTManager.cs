@@ -23,7 +23,7 @@ namespace Altetia.NetworkREST
 
         public RESTService CallService(RESTService _service, bool _ignoreQueue = false)
         {
-            // Added for both paths, so a service called outside the queue also clears
+            // Added for both paths; only the active queued service clears
             // m_ActiveQueuedService when it finishes.
             _service.OnSuccess += HandleServiceOnSuccess;
             _service.OnFailure += HandleServiceOnFailure;
@@ -57,14 +57,20 @@ namespace Altetia.NetworkREST
             // Only the handler that fired is removed, so the other one stays attached to the
             // finished service.
             _args.Service.OnSuccess -= HandleServiceOnSuccess;
-            m_ActiveQueuedService = null;
+            if (_args.Service == m_ActiveQueuedService)
+            {
+                m_ActiveQueuedService = null;
+            }
             CheckPendingQueue();
         }
 
         private void HandleServiceOnFailure(object _sender, RESTServiceEventArgs _args)
         {
             _args.Service.OnFailure -= HandleServiceOnFailure;
-            m_ActiveQueuedService = null;
+            if (_args.Service == m_ActiveQueuedService)
+            {
+                m_ActiveQueuedService = null;
+            }
             CheckPendingQueue();
         }
 
