@@ -124,6 +124,7 @@ namespace Altetia.UI
 				if (m_ActiveUI.ShouldWaitForNextUIToLoad)
 				{					
 					m_shouldWaitForPendingUIToLoad = true;
+					CheckPendingStatus();
 				}
 				else
 				{
