@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace BCPlayer
 {
@@ -13,8 +14,8 @@ namespace BCPlayer
             this.ErrorMessage = _errorMessage;
             this.WasVideoCompleted = _wasVideoCompleted;
             // "inf" becomes 1.0, and null or unparsable text yields 0 because TryParse fails.
-            // Parsing uses the current culture's number format.
-            Double.TryParse(percentageWatched == "inf" ? "1.0" : percentageWatched, out this.PercentageWatched);
+            // Parsing uses the invariant culture's number format.
+            Double.TryParse(percentageWatched == "inf" ? "1.0" : percentageWatched, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out this.PercentageWatched);
         }
 
         public BCPlayerEventArgs(string _errorMessage, bool _wasVideoCompleted, double percentageWatched)
