@@ -206,9 +206,9 @@ namespace DRAVAVAN.Common.AdNetworks
         #region availability
         internal override bool IsRewardedVideoAvailable(AdNetworkContextVO _context)
         {
-            // This only checks IsEnabled, and ShowRewardedVideo is not overridden; an enabled
-            // Fyber entry is therefore selected for rewarded video but never reports an outcome.
-            return IsEnabled;
+            // ShowRewardedVideo is not overridden, so Fyber never reports rewarded video as
+            // available and the manager uses another provider.
+            return false;
         }
             
         internal override bool IsInterstitialAvailable(AdNetworkContextVO _context)
