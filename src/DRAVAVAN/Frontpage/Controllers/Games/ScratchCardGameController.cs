@@ -162,8 +162,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Games
 					m_lstGamePrizeVOs.Add(prize);
 				}
 			}
-			// Reorders the cells using a random comparer. Next(-1, 1) returns only -1 or 0.
-			m_lstGamePrizeVOs.Sort((x, y) => rand.Next(-1, 1));
+			// Reorders the cells with a uniform random shuffle.
+			m_lstGamePrizeVOs.Shuffle();
 		}
 	
 		public int GetRandomPrize(System.Random seed)
