@@ -91,8 +91,9 @@ namespace DRAVAVAN.Frontpage.Controllers.Modals
 
         void HandleDRAVAVANRewardsServiceOnFailure(object sender, RESTServiceEventArgs e)
         {
+            AppContent.Instance.GlobalLoader.Hide();
             RemoveDRAVAVANRewardsListeners();
-            // On failure the loader is not hidden here, and the user gate is shown instead of an
+            // On failure the loader is hidden, and the user gate is shown instead of an
             // error, with guest-specific copy as the last arguments.
             AppContent.Instance.UserUtil.ShowUserGate(HandleFeatureActionRedeem, 1, true, "CP_SHOULD_REGISTER_HEADER", "CP_SHOULD_REGISTER_BODY",
                                                       1, "CP_GUEST_GATE_HEADER", "CP_GUEST_GATE_BODY");

@@ -628,6 +628,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 
         private void HandleDRAVAVANRewardsServiceOnFailure(object sender, RESTServiceEventArgs e)
         {
+            AppContent.Instance.GlobalLoader.Hide();
             RemoveDRAVAVANRewardsListeners();
             
             // If loading rewards fails, the user gate is shown, and HandleFeatureActionRedeem runs
