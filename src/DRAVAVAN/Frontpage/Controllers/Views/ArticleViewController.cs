@@ -393,7 +393,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 			
 			// Removes only ad tokens that sit on their own line, surrounded by newlines. A token
 			// at the very start or end of the text is not matched and remains in the text.
-			sb.Replace("\n{DRAVAVAN-AD-TOKEN}\n", string.Empty);
+			sb.Replace("\n{DRAVAVAN-AD-TOKEN}\n", "\n");
 
 			return sb.ToString();
 		}
