@@ -100,7 +100,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 
 			CleanupListSelectModalController();
 
-			// Each new sign starts a new service request; the earlier one is not cancelled here.
+			// Each new sign starts a new service request; GetHoroscopeData releases the earlier one.
 			GetHoroscopeData(m_strCurrentAstrologySymbol);
 		}
 
@@ -118,6 +118,8 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 		{
 			// The field always holds the latest request, so the handlers below read results from
 			// the most recent service.
+			RemoveHoroscopeServiceListeners();
+			CleanupHoroscopeService();
 			m_getHoroscopeService = new GetHoroscopeBySignService(horoscope);
 			m_getHoroscopeService.OnSuccess += HandleGetHoroscopeBySignServiceOnSuccess;
 			m_getHoroscopeService.OnFailure += HandleGetHoroscopeBySignServiceOnFailure;
