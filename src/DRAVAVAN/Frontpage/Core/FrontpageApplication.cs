@@ -336,9 +336,7 @@ namespace DRAVAVAN.Frontpage.Core
 				// 600 restarts.
 				if (tTimeElapsed >= AppContent.Instance.AppData.Config.RestartTimeoutThreshold)
 				{
-					// This check, CheckIfNextDay, and HandleOnAppResumed each call
-					// RestartApplication, so a true result restarts twice.
-					AppContent.Instance.RestartApplication();
+					// A true result lets HandleOnAppResumed call RestartApplication once.
 					return true;
 				}
 			}
@@ -351,7 +349,6 @@ namespace DRAVAVAN.Frontpage.Core
 			var tCurrentDate 	= DateTime.Now.Date;
 			if (tCurrentDate > m_DateLastOpened)
 			{
-				AppContent.Instance.RestartApplication();
 				return true;
 			}
 			return false;
@@ -517,6 +514,7 @@ namespace DRAVAVAN.Frontpage.Core
 			// wait a bit to check for restored connection..
 			// on iOS we get two events occasionally when the connection reestablishes hence delay a bit before we evaluate the mode
 			UpdateUtil.CancelCall (m_TimeoutForNoNetwork);
+			AppContent.Instance.IsNoConnectionPending = false;
 			if (AppContent.Instance.IsNoConnectionShown)
 			{
 				AppContent.Instance.IsNoConnectionPending = true;
