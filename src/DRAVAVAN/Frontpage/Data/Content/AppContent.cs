@@ -747,7 +747,7 @@ namespace DRAVAVAN.Frontpage.Data.Content
 
             long elapsedTimeInMilliseconds = (currentTimeMilliseconds - UserData.LastSearchTimestamp);
 
-            bool isExpired = (elapsedTimeInMilliseconds >= (60L * AppData.Config.SearchTimeExpiry));
+            bool isExpired = (elapsedTimeInMilliseconds >= (60L * 1000L * AppData.Config.SearchTimeExpiry));
 
             return isExpired;
 
