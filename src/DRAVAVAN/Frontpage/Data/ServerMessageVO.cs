@@ -28,6 +28,7 @@ namespace DRAVAVAN.Frontpage.Data
             // Divided by 1000, so a payload in milliseconds becomes seconds. For example,
             // 1700000000123 becomes 1700000000; any sub-second part is dropped.
             this.DisplayDate = this.Serialization.DeserializeElement<long>("displayDate") / 1000;
+            this.ExpirationDate = this.Serialization.DeserializeElement<long>("expirationDate") / 1000;
             this.HeaderKey = this.Serialization.DeserializeElement<string>("headerKey");
             this.MessageKey = this.Serialization.DeserializeElement<string>("messageKey");
             this.ButtonKey = this.Serialization.DeserializeElement<string>("buttonKey");

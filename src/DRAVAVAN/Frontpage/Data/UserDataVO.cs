@@ -86,7 +86,7 @@ namespace DRAVAVAN.Frontpage.Data
         public bool IsFirstTimeUser;
         public bool ShouldStopRegisterNag;
 
-        public List<int> MessagesSeen;
+        public List<int> MessagesSeen = new List<int>();
 
         public UserDataVO() : base()
         {
