@@ -53,8 +53,7 @@ namespace DRAVAVAN.Frontpage.Data
 
 			// Initializing FeedThumbnail by selecting thumbnails based on resolution
 			int indexCounter;
-			// The count is read before the null check on the next line, so a missing
-			// "systemThumbnails" list throws here.
+			// DeserializeListVO gives an empty list when "systemThumbnails" is missing.
 			int totalThumbnails = SystemThumbnails.Count;
 			// The first thumbnail is the default when no width matches; with no thumbnails an
 			// empty VideoThumbnailVO is used.
