@@ -50,6 +50,12 @@ namespace DRAVAVAN.Frontpage.Manager
 			// get a callback and can carry on.
 			if (IsAvailable || !IsEnabled)
 			{
+				// A disabled manager still defines the variables, so the app reads their defaults.
+				if (LeanplumVariables == null)
+				{
+					LeanplumVariables = new LeanplumVariables();
+					LeanplumVariables.Init();
+				}
 				EventUtil.NotifyEvent(OnAvailableSuccess, this);
 				return;
 			}
@@ -109,6 +115,7 @@ namespace DRAVAVAN.Frontpage.Manager
 			else
 			{
 				m_HasStarted = false;
+				UpdateUtil.CancelCall(m_TimeoutID);
 				EventUtil.NotifyEvent(OnAvailableFailed, this);
 			}
 		}
