@@ -87,6 +87,8 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ArticleSelect
 
 		bool hasTrackedDisplay;
 
+		bool isTapPending;
+
 		public OutbrainArticlePreviewCell()
 		{
 		}
@@ -262,11 +264,18 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ArticleSelect
 				return;
 			}
 
+			if (isTapPending)
+			{
+				return;
+			}
+			isTapPending = true;
+
 			btnPressAnimator.OnTap();
 			// After the 0.5 s press animation, the tap is tracked before the click is passed to
 			// the SDK. Listeners stay attached here, unlike in the article preview cell.
 			UpdateUtil.CallLaterSeconds(0.5f, delegate 
 			{
+				isTapPending = false;
 				var trackingParameters = new Dictionary<string, string>();
 				trackingParameters.Add("Source","Article Preview");
 				AppContent.Instance.TrackingManager.TrackEvent("OUTBRAIN_PROMOTED_TAP", trackingParameters);
