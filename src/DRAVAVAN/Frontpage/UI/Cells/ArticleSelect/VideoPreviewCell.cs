@@ -93,7 +93,6 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ArticleSelect
 
         private Vector2 startDragPos;
         private Vector2 endDragPos;
-        private bool pullToRefreshActivated;
 
         #region Public Methods
         /// <summary>
@@ -139,7 +138,6 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ArticleSelect
 
             scrollRect = sr;
             pullToRefreshBehaviour = refreshBehaviour;
-            pullToRefreshActivated = false;
         }
 
         /// <summary>
@@ -330,14 +328,10 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ArticleSelect
 
         public void OnEndDrag(PointerEventData eventData)
         {
-            // Sampled before the end-drag is forwarded, because ending the pull-to-refresh drag
-            // may change IsActive.
-            pullToRefreshActivated |= pullToRefreshBehaviour != null && pullToRefreshBehaviour.IsActive();
-
             endDragPos = eventData.position;
 
-            // While pull-to-refresh is active the ScrollRect gets no end-drag.
-            if (scrollRect != null && !pullToRefreshActivated)
+            // The ScrollRect always gets the end-drag so it leaves its dragging state.
+            if (scrollRect != null)
             {
                 ExecuteEvents.endDragHandler(scrollRect, eventData);
             }
@@ -347,7 +341,6 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ArticleSelect
                 ExecuteEvents.endDragHandler(pullToRefreshBehaviour, eventData);
             }
 
-            pullToRefreshActivated = false;
             m_btn.IsDragging = false;
         }
 

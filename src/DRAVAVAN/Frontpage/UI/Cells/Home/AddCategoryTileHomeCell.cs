@@ -51,7 +51,6 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 
         private ScrollRect scrollRect;
         private PullToRefreshBehaviour pullToRefreshBehaviour;
-        private bool pullToRefreshActivated;
         private Vector2 startDragPos;
         private Vector2 endDragPos;
 
@@ -81,7 +80,6 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 
             scrollRect = sr;
             pullToRefreshBehaviour = refreshBehaviour;
-            pullToRefreshActivated = false;
         }
 
         public void AnimateIn(float delay, Action animateUIComplete)
@@ -157,7 +155,6 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 
         public void OnDrag(PointerEventData eventData)
         {
-            pullToRefreshActivated |= pullToRefreshBehaviour.IsActive();
             endDragPos = eventData.position;
             if (scrollRect != null) ExecuteEvents.dragHandler(scrollRect, eventData);
             if (pullToRefreshBehaviour != null) ExecuteEvents.dragHandler(pullToRefreshBehaviour, eventData);
@@ -166,10 +163,8 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
         public void OnEndDrag(PointerEventData eventData)
         {
             endDragPos = eventData.position;
-            if (scrollRect != null && !pullToRefreshActivated) ExecuteEvents.endDragHandler(scrollRect, eventData);
+            if (scrollRect != null) ExecuteEvents.endDragHandler(scrollRect, eventData);
             if (pullToRefreshBehaviour != null) ExecuteEvents.endDragHandler(pullToRefreshBehaviour, eventData);
-
-            pullToRefreshActivated = false;
         }
 
         protected override void DisposeSelf()
