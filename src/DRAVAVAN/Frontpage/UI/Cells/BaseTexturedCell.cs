@@ -64,6 +64,8 @@ namespace DRAVAVAN.Frontpage.UI.Cells
                 return;
             }
 
+            RemoveGetTextureServiceListeners();
+            CleanupGetTextureService();
             m_getTextureService = new GetTextureFromURLService(m_ImageURL, m_uiCellRawImage);
             m_getTextureService.OnImageProcessedSuccess += HandleGetTextureFromURLOnSuccess;
             m_getTextureService.OnImageProcessedFailed += HandleGetTextureFromURLOnFailed;
