@@ -237,6 +237,8 @@ namespace DRAVAVAN.Frontpage.UI.Cells.CategorySelect
             m_uiCellImage.color = new Color(m_uiCellImage.color.r, m_uiCellImage.color.g, m_uiCellImage.color.b, 1);
             m_uiCircleImage.color = new Color(m_uiCircleImage.color.r, m_uiCircleImage.color.g, m_uiCircleImage.color.b, 1);
             m_uiCheckmarkImage.color = new Color(m_uiCheckmarkImage.color.r, m_uiCheckmarkImage.color.g, m_uiCheckmarkImage.color.b, 1);
+            TMProUtil.Kill(m_lblCategoryID);
+            m_lblCategory.alpha = 1;
         }
 
         public void TurnCellOff()
