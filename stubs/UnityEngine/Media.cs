@@ -236,6 +236,11 @@ namespace UnityEngine
         {
             return true;
         }
+
+        /// <summary>Frees the texture's GPU memory: the stand-in holds none.</summary>
+        public void Release()
+        {
+        }
     }
 
     public class Material : Object

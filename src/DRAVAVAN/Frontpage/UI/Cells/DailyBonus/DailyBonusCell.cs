@@ -80,6 +80,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.DailyBonus
                     m_StarsContainer.SetActive(true);
                     m_StarsCamera.enabled = false;
                     m_StarsParticles.Stop(true);
+                    ReleaseStarsRenderTexture();
                     // The render texture matches the full screen size, with a 24-bit depth buffer,
                     // and feeds the raw image that displays the particles.
                     m_StarsRenderTexture = new RenderTexture(Screen.width, Screen.height, 24);
@@ -160,10 +161,30 @@ namespace DRAVAVAN.Frontpage.UI.Cells.DailyBonus
             });
 	    }
 
+        private void ReleaseStarsRenderTexture()
+        {
+            if (m_StarsRenderTexture == null)
+            {
+                return;
+            }
+            if (m_StarsCamera != null)
+            {
+                m_StarsCamera.targetTexture = null;
+            }
+            if (m_StarsRenderRawImage != null)
+            {
+                m_StarsRenderRawImage.texture = null;
+            }
+            m_StarsRenderTexture.Release();
+            UnityEngine.Object.Destroy(m_StarsRenderTexture);
+            m_StarsRenderTexture = null;
+        }
+
         protected override void DisposeSelf()
 		{
             CellMask.DOKill();
             CheckmarkIcon.DOKill();
+            ReleaseStarsRenderTexture();
 		}
 	}
 }
