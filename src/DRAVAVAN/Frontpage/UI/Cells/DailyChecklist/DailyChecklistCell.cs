@@ -101,8 +101,8 @@ namespace DRAVAVAN.Frontpage.UI.Cells.DailyChecklist
             }
             else
             {
-                // Add is not guarded, so refreshing an incomplete row repeatedly stacks click
-                // subscriptions.
+                // Add is guarded, so refreshing an incomplete row repeatedly keeps a single click
+                // subscription.
                 AddListeners();
             }
         }
@@ -301,6 +301,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.DailyChecklist
 
         private void AddListeners()
         {
+            m_CellBtn.OnClick -= HandleCellBtnOnClick;
             m_CellBtn.OnClick += HandleCellBtnOnClick;
         }
 
