@@ -36,7 +36,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
 
 		private void HandleTileBtnOnClick(object sender, UGUIInteractionEventArgs e)
 		{				
-			m_handleGalleryCellOnClick.Invoke();
+			m_handleGalleryCellOnClick?.Invoke();
 		}
 
 		protected override void AddListeners()
