@@ -509,6 +509,12 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Home
                 UnityEngine.Object.Destroy(m_LoadedTexture);
                 m_LoadedTexture = null;
             }
+
+            if (m_LoadedTextureToday != null)
+            {
+                UnityEngine.Object.Destroy(m_LoadedTextureToday);
+                m_LoadedTextureToday = null;
+            }
         }
 
         /// <summary>

@@ -176,6 +176,12 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Horoscope
             RemoveTextureServiceListeners();
             CleanupTextureService();
 
+            if (m_LoadedTexture != null)
+            {
+                UnityEngine.Object.Destroy(m_LoadedTexture);
+                m_LoadedTexture = null;
+            }
+
             base.DisposeSelf();
         }
     }
