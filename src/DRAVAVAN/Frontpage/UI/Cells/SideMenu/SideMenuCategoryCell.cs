@@ -63,9 +63,9 @@ namespace DRAVAVAN.Frontpage.UI.Cells.SideMenu
 			Altetia.Util.UpdateUtil.CallLaterSeconds(0.5f, () =>
 			{
 				if (IsDisposed) return;
-				// Kill any running tween so the grow-in does not fight a tap bounce or an earlier
-				// call.
-				m_uiCategoryCircle.transform.DOKill();
+				// Complete any running tween so the grow-in does not fight a tap bounce or an earlier
+				// call, and a bounce still passes its category on.
+				m_uiCategoryCircle.transform.DOKill(true);
 				m_uiCategoryCircle.transform.DOScale(1, 0.5f).SetEase(Ease.OutBack);
 			});
         }
