@@ -100,6 +100,8 @@ namespace DRAVAVAN.Frontpage.UI.Cells
             DestroyLoadedTexture();
             DestroyRenderTexture();
             
+            RemoveGetTextureServiceListeners();
+            CleanupGetTextureService();
             m_getTextureService = new GetTextureFromURLService(m_ImageURL, m_uiCellRawImage);
             m_getTextureService.OnImageProcessedSuccess += HandleGetTextureFromURLOnSuccess;
             m_getTextureService.OnImageProcessedFailed += HandleGetTextureFromURLOnFailed;
