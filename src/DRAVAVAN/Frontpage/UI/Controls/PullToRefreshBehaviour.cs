@@ -94,9 +94,8 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 			if (scrollValue.y == 1) {
 				if (eventData.delta.y < 0) {
 					if (Math.Abs(eventData.delta.x) < 10.0f) {
-						// endPos is only set in OnEndDrag, so this compares against the previous
-						// drag's end point.
-						if (Math.Abs((startPos - endPos).y) > 10.0f && !loaderGO.activeSelf) {
+						// Compares the drag's start against the current pointer position.
+						if (Math.Abs((startPos - eventData.position).y) > 10.0f && !loaderGO.activeSelf) {
 							loaderGO.SetActive (true);
 						}
 					}
