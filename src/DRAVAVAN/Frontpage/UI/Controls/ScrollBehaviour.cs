@@ -97,7 +97,7 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 
             m_fElapsedTime = 0f;
 
-            m_bHorizontalSwipeEnabled = false;
+            m_bHorizontalSwipeEnabled = true;
         }
 
         public void SetRootScrollRect(ScrollRect rootScrollRect)
@@ -115,14 +115,19 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 
             m_lstPanelAnchorePoints.Clear();
 
+            foreach (var dot in m_lstPaginationDots)
+            {
+                if (dot != null) Destroy(dot.gameObject);
+            }
+            m_lstPaginationDots.Clear();
+
             foreach (var rt in rectTransforms)
             {
                 m_lstPanelAnchorePoints.Add(new Vector2(-rt.anchoredPosition.x, rt.anchoredPosition.y));
                 if (m_paginationPanel != null)
                 {
                     var image = AssetManager.Instance.GetNewAssetComponent<Image>("HomePanelTrendingNowPaginationDot.prefab");
-                    // The dots list is not cleared here, so calling this again adds further dots
-                    // next to the existing ones.
+                    // The dots list was cleared above, so each call builds a fresh set of dots.
                     m_lstPaginationDots.Add(image);
                     image.transform.SetParent(m_paginationPanel);
                     image.transform.localScale = Vector3.one;
@@ -132,8 +137,9 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 
             if (m_bAutoScroll && m_lstPanelAnchorePoints.Count > 0)
             {
-                // Subscribed on every call, so calling this repeatedly adds more than one handler
-                // to the update loop.
+                // Removed first, so calling this repeatedly keeps a single handler in the update
+                // loop.
+                UpdateUtil.OnUpdate -= HandleAutoScrollOnUpdate;
                 UpdateUtil.OnUpdate += HandleAutoScrollOnUpdate;
             }
 
@@ -219,8 +225,7 @@ namespace DRAVAVAN.Frontpage.UI.Controls
                     EventUtil.NotifyEvent(OnInstanceMoveLeft, this);
                 }
             }
-            // Horizontal swipes stay off until the first drag has ended, so the first drag after
-            // Awake can never change panel.
+            // Horizontal swipes are re-enabled at the end of every drag.
             m_bHorizontalSwipeEnabled = true;
         }
         #endregion IEndDragHandler
@@ -395,11 +400,6 @@ namespace DRAVAVAN.Frontpage.UI.Controls
                 m_lstCells.Clear();
                 m_lstCells = null;
             }
-
-            // Clearing the shared static events here also unsubscribes every other carousel
-            // instance.
-            OnMoveLeft = null;
-            OnMoveRight = null;
 
             m_rootRectContainerPanel.DOKill();
 
