@@ -60,6 +60,11 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 
         private void Update()
         {
+            if (this.scrollbar == null)
+            {
+                return;
+            }
+
             this.elapsedTime += Time.deltaTime;
 
             // A change in handle size means the content length changed, which counts as activity
