@@ -213,10 +213,11 @@ namespace DRAVAVAN.Frontpage.UI
 
 			m_goMissionsComplete.SetActive(false);
 
-			// Removing before adding is not done here, so repeated refreshes while complete add
-			// the click handler more than once.
+			// The handler is removed before adding, so repeated refreshes while complete keep
+			// a single click handler.
 			if (tmpAllComplete)
 			{
+				m_btnGamePath.OnClick -= HandleGamePathBtnOnClick;
 				m_btnGamePath.OnClick += HandleGamePathBtnOnClick;
 			} else {
 				m_btnGamePath.OnClick -= HandleGamePathBtnOnClick;
