@@ -427,6 +427,25 @@ namespace DRAVAVAN.Frontpage.UI
             }
         }
 
+        /// <summary>
+        /// Detaches the texture from its camera, then releases and destroys it.
+        /// </summary>
+        private void ReleaseRenderTexture(Camera particleCamera, RenderTexture renderTexture)
+        {
+            if (renderTexture == null)
+            {
+                return;
+            }
+
+            if (particleCamera != null && particleCamera.targetTexture == renderTexture)
+            {
+                particleCamera.targetTexture = null;
+            }
+
+            renderTexture.Release();
+            UnityEngine.Object.Destroy(renderTexture);
+        }
+
         #endregion -- Private Methods -----------------------------
 
         #region -- Events Handling ---------------------------
@@ -542,8 +561,12 @@ namespace DRAVAVAN.Frontpage.UI
 
             m_Controller = null;
             m_DataVO = null;
+            this.ReleaseRenderTexture(BalloonCamera, m_BalloonRenderTexture);
+            this.ReleaseRenderTexture(ConfettiCamera, m_ConfettiRenderTexture);
+            this.ReleaseRenderTexture(FireworkCamera, m_FireworkRenderTexture);
             m_BalloonRenderTexture = null;
             m_ConfettiRenderTexture = null;
+            m_FireworkRenderTexture = null;
 
             base.DisposeSelf();
         }
