@@ -231,6 +231,7 @@ namespace DRAVAVAN.Frontpage.UI.HUD {
 			else
 			{
 				CurrentTokens = AppContent.Instance.UserData.CreditTotal;
+				HandleTokensPanelOpened();
 			}
 
 			// The level-up check runs after every balance change, gain or not, and passes the
@@ -296,8 +297,14 @@ namespace DRAVAVAN.Frontpage.UI.HUD {
 		//******************************************************************************
 
 		protected override void DisposeSelf() {
+			AppContent.Instance.UserData.Bindings.OnPropertyChanged -= HandleUserDataOnPropertyChanged;
 			m_TokensPanelRectTransform.DOKill(false);
 
+			if (m_TokensRenderTexture != null) {
+				m_TokensCamera.targetTexture = null;
+				m_TokensRenderTexture.Release();
+				UnityEngine.Object.Destroy(m_TokensRenderTexture);
+			}
 			m_TokensRenderTexture = null;
 			m_TokensParticles.enableEmission = false;
 			m_TokensParticles.Stop();
