@@ -23,6 +23,8 @@ namespace DRAVAVAN.Frontpage.UI
 			
 		private float elapsedTime = 0f;
 
+		private bool m_Visible = false;
+
 
 		public override void InitData (object _data)
 		{
@@ -37,10 +39,13 @@ namespace DRAVAVAN.Frontpage.UI
 
 		protected override void ChildShow ()
 		{
-			BackgroundImg.DOKill();
-			BackgroundImg.color = m_NoAlphaColor;
+			if (!m_Visible)
+			{
+				BackgroundImg.DOKill();
+				BackgroundImg.color = m_NoAlphaColor;
 
-			SetBallAlpha(0f);
+				SetBallAlpha(0f);
+			}
 
 			for (int i = 0; i < ballTransform.Length; ++i)
 			{
@@ -103,6 +108,7 @@ namespace DRAVAVAN.Frontpage.UI
 
 		protected override void ChildActualShow ()
 		{
+			m_Visible = true;
 			BackgroundImg.color = m_NoAlphaColor;
 
 			BackgroundImg.DOColor(m_FullAlphaColor, 0.25f).SetEase(Ease.InQuad).OnComplete(DispatchLoaderShown);
@@ -120,6 +126,7 @@ namespace DRAVAVAN.Frontpage.UI
 		{
 			// The backdrop fade-out waits 0.25s so the balls finish fading before the hidden event
 			// fires.
+			m_Visible = false;
 			BackgroundImg.color = m_FullAlphaColor;
 
 			BackgroundImg.DOColor(m_NoAlphaColor, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.25f).OnComplete(DispatchLoaderHidden);
