@@ -65,7 +65,7 @@ namespace DRAVAVAN.Frontpage.UI
 			// Backdrop is set opaque here; on the first show ChildActualShow drops it to clear and
 			// fades it in.
 			BackgroundImg.color = new Color(BackgroundImg.color.r, BackgroundImg.color.g, BackgroundImg.color.b, 1f);
-			Color c = new Color(SpinnerColor.r, SpinnerColor.g, SpinnerColor.b, 0f);
+			Color c = new Color(SpinnerColor.r, SpinnerColor.g, SpinnerColor.b, 1f);
 			SpinnerFillTopImg.color = c;
 			SpinnerFillBottomImg.color = c;
 		}
