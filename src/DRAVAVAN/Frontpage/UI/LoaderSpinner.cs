@@ -49,6 +49,9 @@ namespace DRAVAVAN.Frontpage.UI
 
 		protected override void ChildShow ()
 		{
+			if (isHiden == false)
+				return;
+
 			BackgroundImg.DOKill();
 			SpinnerImg.DOKill();
 			
