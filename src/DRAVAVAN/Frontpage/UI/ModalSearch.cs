@@ -375,6 +375,12 @@ namespace DRAVAVAN.Frontpage.UI
             // one that finished.
             txtService.OnImageProcessedSuccess -= HandleGetTextureFromURLOnSuccess;
 
+            if (IsDisposed)
+            {
+                if (txtService.Texture2D != null) { UnityEngine.Object.Destroy(txtService.Texture2D); }
+                return;
+            }
+
             m_goSearchImageLoaderSpinner.SetActive(false);
 
             // A reference to the texture is kept so DisposeSelf can destroy it. The RawImage alone

@@ -63,10 +63,11 @@ namespace DRAVAVAN.Frontpage.UI.Cells.Search
         {
             GetTextureFromURLService tempGetTextureService = sender as GetTextureFromURLService;
 
-            // The download can finish after the cell was disposed; the service is then disposed
-            // and nothing in the UI is touched.
+            // The download can finish after the cell was disposed; its texture is then destroyed, the
+            // service disposed, and nothing in the UI is touched.
             if (IsDisposed)
             {
+                if (tempGetTextureService.Texture2D != null) { UnityEngine.Object.Destroy(tempGetTextureService.Texture2D); }
                 tempGetTextureService.Dispose();
                 return;
             }
