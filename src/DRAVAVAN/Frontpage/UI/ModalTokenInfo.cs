@@ -58,6 +58,9 @@ namespace DRAVAVAN.Frontpage.UI
         // loaded texture
         private Texture2D m_LoadedTexture;
 
+        // set once the slide-out has begun
+        private bool m_bPlayingOut;
+
         #endregion
 
         #region Constructor
@@ -98,6 +101,7 @@ namespace DRAVAVAN.Frontpage.UI
 
         public override void PlayIn()
         {
+            m_bPlayingOut = false;
             m_uiBlackOverlay.color = new Color(0, 0, 0, 0);
             // The on-screen anchored position is captured before the shift so AnimateUIIn can
             // slide back to it; the offscreen one is captured after, for PlayOut.
@@ -151,6 +155,8 @@ namespace DRAVAVAN.Frontpage.UI
         /// </summary>
         public override void PlayOut()
         {
+            m_bPlayingOut = true;
+
             // show the current view
             AppContent.UIFactory.ShowCurrentView();
 
@@ -214,6 +220,11 @@ namespace DRAVAVAN.Frontpage.UI
             // get loaded texture
             m_LoadedTexture = m_getTextureService.Texture2D;
             RemoveGetTextureServiceListeners();
+            if (m_bPlayingOut)
+            {
+                CleanupGetTextureService();
+                return;
+            }
             // The contest button only becomes clickable once its image has loaded.
             m_btnContest.OnClick += HandleContestBtnOnClick;
             m_btnContest.gameObject.SetActive(true);
