@@ -195,7 +195,7 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 			
 			pagination.CreatePaginationDots(articleCount, 0);
 
-			canScroll = true;
+			canScroll = cellRectTransforms.Count > 0;
 		}
 
 		//Used for pull to refresh
@@ -261,19 +261,20 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 			trendingNowCells.AddRange(unusedTrendingCells);
 			for (int i = 0; i < cellRectTransforms.Count; i++)
 			{
-				// A zero-duration tween puts every cell at x -800 at once, and the next call
-				// slides cell 0 back to 0.
-				cellRectTransforms[i].DOAnchorPosX(-800, 0, false);
+				// Every cell is put at x -800 at once, and the next call slides cell 0 back to 0.
+				cellRectTransforms[i].anchoredPosition = new Vector2(-800, cellRectTransforms[i].anchoredPosition.y);
 			}
 			currentCellIndex = 0;
-			// Incrementing on completion leaves currentCellIndex at 1 while cell 0 is showing;
-			// with a single cell it wraps to 0.
-			AnimateCell(0, -800, IncrementCurrentCellIndex);
+			// currentCellIndex stays 0 while cell 0 is showing.
+			if (cellRectTransforms.Count > 0)
+			{
+				AnimateCell(0, 800, () => { });
+			}
 
 			pagination.CreatePaginationDots(articleCount, 0);
-			// Forces an auto-scroll on the next Update once canScroll is set.
-			elapsedTime = float.MaxValue;
-			canScroll = true;
+			// Restarts the auto-scroll timer so the first story stays for autoScrollTime.
+			elapsedTime = 0;
+			canScroll = cellRectTransforms.Count > 0;
 		}
 
 		private TrendingNowCell CreateNewCell(StoryPreviewItemsDataVO storyData, int articlePositon, Action<int, int, int> handleFeatureTileOnClick, ScrollRect sr, PullToRefreshBehaviour refreshBehaviour)
@@ -305,6 +306,7 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 
 		private void ScrollForward()
 		{
+			CompleteCellTweens();
 			// Wraps to 0 after the last cell; with no cells the modulo divides by zero, which
 			// canScroll is meant to prevent.
 			int nextCellIndex = (currentCellIndex + 1) % cellRectTransforms.Count;
@@ -323,6 +325,7 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 
 		private void ScrollBackward()
 		{
+			CompleteCellTweens();
 			// Wraps from the first cell to the last.
 			int prevCellIndex = (currentCellIndex - 1) < 0 ? cellRectTransforms.Count - 1 : currentCellIndex - 1;
 			cells[prevCellIndex].EnableCell();
@@ -353,6 +356,14 @@ namespace DRAVAVAN.Frontpage.UI.Panels.Home
 				    
 				    OnComplete.Invoke();
 			   });
+		}
+
+		private void CompleteCellTweens()
+		{
+			for (int i = 0; i < cellRectTransforms.Count; i++)
+			{
+				cellRectTransforms[i].DOKill(true);
+			}
 		}
 
 		private void IncrementCurrentCellIndex()
