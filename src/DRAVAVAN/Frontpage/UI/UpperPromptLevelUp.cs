@@ -297,6 +297,15 @@ namespace DRAVAVAN.Frontpage.UI
 
 			// Cleanup
 			m_controller = null;
+
+			if (m_StarsRenderTexture != null)
+			{
+				if (m_StarsCamera != null)
+					m_StarsCamera.targetTexture = null;
+				m_StarsRenderTexture.Release ();
+				UnityEngine.Object.Destroy (m_StarsRenderTexture);
+				m_StarsRenderTexture = null;
+			}
 			
 			base.DisposeSelf();
 		}
