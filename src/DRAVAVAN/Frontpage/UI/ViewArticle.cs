@@ -147,9 +147,9 @@ namespace DRAVAVAN.Frontpage.UI
             // settled.
             if (outbrainAdLocationPercentage == -1)
             {
-                // Normalized ad offset plus a 0.2 margin. Example: ad at y = -1500 in 3000-high
-                // content gives 0.5 + 0.2 = 0.7.
-                outbrainAdLocationPercentage = System.Math.Abs(outbrainAdPanel.RectTransform.anchoredPosition.y / m_uiMainScrollRect.content.sizeDelta.y) + 0.2f;
+                // One minus the normalized ad offset, plus a 0.2 margin. Example: ad at y = -1500 in
+                // 3000-high content gives 1 - 0.5 + 0.2 = 0.7.
+                outbrainAdLocationPercentage = 1f - System.Math.Abs(outbrainAdPanel.RectTransform.anchoredPosition.y / m_uiMainScrollRect.content.sizeDelta.y) + 0.2f;
             }
 
             // Vertical scroll value is 1 at the top and falls toward 0 while scrolling down, so
