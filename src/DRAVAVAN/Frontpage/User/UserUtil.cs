@@ -633,7 +633,7 @@ namespace DRAVAVAN.Frontpage.User
 			var svc = _args.CastService<UserClaimDailyBonusService>();
 			BaseNetDataVO basevo = svc.Response;
 
-			if(basevo.ErrorCount > 0)
+			if(basevo != null && basevo.ErrorCount > 0)
 			{
 				EventUtil.NotifyEvent<UserLoginFlowErrorEventArgs>(OnUserLoginError, this, new UserLoginFlowErrorEventArgs(basevo.Errors));
 			}

@@ -240,7 +240,7 @@ namespace DRAVAVAN.Frontpage.Controllers.Views
 
             // Response is read here before Dispose further down; moving the Dispose call above
             // this block would leave no response to inspect.
-            if (m_setHeadlinesService.Response.ErrorCount > 0)
+            if (m_setHeadlinesService.Response != null && m_setHeadlinesService.Response.ErrorCount > 0)
             {
                 int l = m_setHeadlinesService.Response.Errors.Count;
                 for (int i = 0; i < l; i++)
