@@ -111,9 +111,10 @@ namespace DRAVAVAN.Frontpage.Util
         {
             if (sz_OnComplete != null)
             {
-                sz_OnComplete();
-                // Cleared after invoking, so the callback runs at most once per request.
+                Action onComplete = sz_OnComplete;
+                // Cleared before invoking, so the callback runs at most once per request.
                 sz_OnComplete = null;
+                onComplete();
             }
         }
     }
