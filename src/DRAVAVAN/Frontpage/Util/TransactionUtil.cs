@@ -27,13 +27,17 @@ namespace DRAVAVAN.Frontpage.Util
 
         private void ProcessTransaction()
         {
-            // Only the first transaction that is neither a token nor a contest type ends the
-            // chain, because the button callback that moves on is never set up for it.
+            // A transaction that is neither a token nor a contest type shows no message, so the
+            // chain moves straight on to the next one.
             if (m_pendingTransactionsIterator.MoveNext())
             {
                 if (m_pendingTransactionsIterator.Current.IsTransactionToken() || m_pendingTransactionsIterator.Current.IsTransactionContest())
                 {
                     ShowTransaction(m_pendingTransactionsIterator.Current);
+                }
+                else
+                {
+                    ProcessTransaction();
                 }
             }
         }
