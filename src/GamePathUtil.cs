@@ -65,6 +65,7 @@ public class GamePathUtil : KAbstractDisposable
         }
         AppContent.Instance.GlobalLoader.Show ();
 		
+		m_ForceGame = false;
 		m_loadGamePathService = new LoadGamePathService(false, 0);
 		m_loadGamePathService.OnSuccess += HandleLoadGamePathServiceOnSuccess;
 		m_loadGamePathService.OnFailure += HandleLoadGamePathServiceOnFailure;
