@@ -23,6 +23,8 @@ namespace Outbrain
 #if UNITY_ANDROID
             outbrainSDKBridge = new AndroidOutbrainSDKBridge();
 #endif
+            if (outbrainSDKBridge == null)
+                IsOubtrainEnabled = false;
         }
 
         public bool IsOubtrainEnabled { get; private set; }
