@@ -32,7 +32,7 @@ public struct UniWebViewMessage
                 var argStrings = splitByComponent[1].Split('&');
                 foreach (var argString in argStrings)
                 {
-                    var keyValue = argString.Split('=');
+                    var keyValue = argString.Split(new char[] { '=' }, 2);
                     // Pairs without '=' are skipped; a repeated key keeps its last value.
                     if (keyValue.Length > 1)
                     {
