@@ -352,6 +352,10 @@ namespace Frontpage.Tests
                 AssetLibraryVO library = BundleLibrary("LibWidgets", MD5Util.MD5HashToHexString(bundle));
                 manager.AddAssetLibraryVO(library);
 
+                // Released while its bundle comes in, the library still answers the next load.
+                manager.LoadLibrary("LibWidgets").Unload();
+                Assert.True(Pump(() => requested != null));
+                Pump(() => false, 500);
                 bool loaded = false;
                 manager.LoadLibrary("LibWidgets").OnLoadSuccess += (s, e) => loaded = true;
                 Assert.True(Pump(() => loaded));

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Text.Json.Nodes;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
@@ -119,6 +120,26 @@ namespace Frontpage.Tests
             FinishTutorial();
             Tap("m_btnWeather");
             Assert.NotNull(WaitFor<ViewWeather>());
+        }
+
+        // Job 10: after the tutorial Home shows the server's message whose display window holds now, and runs on with no
+        // story for its carousel.
+        [Fact]
+        public void HomeShowsTheMessageOfNowAndRunsWithNoCarouselStory()
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            StartServerWithData(data =>
+            {
+                data["config"]["messages"] = JsonNode.Parse("[{\"id\":7,\"displayDate\":" + (now - 86400000L) + ",\"expirationDate\":" + (now + 86400000L)
+                    + ",\"headerKey\":\"CP_MESSAGE_OF_NOW\",\"messageKey\":\"CP_MESSAGE_OF_NOW_BODY\",\"buttonKey\":\"CP_BTN_OK\",\"location\":\"home\"}]");
+                foreach (JsonNode story in data["stories"].AsArray())
+                {
+                    story["displayInCarousel"] = false;
+                }
+            });
+            BootToHomeAsGuestAndFinishTutorial();
+            Assert.NotNull(WaitForError("CP_MESSAGE_OF_NOW"));
+            Assert.Equal(0, Logged("DivideByZeroException"));
         }
 
         // Job 10: a Home left while its refresh's trending call is still out gives that call up, so the app's

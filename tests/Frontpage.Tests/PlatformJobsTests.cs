@@ -65,6 +65,24 @@ namespace Frontpage.Tests
             Assert.NotNull(Shown<ViewHome>());
         }
 
+        // Job 32: a transaction of a type the app shows nothing for is passed over, and the promo's token reward after it
+        // still shows and credits.
+        [Fact]
+        public void PromoTransactionOfAnotherTypeIsPassedOverForTheTokenRewardAfterIt()
+        {
+            StartServerWithData(data => data["promos"].AsArray().Add(JsonNode.Parse(
+                "{\"key\":\"MIXED\",\"requiredUserType\":0,\"launchActivities\":[{\"type\":\"deeplink\",\"params\":{\"location\":\"home\"}}],\"transactions\":["
+                + "{\"id\":\"t-mixed-a\",\"transactionType\":\"dravavan_other\",\"tokens\":0,\"header\":\"x\",\"body\":\"x\",\"button\":\"x\"},"
+                + "{\"id\":\"t-mixed-b\",\"transactionType\":\"dravavan_tokens\",\"tokens\":250,\"header\":\"Mixed bonus!\",\"body\":\"b\",\"button\":\"Collect\"}]}")));
+            LaunchURLUtil.OverrideWithFakedLaunchURL("frontpage://open?promo-key=MIXED");
+            BootToHomeAsGuest();
+
+            Assert.NotNull(WaitFor<GenericError>());
+            long before = AppContent.Instance.UserData.CreditTotal;
+            Tap("ActionButtonOne");
+            Assert.True(Pump(() => AppContent.Instance.UserData.CreditTotal == before + 250));
+        }
+
         // Job 32: each deep link location opens its screen; a promo key arriving while the app is
         // away restarts it (job 39) and the promo is checked on the way back in.
         [Fact]
@@ -315,11 +333,18 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => AppContent.Instance.UserData != null && AppContent.Instance.UserData.GMT == "OTHER-GMT"));
         }
 
-        // Job 41: a lost connection shows the overlay after 0.5 s and its return hides it.
+        // Job 41: a lost connection shows the overlay after 0.5 s and its return hides it; a shorter blip shows nothing
+        // and leaves the next loss to show it.
         [Fact]
         public void LostConnectionShowsTheOverlayUntilItReturns()
         {
             BootToHomeAsGuest();
+
+            StandIn.InternetReachability = NetworkReachability.NotReachable;
+            StandIn.RunFrames(3);
+            StandIn.InternetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+            StandIn.RunFrames(60);
+            Assert.Null(Shown<GenericError>());
 
             StandIn.InternetReachability = NetworkReachability.NotReachable;
             StandIn.RunFrames(10);

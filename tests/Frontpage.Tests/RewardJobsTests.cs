@@ -106,6 +106,25 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Shown<PromptDRAVAVANRewards>() == null));
         }
 
+        // Job 26: when the prize list can't be had, a gold member's contest button still opens the contest page, and the
+        // loader it showed goes away.
+        [Fact]
+        public void ContestButtonWithoutThePrizeListOpensTheContestAndHidesTheLoader()
+        {
+            BootAndSignInAsNewMember(ServerConstants.USER_TYPE_FULL_REG_GOLD);
+            CollectDailyBonus();
+            FinishTutorial();
+            StandIn.Platform = RuntimePlatform.Android;
+
+            Tap("m_btnToken");
+            Assert.NotNull(WaitFor<ModalTokenInfo>());
+            Assert.True(Pump(() => ButtonReady("m_btnContest")));
+            Server.Stop();
+            Tap("m_btnContest");
+            Assert.True(Pump(() => Logged("showWebView: https://app.example/pages/redeem-contest") == 1));
+            Assert.True(Pump(() => !AppContent.Instance.GlobalLoader.IsShowing));
+        }
+
         // Job 26: the server refuses the prize list to a member who is not gold: Home's rewards banner gates them, and past the
         // gate they are told to register; no page opens. (The history's registration gate for such a member is
         // AccountJobsTests.RegisteredUsersGatesOfferRegisterAndDontShowAgainIsRemembered.)

@@ -1,6 +1,8 @@
 // The start (job 1): from the boot scene through the preloader, the intro and category select (job 9) to Home, and the
 // failure it handles.
 using System;
+using System.Reflection;
+using DRAVAVAN.Frontpage.Data;
 using DRAVAVAN.Frontpage.Data.Content;
 using DRAVAVAN.Frontpage.UI;
 using DRAVAVAN.Frontpage.UI.Cells.Home;
@@ -44,6 +46,20 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewHome>());
             Assert.Null(Shown<LoginUserPrompt>());
             Assert.Equal(uid, AppContent.Instance.UserData.UID);
+        }
+
+        // A server that turns Leanplum off still gets the start to Home, where its variables read their defaults (both
+        // reward panels).
+        [Fact]
+        public void StartWithLeanplumOffReachesHomeOnTheVariablesDefaults()
+        {
+            foreach (PropertyInfo variable in typeof(LeanplumVariables).GetProperties(BindingFlags.Public | BindingFlags.Static))
+            {
+                variable.SetValue(null, null); // none defined yet, as on the phone's first start
+            }
+            StartServerWithData(data => data["config"]["appConfigs"]["Api"]["IsLeanplumEnabled"] = false);
+            BootToHomeAsGuestAndFinishTutorial();
+            Assert.True(AppContent.Instance.LeanplumManager.ShouldShowBothRewardPanels());
         }
 
         [Fact]
