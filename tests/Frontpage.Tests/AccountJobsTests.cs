@@ -1,6 +1,6 @@
-// Accounts and the version gate (jobs 2-8): run from the boot scene against the stand-in backend by
-// taps, with the error paths the code checks. Job 3's first run as a guest and job 6's start with a
-// saved UID are StartTests.FirstRunReachesHomeAsGuestAndSecondStartGoesStraightThere.
+// Accounts and the version gate: run from the boot scene against the stand-in backend by taps, with
+// the error paths the code checks. The first run as a guest and the start with a saved UID are
+// StartTests.FirstRunLeadsThroughTheIntroAndCategorySelectToHomeAndSecondStartGoesStraightThere.
 using System;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -30,7 +30,7 @@ namespace Frontpage.Tests
             CollectDailyBonus();
         }
 
-        #region Job 2: version gate
+        #region Version gate
         [Fact]
         public void UpdateRequiredStopsTheStartOpensTheStoreAndChecksAgainOnResume()
         {
@@ -67,7 +67,7 @@ namespace Frontpage.Tests
         }
         #endregion
 
-        #region Job 3: continue as guest
+        #region Continue as guest
         [Fact]
         public void GuestRegistrationThatCannotReachTheServerShowsTheFatalRestartDialog()
         {
@@ -82,7 +82,7 @@ namespace Frontpage.Tests
         }
         #endregion
 
-        #region Job 4: sign in
+        #region Sign in
         [Fact]
         public void SignInWithEmailAndPasswordReachesHome()
         {
@@ -151,7 +151,7 @@ namespace Frontpage.Tests
         }
         #endregion
 
-        #region Job 5: create an account
+        #region Create an account
         private static void FillRegistration(string firstName, string email, string confirmEmail, string password, string confirmPassword)
         {
             Type("FirstNameInput", firstName);
@@ -226,7 +226,7 @@ namespace Frontpage.Tests
         }
         #endregion
 
-        #region Job 6: automatic sign-in
+        #region Automatic sign-in
         [Fact]
         public void LaunchURLWithAnotherUsersGmtAndEmailSignsThatUserIn()
         {
@@ -279,7 +279,7 @@ namespace Frontpage.Tests
         }
         #endregion
 
-        #region Job 7: registration gate and upgrade
+        #region Registration gate and upgrade
         [Fact]
         public void GuestTappingTokensGetsTheGateAndSignsInThroughTheUpgradePanel()
         {
@@ -380,7 +380,7 @@ namespace Frontpage.Tests
         }
         #endregion
 
-        #region Job 8: sign out
+        #region Sign out
         [Fact]
         public void SignOutAfterConfirmDeletesTheUserLoadsTheLogoutPageAndRestartsToWelcome()
         {

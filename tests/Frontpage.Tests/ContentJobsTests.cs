@@ -1,4 +1,4 @@
-// Articles and search (jobs 13, 14, 16 and 17): the article list, reading an article,
+// Articles and search: the article list, reading an article,
 // guided and popular search and the search modal, and the failures their code handles.
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -52,7 +52,7 @@ namespace Frontpage.Tests
             Assert.Equal(0.8f, AppContent.Instance.RemoteUserDataVO.PreferredReadingSize);
         }
 
-        // Job 13: a pull down on the list at its top fetches the stories again and the spinner goes.
+        // A pull down on the list at its top fetches the stories again and the spinner goes.
         [Fact]
         public void PullToRefreshReloadsTheList()
         {
@@ -159,7 +159,7 @@ namespace Frontpage.Tests
             Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_SEARCH_ERROR_BODY"), error.MessageLabel.text);
         }
 
-        // Job 11: in edit mode a tile dragged onto another takes its place, and Done saves the new
+        // In edit mode a tile dragged onto another takes its place, and Done saves the new
         // order, which the server gives back on the next start.
         [Fact]
         public void DraggingATileReordersAndDoneSavesTheOrder()

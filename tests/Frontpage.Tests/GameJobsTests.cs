@@ -1,4 +1,4 @@
-// Jobs 28-31: the daily checklist, the bonus game path, the token HUD with level-up, and the tutorial.
+// The daily checklist, the bonus game path, the token HUD with level-up, and the tutorial.
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -28,7 +28,7 @@ namespace Frontpage.Tests
             }
         }
 
-        // Job 31: first Home visit shows the tutorial; each step is saved and it is not shown on the next start.
+        // First Home visit shows the tutorial; each step is saved and it is not shown on the next start.
         [Fact]
         public void TutorialStepsAreSavedAndItIsNotShownAgain()
         {
@@ -48,7 +48,7 @@ namespace Frontpage.Tests
             Assert.Null(Shown<TutorialContent>());
         }
 
-        // Job 28: the launcher opens the missions from the server; a row opens its screen, and doing it marks the mission.
+        // The launcher opens the missions from the server; a row opens its screen, and doing it marks the mission.
         [Fact]
         public void ChecklistRowOpensItsScreenAndTheMissionTicks()
         {
@@ -118,7 +118,7 @@ namespace Frontpage.Tests
             Tap("m_btnConfirm");
         }
 
-        // Job 28 for a member: missions done in their screens tick after the refresh a claim brings; all done turns
+        // For a member: missions done in their screens tick after the refresh a claim brings; all done turns
         // the checklist's contest image into Play, and the HUD's launcher into Play now.
         [Fact]
         public void MissionsTickAfterTheRefreshAndAllDoneTurnsTheContestImageIntoPlay()
@@ -147,7 +147,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => IsActive("m_goPlayNowBar")));
         }
 
-        // Job 28: past the last path the server answers 206 and the checklist is gone (missions complete); any other
+        // Past the last path the server answers 206 and the checklist is gone (missions complete); any other
         // failure is the restart error.
         [Fact]
         public void ChecklistPastTheLastPathIsGoneAndAFailedOneAsksToRestart()
@@ -169,7 +169,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitForError("CP_UNABLE_TO_SYNC_WITH_SERVER"));
         }
 
-        // Job 29: Play, the gate, then each step the server sends: scratch card, prize wheel, contest entry and ad
+        // Play, the gate, then each step the server sends: scratch card, prize wheel, contest entry and ad
         // step; each win shows the server's prize and is claimed through its own redeem call, up to path complete.
         [Fact]
         public void BonusPathPlaysEachStepAndClaimsTheServersPrizes()
@@ -198,7 +198,7 @@ namespace Frontpage.Tests
             Assert.Equal(2, Served("/bonus/redeem-scratch-card"));
         }
 
-        // Job 29: press your luck ends the last path on the all-paths-complete prompt (the checklist is gone past the last path).
+        // Press your luck ends the last path on the all-paths-complete prompt (the checklist is gone past the last path).
         [Fact]
         public void PressYourLuckEndsTheLastPathOnTheAllPathsCompletePrompt()
         {
@@ -215,7 +215,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => AppContent.Instance.UserData.DailyChecklist == null));
         }
 
-        // Job 30: a credit change rolls the HUD total up; crossing a level brings the level-up prompt, once the
+        // A credit change rolls the HUD total up; crossing a level brings the level-up prompt, once the
         // tutorial the member has not done yet is finished.
         [Fact]
         public void CreditsRollTheHudUpAndALevelCrossedShowsTheLevelUpAfterTheTutorial()
@@ -235,7 +235,7 @@ namespace Frontpage.Tests
             Assert.Equal("silver", AppContent.Instance.UserData.LevelData.LevelName);
         }
 
-        // Job 29: a decoy is redrawn while it equals the prize; with a pool that holds only the prize's value, the draw still ends.
+        // A decoy is redrawn while it equals the prize; with a pool that holds only the prize's value, the draw still ends.
         [Fact]
         public void PrizeDrawsEndWhenThePoolHoldsOnlyThePrizeValue()
         {

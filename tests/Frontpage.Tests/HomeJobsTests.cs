@@ -1,4 +1,4 @@
-// Home, navigation, menus and settings (jobs 9-12, 22-24, 37, 40): the first-run intro, Home, the
+// Home, navigation, menus and settings: the first-run intro, Home, the
 // tiles, My Feed, the side menu, settings, web pages and the back key, and the failures they handle.
 using System;
 using System.Collections.Concurrent;
@@ -78,7 +78,7 @@ namespace Frontpage.Tests
             return Shown<HUDTop>() != null && Shown<HUDBottom>() != null && Host.List().Contains("m_btnMenu");
         }
 
-        // Job 10: the panels come from the server, the HUDs slide in and their buttons reach their
+        // The panels come from the server, the HUDs slide in and their buttons reach their
         // screens; pull to refresh reloads, with the popular-search chips shown once.
         [Fact]
         public void HomeFillsItsPanelsAndItsButtonsReachTheirScreens()
@@ -110,7 +110,7 @@ namespace Frontpage.Tests
             Assert.Equal(5, Active<SearchTermCell>());
         }
 
-        // Job 10: a failed feature-tile call still lets Home animate in with working HUD buttons.
+        // A failed feature-tile call still lets Home animate in with working HUD buttons.
         [Fact]
         public void FailedFeatureTilesStillBringTheHudsIn()
         {
@@ -122,7 +122,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewWeather>());
         }
 
-        // Job 10: after the tutorial Home shows the server's message whose display window holds now, and runs on with no
+        // After the tutorial Home shows the server's message whose display window holds now, and runs on with no
         // story for its carousel.
         [Fact]
         public void HomeShowsTheMessageOfNowAndRunsWithNoCarouselStory()
@@ -142,7 +142,7 @@ namespace Frontpage.Tests
             Assert.Equal(0, Logged("DivideByZeroException"));
         }
 
-        // Job 10: a Home left while its refresh's trending call is still out gives that call up, so the app's
+        // A Home left while its refresh's trending call is still out gives that call up, so the app's
         // calls, which go one at a time, go on and the next Home loads.
         [Fact]
         public void HomeLeftWhileItsTrendingRefreshIsOutLetsTheNextHomeLoad()
@@ -160,7 +160,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => m_Calls.Count(c => c.Contains("/content/get-home-feature-tiles")) == 2, 20000));
         }
 
-        // Job 11: a long press enters edit mode, the ✕ asks and removes a tile, Done saves the order
+        // A long press enters edit mode, the ✕ asks and removes a tile, Done saves the order
         // and the categories are fetched again; the "+" tile opens category select.
         [Fact]
         public void LongPressEditsTheTilesAndDoneSavesThem()
@@ -185,7 +185,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewCategorySelect>());
         }
 
-        // Job 11: the ✕ never takes Home below two tiles, and a failed save is fatal.
+        // The ✕ never takes Home below two tiles, and a failed save is fatal.
         [Fact]
         public void TilesNeverGoBelowTwoAndAFailedSaveIsFatal()
         {
@@ -207,7 +207,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => fatal.IsDisposed && Shown<ViewPreloader>() != null));
         }
 
-        // Job 12: side menu → Customize → pick → Done saves on the server and leads Home with the HUDs.
+        // Side menu → Customize → pick → Done saves on the server and leads Home with the HUDs.
         [Fact]
         public void CustomizeMyFeedSavesTheChoiceAndLeadsHome()
         {
@@ -227,7 +227,7 @@ namespace Frontpage.Tests
             Assert.Contains("categoryIds=", Called("/app/save-headline-categories"));
         }
 
-        // Job 12: My Feed follows the category chosen (News by the tutorial, then Sports): Home's carousel and the My Feed
+        // My Feed follows the category chosen (News by the tutorial, then Sports): Home's carousel and the My Feed
         // list hold its stories.
         [Fact]
         public void MyFeedFollowsTheChosenCategory()
@@ -247,7 +247,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Labels("m_lblArticleHeader").SequenceEqual(new[] { "Late field goal seals season opener" })));
         }
 
-        // Jobs 22 and 37: side-menu entries reach their screens; an info page opens in the in-app
+        // Side-menu entries reach their screens; an info page opens in the in-app
         // browser on the phone and the app carries on when it resumes.
         [Fact]
         public void SideMenuEntriesReachTheirTargets()
@@ -275,7 +275,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewWeather>());
         }
 
-        // Job 23: a member's profile (side menu, My account) shows their data; settings, token info,
+        // A member's profile (side menu, My account) shows their data; settings, token info,
         // customize and complete registration each reach their target.
         [Fact]
         public void MemberProfileShowsTheUserAndItsButtonsReachTheirTargets()
@@ -313,7 +313,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<RegisterWebViewPrompt>());
         }
 
-        // Job 23: a guest gets the gate and no profile; a gold member's profile offers Redeem, which opens the redeem page.
+        // A guest gets the gate and no profile; a gold member's profile offers Redeem, which opens the redeem page.
         [Fact]
         public void GuestIsGatedFromTheProfileAndAGoldMemberRedeems()
         {
@@ -342,7 +342,7 @@ namespace Frontpage.Tests
             Assert.Equal(Uri.EscapeUriString(AppContent.Instance.AppData.Config.RedeemTokenURL.Replace("{uid}", AppContent.Instance.UserData.UID)), Prime31.EtceteraAndroid.LastWebViewUrl);
         }
 
-        // Job 24: the toggles are kept in the user data and read back on the next start, with the
+        // The toggles are kept in the user data and read back on the next start, with the
         // audio muted exactly when sound is off.
         [Fact]
         public void SettingsTogglesAreKeptAndMuteFollowsSound()
@@ -363,7 +363,7 @@ namespace Frontpage.Tests
             Assert.True(AppContent.Instance.AudioManager.IsMasterMuted);
         }
 
-        // Job 40: back walks the view history; on Home it asks to quit, No closes the question
+        // Back walks the view history; on Home it asks to quit, No closes the question
         // and Yes quits.
         [Fact]
         public void BackWalksHistoryAndOnHomeAsksToQuit()
@@ -389,7 +389,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => StandIn.QuitRequested));
         }
 
-        // Job 40: back from the next article after a push-opened one, with no view to return to,
+        // Back from the next article after a push-opened one, with no view to return to,
         // goes Home instead of failing on the empty history.
         [Fact]
         public void BackAfterNextArticleFromAPushGoesHome()

@@ -1,4 +1,4 @@
-// Jobs 18-21: weather, horoscopes, lottery results and videos, from Home by taps, and the failures
+// Weather, horoscopes, lottery results and videos, from Home by taps, and the failures
 // their controllers handle.
 using System.Linq;
 using Altetia.NetworkREST;
@@ -119,7 +119,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Label("m_lblVideoHeader") == "Finale highlights" && Label("m_lblSubHeader") == watched));
         }
 
-        // Job 21: the lobby opened again within the cache lifetime lists the cached reply's categories.
+        // The lobby opened again within the cache lifetime lists the cached reply's categories.
         [Fact]
         public void TheVideoLobbyOpenedAgainListsItsCategoriesFromTheCache()
         {

@@ -1,4 +1,4 @@
-// Jobs 32-36, 38, 39 and 41: promo keys and deep links, breaking-news pushes, ads, Outbrain,
+// Promo keys and deep links, breaking-news pushes, ads, Outbrain,
 // analytics and EPS, local persistence and caching, pause/resume/restart, connection loss and
 // server errors. Device inputs (launch URLs, push payloads, device answers) are set only through
 // the stand-ins' own calls.
@@ -50,7 +50,7 @@ namespace Frontpage.Tests
             StandIn.SendApplicationFocus(true);
         }
 
-        // Job 32: a launch URL's promo key is checked after sign-in and its token reward shows its
+        // A launch URL's promo key is checked after sign-in and its token reward shows its
         // dialog and credits the user.
         [Fact]
         public void LaunchLinkPromoShowsItsRewardAndCreditsTheTokens()
@@ -65,7 +65,7 @@ namespace Frontpage.Tests
             Assert.NotNull(Shown<ViewHome>());
         }
 
-        // Job 32: a transaction of a type the app shows nothing for is passed over, and the promo's token reward after it
+        // A transaction of a type the app shows nothing for is passed over, and the promo's token reward after it
         // still shows and credits.
         [Fact]
         public void PromoTransactionOfAnotherTypeIsPassedOverForTheTokenRewardAfterIt()
@@ -83,8 +83,8 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => AppContent.Instance.UserData.CreditTotal == before + 250));
         }
 
-        // Job 32: each deep link location opens its screen; a promo key arriving while the app is
-        // away restarts it (job 39) and the promo is checked on the way back in.
+        // Each deep link location opens its screen; a promo key arriving while the app is
+        // away restarts it and the promo is checked on the way back in.
         [Fact]
         public void EachDeepLinkOpensItsScreen()
         {
@@ -116,7 +116,7 @@ namespace Frontpage.Tests
             }
         }
 
-        // Job 32: a promo for members shows a guest the registration gate; an unknown key is dropped.
+        // A promo for members shows a guest the registration gate; an unknown key is dropped.
         [Fact]
         public void PromoForMembersShowsTheGateAndAnUnknownKeyIsDropped()
         {
@@ -136,7 +136,7 @@ namespace Frontpage.Tests
             Assert.Null(Shown<GenericError>());
         }
 
-        // Job 33: a breaking-news push opens its story on start.
+        // A breaking-news push opens its story on start.
         [Fact]
         public void BroadcastPushOpensItsStory()
         {
@@ -148,7 +148,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Served("/content/story?") == 1 && Served("&id=1003&") == 1));
         }
 
-        // Job 33: a story that can't be found falls back to Home; a payload without a category is refused, where a whole
+        // A story that can't be found falls back to Home; a payload without a category is refused, where a whole
         // one arriving while the app is away opens its story.
         [Fact]
         public void BroadcastForAMissingStoryFallsBackToHome()
@@ -170,7 +170,7 @@ namespace Frontpage.Tests
             Assert.NotNull(WaitFor<ViewArticle>());
         }
 
-        // Job 34: opening an article plays an ad first (the config's chance set to always); the
+        // Opening an article plays an ad first (the config's chance set to always); the
         // Fyber stand-in has none, no ad counts as watched, and the article goes on.
         [Fact]
         public void ArticleGoesOnWhenTheAdNetworkHasNoAd()
@@ -187,7 +187,7 @@ namespace Frontpage.Tests
             Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
         }
 
-        // Job 35: with Outbrain on, the fetches reach the phone's Outbrain bridge, which has nothing to show, and Home and
+        // With Outbrain on, the fetches reach the phone's Outbrain bridge, which has nothing to show, and Home and
         // the list go on: the list reveals its cells in one size, with that size's tab, when the fetches end.
         [Fact]
         public void OutbrainFetchesReachTheDeviceAndTheScreensGoOn()
@@ -204,7 +204,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Logged("[OutbrainManager] fetchMultipleRecommendations") > 0 && IsActive("m_CardsActiveBG") != IsActive("m_MagazineActiveBG")));
         }
 
-        // Job 35: with Outbrain on, an article without its in-line ad panel (in-line ads off) scrolls, and one with the
+        // With Outbrain on, an article without its in-line ad panel (in-line ads off) scrolls, and one with the
         // panel reports the panel shown once it is scrolled to.
         [Fact]
         public void OutbrainArticleScrollsWithoutItsPanelAndReportsThePanelShown()
@@ -228,7 +228,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => shown == 1));
         }
 
-        // Job 36: events reach Leanplum; after the profile load the mid-tier token and the
+        // Events reach Leanplum; after the profile load the mid-tier token and the
         // encrypted passthrough reach the server, which decrypts it, with the ad id left out under
         // limited ad tracking; a failed call is logged there.
         [Fact]
@@ -260,7 +260,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Server.DebugLog.Any(url => url.Contains("check-promo")), 20000));
         }
 
-        // Job 38: user data, cached replies and the image-cache manifest are written encrypted and
+        // User data, cached replies and the image-cache manifest are written encrypted and
         // read back on the next start; cached replies and images are reused there.
         [Fact]
         public void NextStartReadsBackTheEncryptedStoreAndReusesCachedRepliesAndImages()
@@ -290,7 +290,7 @@ namespace Frontpage.Tests
             Assert.Equal(imageFiles, Directory.GetFiles(dir, "*.cdata").Length);
         }
 
-        // Job 39: a short absence keeps the app as it is and clears the notifications; back after
+        // A short absence keeps the app as it is and clears the notifications; back after
         // the idle threshold or on a new day, the app restarts and rebuilds to Home; a link carrying
         // another user restarts it.
         [Fact]
@@ -333,7 +333,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => AppContent.Instance.UserData != null && AppContent.Instance.UserData.GMT == "OTHER-GMT"));
         }
 
-        // Job 41: a lost connection shows the overlay after 0.5 s and its return hides it; a shorter blip shows nothing
+        // A lost connection shows the overlay after 0.5 s and its return hides it; a shorter blip shows nothing
         // and leaves the next loss to show it.
         [Fact]
         public void LostConnectionShowsTheOverlayUntilItReturns()
@@ -358,7 +358,7 @@ namespace Frontpage.Tests
             Assert.NotNull(Shown<ViewHome>());
         }
 
-        // Job 41: a loss during the preloader shows the overlay too (before tracking exists).
+        // A loss during the preloader shows the overlay too (before tracking exists).
         [Fact]
         public void ConnectionLostDuringThePreloaderShowsTheOverlay()
         {
@@ -371,7 +371,7 @@ namespace Frontpage.Tests
             Assert.True(AppContent.Instance.IsNoConnectionShown);
         }
 
-        // Job 41: maintenance mode, and error 102 alike, show the dialog whose one button quits.
+        // Maintenance mode, and error 102 alike, show the dialog whose one button quits.
         [Fact]
         public void MaintenanceAndServerDownShowTheQuitOnlyDialog()
         {
@@ -387,7 +387,7 @@ namespace Frontpage.Tests
             }
         }
 
-        // Job 32: a promo for members shows a guest the gate; registering from it (the register page's
+        // A promo for members shows a guest the gate; registering from it (the register page's
         // completion) retries the promo after the restart, and its reward is credited to the member.
         [Fact]
         public void GatedPromoIsRetriedAfterRegisteringFromTheGate()

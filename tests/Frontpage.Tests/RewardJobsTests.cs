@@ -1,4 +1,4 @@
-// Jobs 15 and 25-27: claiming a content reward, the token balance, the prize list and the daily login bonus.
+// Claiming a content reward, the token balance, the prize list and the daily login bonus.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -24,7 +24,7 @@ namespace Frontpage.Tests
             Tap("ActionButtonTwo");
         }
 
-        // Job 15: a member's claim adds the zone's tokens on the server and the HUD, collapses the panel and refreshes the checklist.
+        // A member's claim adds the zone's tokens on the server and the HUD, collapses the panel and refreshes the checklist.
         [Fact]
         public void ClaimAddsTheZoneTokensAndCollapsesThePanel()
         {
@@ -45,7 +45,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Logged("/bonus/daily-checklist") > checklists));
         }
 
-        // Job 15: a zone already claimed elsewhere fails with the restart error; after the restart claiming works again, past
+        // A zone already claimed elsewhere fails with the restart error; after the restart claiming works again, past
         // the claim's ad step.
         [Fact]
         public void ZoneClaimedElsewhereFailsAndAfterTheRestartClaimsStillWork()
@@ -75,12 +75,12 @@ namespace Frontpage.Tests
             ClaimAsMember();
             Assert.True(Pump(() => user.Credits == before + 60));
             Assert.True(Pump(() => IsActive("m_ClaimedContainer") && !IsActive("m_UnclaimedContainer")));
-            // The article's claim went through the ad step (job 34); the Fyber stand-in had none to show.
+            // The article's claim went through the ad step; the Fyber stand-in had none to show.
             Assert.True(Logged("VIDEOAD_CATCHALL") > ads);
             Assert.Equal(0, Logged("FYBER_VIDEO_DISPLAYED"));
         }
 
-        // Jobs 25 and 26: for a gold member the token modal shows the server's total; history and rewards open their pages, and the
+        // For a gold member the token modal shows the server's total; history and rewards open their pages, and the
         // contest button brings today's prize from the server, whose Enter now opens the contest page.
         [Fact]
         public void TokenModalButtonsOpenTheirPagesAndEnterNowOpensTheContest()
@@ -106,7 +106,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => Shown<PromptDRAVAVANRewards>() == null));
         }
 
-        // Job 26: when the prize list can't be had, a gold member's contest button still opens the contest page, and the
+        // When the prize list can't be had, a gold member's contest button still opens the contest page, and the
         // loader it showed goes away.
         [Fact]
         public void ContestButtonWithoutThePrizeListOpensTheContestAndHidesTheLoader()
@@ -125,7 +125,7 @@ namespace Frontpage.Tests
             Assert.True(Pump(() => !AppContent.Instance.GlobalLoader.IsShowing));
         }
 
-        // Job 26: the server refuses the prize list to a member who is not gold: Home's rewards banner gates them, and past the
+        // The server refuses the prize list to a member who is not gold: Home's rewards banner gates them, and past the
         // gate they are told to register; no page opens. (The history's registration gate for such a member is
         // AccountJobsTests.RegisteredUsersGatesOfferRegisterAndDontShowAgainIsRemembered.)
         [Fact]
@@ -150,7 +150,7 @@ namespace Frontpage.Tests
             Assert.Equal(0, Logged("showWebView"));
         }
 
-        // Job 27: a member gets the streak prompt after Home; Collect adds today's amount on the server and in the app, and the
+        // A member gets the streak prompt after Home; Collect adds today's amount on the server and in the app, and the
         // next start offers no bonus.
         [Fact]
         public void DailyBonusIsCollectedOnceADay()
@@ -171,7 +171,7 @@ namespace Frontpage.Tests
             Assert.Equal(500, user.Credits);
         }
 
-        // Job 27: when the claim cannot reach the server, the error offers only a restart and nothing is credited.
+        // When the claim cannot reach the server, the error offers only a restart and nothing is credited.
         [Fact]
         public void DailyBonusThatCannotBeClaimedOffersARestart()
         {

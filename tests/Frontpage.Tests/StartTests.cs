@@ -1,4 +1,4 @@
-// The start (job 1): from the boot scene through the preloader, the intro and category select (job 9) to Home, and the
+// The start: from the boot scene through the preloader, the intro and category select to Home, and the
 // failure it handles.
 using System;
 using System.Reflection;
