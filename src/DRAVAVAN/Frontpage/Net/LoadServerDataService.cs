@@ -58,12 +58,12 @@ namespace DRAVAVAN.Frontpage.Net {
 			config.MinArticleFontSize = 45;
 			config.DailyBonusRewards = new List<int>(new int[]{500, 1000, 1500, 2000, 2500, 3000, 5000});
 
-			((appData as Data.AppDataVO)).Api = api;
-			((appData as Data.AppDataVO)).Launch = launch;
-			((appData as Data.AppDataVO)).Config = config;
-			((appData as Data.AppDataVO)).Copy = copy;
-			((appData as Data.AppDataVO)).HoroscopeSigns = hs;
-			((appData as Data.AppDataVO)).LotteryStates = sdv;
+			AppData.Api = api;
+			AppData.Launch = launch;
+			AppData.Config = config;
+			AppData.Copy = copy;
+			AppData.HoroscopeSigns = hs;
+			AppData.LotteryStates = sdv;
 
 			launch.AggregateLibraryManifest = null;
 			launch.ExternalBundleHostURL = "http://video.frontpage.example/large_files/play_and_win/DRAVAVANFrontpage/v0.0/DEV/AssetBundles/";
