@@ -29,14 +29,14 @@ namespace DRAVAVAN.Frontpage.Net
 		/// </summary>
 		protected override bool ValidateResponseData()
 		{
-			BaseNetDataVO lotteriesDataVO = new HoroscopeDataBySignVO();
-			bool isValid = ValidateBaseNetDataVO(ref lotteriesDataVO);
+			BaseNetDataVO horoscopeDataBySignVO = new HoroscopeDataBySignVO();
+			bool isValid = ValidateBaseNetDataVO(ref horoscopeDataBySignVO);
 
-			YesterdayHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).YesterdayHoroscopeDataVO;
-			TodayHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).TodayHoroscopeDataVO;
-			TomorrowHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).TomorrowHoroscopeDataVO;
-			RewardDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).RewardDataVO;
-			CelebrityHoroscopeDataVO = ((HoroscopeDataBySignVO)lotteriesDataVO).CelebrityHoroscopeDataVO;
+			YesterdayHoroscopeDataVO = ((HoroscopeDataBySignVO)horoscopeDataBySignVO).YesterdayHoroscopeDataVO;
+			TodayHoroscopeDataVO = ((HoroscopeDataBySignVO)horoscopeDataBySignVO).TodayHoroscopeDataVO;
+			TomorrowHoroscopeDataVO = ((HoroscopeDataBySignVO)horoscopeDataBySignVO).TomorrowHoroscopeDataVO;
+			RewardDataVO = ((HoroscopeDataBySignVO)horoscopeDataBySignVO).RewardDataVO;
+			CelebrityHoroscopeDataVO = ((HoroscopeDataBySignVO)horoscopeDataBySignVO).CelebrityHoroscopeDataVO;
 
 			return isValid;
 		}

@@ -26,13 +26,13 @@ namespace DRAVAVAN.Frontpage.Net
 		{
             // The static flag is reset on every validation, whatever the outcome.
             IGNORE_CACHE_RESPONSE = false;
-			BaseNetDataVO lotteriesDataVO = new StoryPreviewsListDataVO();
-			bool isValid = ValidateBaseNetDataVO(ref lotteriesDataVO);
+			BaseNetDataVO storyPreviewsListDataVO = new StoryPreviewsListDataVO();
+			bool isValid = ValidateBaseNetDataVO(ref storyPreviewsListDataVO);
 
             if(isValid)
             {
 				FPLogger.Log("ValidateResponseData is valid ...", "#0080ff");
-                StoryPreviewItemsDataVOs = ((StoryPreviewsListDataVO)lotteriesDataVO).StoryPreviewItemsDataVOs;
+                StoryPreviewItemsDataVOs = ((StoryPreviewsListDataVO)storyPreviewsListDataVO).StoryPreviewItemsDataVOs;
             }
             else
             {
