@@ -49,7 +49,6 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 		private RectTransform arcFrontCap;							// The cap that makes it look like a continuous cap to the spinner. Bug fix.
 
 		private Vector2 startPos;									// starting position.
-		private Vector2 endPos;										// ending position
 		private bool isTop;											// check if the scroll rect is at the top.
 		private Vector2 scrollValue;								// Scroll rect's snap value. 1 is top. 0 is the bottom.
 		private Vector2 initialAnchorePos;							// Initial anchore pos. Used for when Return is called and the loader moved.
@@ -128,7 +127,6 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 		public void OnEndDrag(PointerEventData eventData)
 		{
 			if(!isEnabled) return;
-			endPos = eventData.position;
 			if(scrollValue.y == 1)
 			{
 				// A release past this point counts as a full pull; otherwise the loader is hidden.
