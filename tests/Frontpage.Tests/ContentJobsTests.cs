@@ -159,8 +159,8 @@ namespace Frontpage.Tests
             Assert.Equal(AppContent.LocaleManagerInstance.GetCopy("CP_SEARCH_ERROR_BODY"), error.MessageLabel.text);
         }
 
-        // In edit mode a tile dragged onto another takes its place, and Done saves the new
-        // order, which the server gives back on the next start.
+        // In edit mode a tile dragged onto another takes its place, the tiles between move up a
+        // place each, and Done saves the new order, which the server gives back on the next start.
         [Fact]
         public void DraggingATileReordersAndDoneSavesTheOrder()
         {
@@ -168,8 +168,16 @@ namespace Frontpage.Tests
             Assert.True(Host.Hold("Sports", 1.5f));
             Settle();
             Assert.Contains("m_btnClose", Host.List());
+            // The stand-in lays nothing out, so each tile is given a place of its own.
+            var tiles = UnityEngine.Object.FindObjectsOfType<DRAVAVAN.Frontpage.UI.Cells.Home.CatagoryTileHomeCell>()
+                .OrderBy(t => t.transform.GetSiblingIndex()).ToArray();
+            for (int i = 0; i < tiles.Length; i++)
+            {
+                tiles[i].transform.position = new Vector3(100 * i, 0, 0);
+            }
             Assert.True(Host.DragTo("Sports", "News"));
             Settle();
+            Assert.Equal(100f, tiles[0].transform.position.x);
             Tap("m_btnTileEditComplete");
             Assert.True(Pump(() => Served("/app/save-tile-positions?") == 1));
             Backend.User user = Server.UserOf(AppContent.Instance.UserData.UID);

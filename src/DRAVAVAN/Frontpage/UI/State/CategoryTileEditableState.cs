@@ -190,14 +190,12 @@ namespace DRAVAVAN.Frontpage.UI.State
 			{
 				for (var i = from; i >= to; i--)
 				{
-					// When moving backwards the enumerator is read before MoveNext, so the first
-					// assignment reads the default value before the list starts.
-					m_finalPosition = finalPositionEnumerator.Current;
-					
 					if (!finalPositionEnumerator.MoveNext())
 					{
 						continue;
 					}
+					
+					m_finalPosition = finalPositionEnumerator.Current;
 					
 					if (i > to)
 					{
