@@ -68,6 +68,8 @@ namespace Frontpage.Tests
 
         public string Text { get { return m_ResponseTextPayload; } }
 
+        public byte[] Bytes { get { return m_ResponseBytePayload; } }
+
         public void Param(string key, object value)
         {
             AddParam(key, value);
@@ -271,6 +273,25 @@ namespace Frontpage.Tests
             forced.AddSuccessCallback((s, e) => succeeded = true).Call();
             Assert.True(StandIn.RunUntil(() => succeeded, 3));
             Assert.True(forced.Populated);
+
+            // With the cache fallback, a reply that isn't text (an image) comes back from the cache
+            // byte for byte once its server is gone.
+            RESTContent.GLOBAL_OVERRIDE_BEHAVIOUR = RESTResponseOverrideBehaviour.FORCE_CACHE_FALLBACK;
+            byte[] image = { 0x89, 0x50, 0x4e, 0x47, 0xff, 0x00, 0xd8 };
+            string url;
+            using (LoopbackServer server = new LoopbackServer(Backend.Server.FreePort(), (request, body) => (200, image)))
+            {
+                url = server.BaseURL + "/image.png";
+                TestService online = new TestService(url);
+                succeeded = false;
+                online.AddSuccessCallback((s, e) => succeeded = true).Call();
+                Assert.True(Pump(() => succeeded));
+            }
+            TestService cached = new TestService(url);
+            succeeded = false;
+            cached.AddSuccessCallback((s, e) => succeeded = true).Call();
+            Assert.True(Pump(() => succeeded));
+            Assert.Equal(image, cached.Bytes);
         }
 
         // The queue runs its services one at a time; one disposed before it finished (a screen left mid-call),

@@ -91,7 +91,7 @@ namespace Altetia.NetworkREST
             /// Files saved with any other version string are discarded on load; bump this when the
             /// stored layout changes.
             /// </summary>
-            private const string CURRENT_VERSION = "1.1";
+            private const string CURRENT_VERSION = "1.2";
 
             public Dictionary<string, RESTResponseVO> Lookup;
 

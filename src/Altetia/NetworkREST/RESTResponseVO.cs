@@ -28,9 +28,8 @@ namespace Altetia.NetworkREST
 			
 			Serialization.SerializeElement("IsSuccess", IsSuccess);
 			Serialization.SerializeElement("ResponseTextPayload", ResponseTextPayload);
-			// Bytes are stored as UTF-8 text, so payloads that are not valid UTF-8 do not
-			// round-trip exactly; a null payload throws here.
-			Serialization.SerializeElement("ResponseBytePayload", System.Text.Encoding.UTF8.GetString(ResponseBytePayload));
+			// Bytes are stored as base64 text, so any payload round-trips; a null payload stays null.
+			Serialization.SerializeElement("ResponseBytePayload", ResponseBytePayload == null ? null : System.Convert.ToBase64String(ResponseBytePayload));
 			Serialization.SerializeDictionary<string>("ResponseHeaders", ResponseHeaders);
 			Serialization.SerializeElement("ResponseError", ResponseError);
 		}
@@ -41,9 +40,9 @@ namespace Altetia.NetworkREST
 			
 			IsSuccess = Serialization.DeserializeElement<bool>("IsSuccess");
 			ResponseTextPayload = Serialization.DeserializeElement<string>("ResponseTextPayload");
-			// Inverse of the UTF-8 encoding above; the restored bytes are only equal to the
-			// originals when they were valid UTF-8.
-			ResponseBytePayload = System.Text.Encoding.UTF8.GetBytes(Serialization.DeserializeElement<string>("ResponseBytePayload"));
+			// Inverse of the base64 encoding above.
+			string bytePayload = Serialization.DeserializeElement<string>("ResponseBytePayload");
+			ResponseBytePayload = bytePayload == null ? null : System.Convert.FromBase64String(bytePayload);
 			ResponseHeaders = Serialization.DeserializeDictionary<string>("ResponseHeaders");
 			ResponseError = Serialization.DeserializeElement<string>("ResponseError");
 		}
@@ -51,7 +50,7 @@ namespace Altetia.NetworkREST
 		public override string ToString()
 		{
 			return string.Format("[RESTResponseVO: IsSuccess={0}, ResponseTextPayload={1}, ResponseBytePayloadLength={2}, ResponseHeaders={3}, ResponseError={4}]", 
-								IsSuccess, ResponseTextPayload, ResponseBytePayload.Length, ResponseHeaders, ResponseError);
+								IsSuccess, ResponseTextPayload, ResponseBytePayload == null ? 0 : ResponseBytePayload.Length, ResponseHeaders, ResponseError);
 		}
 	}
 }
