@@ -67,10 +67,10 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 				// gesture.
 				m_nestedHorizontalScroller.horizontal = true;
 			}
-			m_parentVerticalScroller.vertical = true;
-			m_parentVerticalScroller.horizontal = false;
 			m_bIsVerticalScroll = false;
 			if (m_parentVerticalScroller != null) {
+				m_parentVerticalScroller.vertical = true;
+				m_parentVerticalScroller.horizontal = false;
 				ExecuteEvents.endDragHandler (m_parentVerticalScroller, eventData);
 			}
 		}
@@ -81,7 +81,7 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 				return;
 			}
 			// A strong horizontal delta locks out vertical scrolling for the rest of the drag.
-			if(m_bHasHorizontalScroller && m_nestedHorizontalScroller.horizontal)
+			if(m_bHasHorizontalScroller && m_parentVerticalScroller != null && m_nestedHorizontalScroller.horizontal)
 			{
 				if(Mathf.Abs(eventData.delta.x) >= SWIPE_DIRECTION_THRESHOLD)
 				{
@@ -91,7 +91,7 @@ namespace DRAVAVAN.Frontpage.UI.Controls
 			
 			// A strong vertical delta while vertical is still allowed locks out horizontal
 			// scrolling instead; whichever crosses the threshold first wins.
-			if(m_bHasHorizontalScroller && m_parentVerticalScroller.vertical)
+			if(m_bHasHorizontalScroller && m_parentVerticalScroller != null && m_parentVerticalScroller.vertical)
 			{
 				if(Mathf.Abs(eventData.delta.y) >= SWIPE_DIRECTION_THRESHOLD)
 				{
