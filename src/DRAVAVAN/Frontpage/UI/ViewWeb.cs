@@ -69,6 +69,7 @@ namespace DRAVAVAN.Frontpage.UI
             AppContent.Instance.UniWebViewManager.OnUniWebViewClosed += HandleOnUniWebViewClosed;
             AppContent.Instance.UniWebViewManager.OnUniWebViewCancelled += HandleOnUniWebViewCancelled;
             AppContent.Instance.UniWebViewManager.OnUniWebViewBeingShown += HandleOnUniWebViewBeingShown;
+            AppContent.Instance.UniWebViewManager.LaunchWebView(url);
         }
 
         private void HandleOnUniWebViewBeingShown(object sender, EventArgs e)
