@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 using Altetia.Core;
 using Altetia.Util;
@@ -43,8 +44,8 @@ namespace Altetia.Audio
 
 		/// <summary>
 		/// Stops any current track first, so at most one plays. With no fade time the completion
-		/// event fires before this returns; with a positive time the track starts silent and this
-		/// method raises no event.
+		/// event fires before this returns; with a positive time the track starts silent, rises to
+		/// full volume over that time, and the event fires then.
 		/// </summary>
 		public AudioElement PlayTrack(string _key, float _fadeInTime = 0.0f)
 		{
@@ -57,7 +58,9 @@ namespace Altetia.Audio
 
 			if(_fadeInTime > 0.0f)
 			{
-				m_ActiveTrack.Volume = 0.0f;
+				AudioElement track = m_ActiveTrack;
+				track.Volume = 0.0f;
+				DOTween.To(() => track.Volume, value => track.Volume = value, 1.0f, _fadeInTime).OnComplete(OnActiveMusicFadeIn);
 			}
 			else
 			{
