@@ -24,6 +24,8 @@ namespace DRAVAVAN.Frontpage.Net
 
     public class RemoteUserSettingsDataVO : Data.BaseNetDataVO
     {
+        public Data.UserTutorialDataVO TutorialDataVO;
+
         public RemoteUserSettingsDataVO()
         {
             OptInSerialization();
@@ -31,7 +33,7 @@ namespace DRAVAVAN.Frontpage.Net
 
         public override void DeserializeData()
         {
-            this.Serialization.DeserializeElementVO<Data.UserTutorialDataVO>("tutorials");
+            TutorialDataVO = this.Serialization.DeserializeElementVO<Data.UserTutorialDataVO>("tutorials");
 
             base.DeserializeData();
 
