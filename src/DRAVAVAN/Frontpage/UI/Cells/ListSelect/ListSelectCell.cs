@@ -82,6 +82,7 @@ namespace DRAVAVAN.Frontpage.UI.Cells.ListSelect
         protected override void DisposeSelf()
         {
             m_btnCell.OnClick -= HandleBtnOnClick;
+            base.DisposeSelf();
         }
     }
 }
